@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class ActivateClothAfterAWhile : MonoBehaviour
+{ 
+    private float c;
+    public Cloth cloth;
+    void OnDisable()
+    {
+        cloth.enabled = false;
+    }
+    void Update()
+    {
+        // Counts frames, not seconds. The cloth turns on from the fifth frame and is forced off
+        // whenever this component is disabled.
+        c++;
+        if (c > 4)
+        {
+            cloth.enabled = true;
+        }
+    }
+}

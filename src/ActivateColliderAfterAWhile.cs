@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class ActivateColliderAfterAWhile : MonoBehaviour
+{
+    private float c;
+  
+    public Collider[] Col;
+    public bool Activate = true;
+    public float When = 0.3f;
+    void Update()
+    {
+        // Scaled time, so pausing through timeScale also holds the colliders off.
+        c += Time.deltaTime;
+        if (c >= When)
+        {
+            for (int a = 0; a < Col.Length; a++)
+            {
+                Col[a].enabled = true;
+            }
+            // Turns itself off after one pass, so colliders are enabled only once.
+            enabled = false;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PlaySampleOnParticleCreation : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using Rewired;
+using UnityEngine;
+using TMPro;
+
+public class SetCountdownShip : MonoBehaviour {
+
+	public TextMeshPro counter;
+
+	void Start () {
+		// Stays disabled; DoTheThing is called from outside.
+		enabled = false;
+		counter = GetComponent<TextMeshPro> ();
+	}
+
+	public void DoTheThing () {
+		string s = CountDown.T.ToString ();
+		counter.text = s;
+		// Rebuild the text mesh now so the new value shows this frame.
+		counter.ForceMeshUpdate ();
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class SetLavaDamage : MonoBehaviour {
+
+	public float LavaDmg = 0.1f;
+	public float LavaDmgOnContact = 10;
+
+	/// <summary>
+	/// The field is static, so the last instance to start decides the stage value.
+	/// </summary>
+	void Start () {
+		LavaDamage.LavaDamageBaseStage = LavaDmg;
+		LavaDamage.LavaDamageBaseStage = LavaDmgOnContact;
+	}
+}

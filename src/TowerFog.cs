@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class TowerFog : MonoBehaviour
+{
+    Transform Player;
+
+    public AnimationCurve AltitudeTransparency;
+    public MeshRenderer Fog;
+
+    Color c;
+    // Use this for initialization
+    void Start ()
+    {
+        Player = PlayerBhysics.GetPlayerTranform();
+        // The tint's RGB is cached once, and only alpha is driven afterwards.
+        c = Fog.sharedMaterial.GetColor("_TintColor");
+
+    }
+	
+	// Update is called once per frame
+	void Update ()
+    {
+        // Alpha follows the curve keyed on player height. The shared material changes for every
+        // renderer that uses it.
+        c.a = AltitudeTransparency.Evaluate(Player.position.y);
+        Fog.sharedMaterial.SetColor("_TintColor", c);
+	}
+}
