@@ -830,7 +830,7 @@ public class GraphicsMenu : MonoBehaviour {
 		Sync.text = SyncTierText[SyncTier];
 		Draw.text = DrawTierText[DrawTier];
 		AA.text = AATierText[AATier];
-		AO.text = AOTierText[AOTier];
+		this.AO.text = AOTierText[AOTier];
 		SS.text = SSText[SSTier];
 
 	}

@@ -1,0 +1,6 @@
+public enum AttackLevel
+{
+    L00,
+    L01,
+    L02
+}

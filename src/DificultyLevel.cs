@@ -1,0 +1,9 @@
+public enum DificultyLevel
+{
+    Casual,
+    Easy,
+    Normal,
+    Hard,
+    Harder,
+    Challange
+}

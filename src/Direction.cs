@@ -1,0 +1,6 @@
+public enum Direction
+{
+    x,
+    y,
+    z
+}

@@ -1,0 +1,8 @@
+public enum LetterEffectType
+{
+    Sin,
+    Shake,
+    Cos,
+    SinCos,
+    Null
+}

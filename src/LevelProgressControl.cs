@@ -1,0 +1,5 @@
+public static class LevelProgressControl
+{
+    public static bool LevelOver;
+    public static bool HasResetToCheckPoint;
+}

@@ -1,0 +1,6 @@
+public enum MapInputDirection
+{
+    Right,
+    UpDown,
+    RightLeft
+}

@@ -1,0 +1,4 @@
+public static class Monitors_Interactions
+{
+    public static bool HasShield;
+}

@@ -1,0 +1,4 @@
+public static class StageConpleteControl
+{
+    public static float LevelWeCameFromTimeBonusThreshold;
+}

@@ -1,0 +1,4 @@
+public static class StageMusicControl
+{
+    public static bool PlayVoxTrack;
+}

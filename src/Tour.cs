@@ -1,0 +1,5 @@
+public static class Tour
+{
+    public static bool InTour;
+    public static TourLevelType TourType;
+}

@@ -1,0 +1,6 @@
+public enum TourLevelType
+{
+    FullTour,
+    BossOnly,
+    StageOnly
+}

@@ -1,0 +1,5 @@
+public enum TransformDirection
+{
+    forward,
+    right
+}

@@ -1,0 +1,17 @@
+// Stand-in for TextMesh Pro (a third-party text-rendering package): text components that only hold their text and style.
+#pragma warning disable
+
+namespace TMPro
+{
+    public abstract class TMP_Text : UnityEngine.MonoBehaviour
+    {
+        protected string m_text = string.Empty;
+        public virtual string text { get { return m_text; } set { m_text = value ?? string.Empty; } }
+        public UnityEngine.Color color { get; set; } = new UnityEngine.Color(1f, 1f, 1f, 1f);
+        public float fontSize { get; set; } = 36f;
+        public int meshUpdateCount { get; private set; }
+        public void ForceMeshUpdate() { meshUpdateCount++; }
+    }
+
+    public class TextMeshPro : TMP_Text { }
+}

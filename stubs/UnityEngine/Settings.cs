@@ -1,0 +1,438 @@
+// Stand-in for Unity's player settings and globals (Screen, QualitySettings, Cursor, SystemInfo, Application, PlayerPrefs, Input), shared enums and inspector attributes: plain statics, PlayerPrefs kept in a text file.
+#pragma warning disable
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    public enum AnisotropicFiltering { Disable = 0, Enable = 1, ForceEnable = 2 }
+    public enum ShadowQuality { Disable = 0, HardOnly = 1, All = 2 }
+    public enum ShadowResolution { Low = 0, Medium = 1, High = 2, VeryHigh = 3 }
+    public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
+    [Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16,
+        DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
+    }
+    public enum Space { World = 0, Self = 1 }
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
+    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
+        FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+    }
+    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
+    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
+    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+
+    // ---- attributes ----
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+    public abstract class PropertyAttribute : Attribute
+    {
+        public int order { get; set; }
+        protected PropertyAttribute() { }
+    }
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
+    public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+    public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+    public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
+    public class SpaceAttribute : PropertyAttribute { public readonly float height; public SpaceAttribute() { height = 8f; } public SpaceAttribute(float height) { this.height = height; } }
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+    public class TextAreaAttribute : PropertyAttribute
+    {
+        public readonly int minLines, maxLines;
+        public TextAreaAttribute() { minLines = 3; maxLines = 3; }
+        public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
+    }
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+    public sealed class MultilineAttribute : PropertyAttribute { public readonly int lines; public MultilineAttribute() { lines = 3; } public MultilineAttribute(int lines) { this.lines = lines; } }
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+    public sealed class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+    public sealed class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = false)]
+    public sealed class ExecuteInEditMode : Attribute { }
+    [AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = false)]
+    public sealed class ExecuteAlways : Attribute { }
+    [AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = false)]
+    public sealed class DisallowMultipleComponent : Attribute { }
+    [AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = false)]
+    public sealed class AddComponentMenu : Attribute
+    {
+        public readonly string componentMenu; public readonly int componentOrder;
+        public AddComponentMenu(string menuName) { componentMenu = menuName; }
+        public AddComponentMenu(string menuName, int order) { componentMenu = menuName; componentOrder = order; }
+    }
+    [AttributeUsage(AttributeTargets.Method, Inherited = true, AllowMultiple = true)]
+    public sealed class ContextMenu : Attribute
+    {
+        public readonly string menuItem;
+        public ContextMenu(string itemName) { menuItem = itemName; }
+        public ContextMenu(string itemName, bool isValidateFunction) { menuItem = itemName; }
+    }
+    [AttributeUsage(AttributeTargets.Method)] public sealed class ImageEffectOpaque : Attribute { }
+    [AttributeUsage(AttributeTargets.Method)] public sealed class ImageEffectTransformsToLDR : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class ImageEffectAllowedInSceneView : Attribute { }
+
+    // ---- Screen ----
+    public struct Resolution
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+        public int refreshRate { get; set; }
+        public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+    }
+
+    public static class Screen
+    {
+        static Screen() { StandIn.Host.OnReset += Reset; }
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static float dpi { get { return 96f; } }
+        static bool full = true;
+        static FullScreenMode mode = FullScreenMode.FullScreenWindow;
+        public static bool fullScreen
+        {
+            get { return full; }
+            set { full = value; mode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; }
+        }
+        public static FullScreenMode fullScreenMode
+        {
+            get { return mode; }
+            set { mode = value; full = value != FullScreenMode.Windowed; }
+        }
+        // Stand-in: the monitor's (desktop) resolution; SetResolution does not change it.
+        public static Resolution currentResolution { get; set; } = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
+        public static Resolution[] resolutions
+        {
+            get
+            {
+                int[,] sizes = { { 640, 360 }, { 1024, 576 }, { 1280, 720 }, { 1366, 768 }, { 1600, 900 }, { 1920, 1080 } };
+                var list = new Resolution[sizes.GetLength(0)];
+                for (int i = 0; i < list.Length; i++) list[i] = new Resolution { width = sizes[i, 0], height = sizes[i, 1], refreshRate = 60 };
+                return list;
+            }
+        }
+        // Stand-in: how many times SetResolution was called.
+        public static int SetResolutionCount;
+        public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen, 0); }
+        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
+        {
+            Screen.width = width; Screen.height = height; fullScreen = fullscreen; SetResolutionCount++;
+        }
+        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode, int preferredRefreshRate = 0)
+        {
+            Screen.width = width; Screen.height = height; fullScreenMode = fullscreenMode; SetResolutionCount++;
+        }
+        // Stand-in: back to 1920x1080 fullscreen (also done by StandIn.Host.Reset).
+        public static void Reset()
+        {
+            width = 1920; height = 1080; fullScreen = true; SetResolutionCount = 0;
+            currentResolution = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
+        }
+    }
+
+    // ---- QualitySettings ----
+    public static class QualitySettings
+    {
+        static QualitySettings() { StandIn.Host.OnReset += Reset; }
+        // Stand-in: the quality level names (Unity's default six); SetQualityLevel clamps to this range.
+        public static string[] names = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
+        static int level;
+        public static int GetQualityLevel() { return level; }
+        public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges)
+        {
+            level = Math.Max(0, Math.Min(index, names.Length - 1));
+        }
+        public static void IncreaseLevel(bool applyExpensiveChanges = false) { SetQualityLevel(level + 1, applyExpensiveChanges); }
+        public static void DecreaseLevel(bool applyExpensiveChanges = false) { SetQualityLevel(level - 1, applyExpensiveChanges); }
+        public static AnisotropicFiltering anisotropicFiltering = AnisotropicFiltering.Enable;
+        public static float lodBias = 1f;
+        public static int maximumLODLevel;
+        public static int masterTextureLimit;
+        public static ShadowResolution shadowResolution = ShadowResolution.Medium;
+        public static ShadowQuality shadows = ShadowQuality.All;
+        public static float shadowDistance = 150f;
+        public static int shadowCascades = 4;
+        public static int vSyncCount = 1;
+        public static int antiAliasing;
+        public static int pixelLightCount = 4;
+        public static bool softParticles = true;
+        public static bool realtimeReflectionProbes = true;
+        // Stand-in: back to the defaults above (also done by StandIn.Host.Reset).
+        public static void Reset()
+        {
+            level = 0; anisotropicFiltering = AnisotropicFiltering.Enable; lodBias = 1f; maximumLODLevel = 0; masterTextureLimit = 0;
+            shadowResolution = ShadowResolution.Medium; shadows = ShadowQuality.All; shadowDistance = 150f; shadowCascades = 4;
+            vSyncCount = 1; antiAliasing = 0; pixelLightCount = 4; softParticles = true; realtimeReflectionProbes = true;
+        }
+    }
+
+    // ---- Cursor / SystemInfo ----
+    public static class Cursor
+    {
+        static Cursor() { StandIn.Host.OnReset += () => { lockState = CursorLockMode.None; visible = true; }; }
+        public static CursorLockMode lockState { get; set; } = CursorLockMode.None;
+        public static bool visible { get; set; } = true;
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceModel { get; set; } = "StandIn PC";
+        public static string deviceName { get; set; } = Environment.MachineName;
+        public static string deviceUniqueIdentifier { get; set; } = "standin-device";
+        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+        public static int processorCount { get { return Environment.ProcessorCount; } }
+        public static int systemMemorySize { get; set; } = 16384;
+        public static string graphicsDeviceName { get; set; } = "StandIn GPU";
+        public static int graphicsMemorySize { get; set; } = 4096;
+    }
+
+    // ---- Application ----
+    public static class Application
+    {
+        static Application() { StandIn.Host.OnReset += () => { QuitCalled = false; QuitCount = 0; LastOpenedURL = null; targetFrameRate = -1; }; }
+        // The folder named by STANDIN_DATA_PATH, else <temp>/standin-data; created on use.
+        public static string persistentDataPath { get { string p = DataFolder(); Directory.CreateDirectory(p); return p; } }
+        internal static string DataFolder()
+        {
+            string p = Environment.GetEnvironmentVariable("STANDIN_DATA_PATH");
+            return string.IsNullOrEmpty(p) ? Path.Combine(Path.GetTempPath(), "standin-data") : p;
+        }
+        public static string dataPath { get { return AppContext.BaseDirectory; } }
+        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool runInBackground { get; set; }
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isFocused { get { return true; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+        public static string version { get; set; } = "1.0";
+        public static string productName { get; set; } = "Game";
+        public static string companyName { get; set; } = "DefaultCompany";
+        public static string unityVersion { get { return "2018.4.0f1"; } }
+        // Stand-in: Quit only records that it was asked for.
+        public static bool QuitCalled;
+        public static int QuitCount;
+        public static void Quit() { QuitCalled = true; QuitCount++; }
+        public static void Quit(int exitCode) { Quit(); }
+        // Stand-in: OpenURL only records the last address.
+        public static string LastOpenedURL;
+        public static void OpenURL(string url) { LastOpenedURL = url; }
+    }
+
+    // ---- PlayerPrefs ----
+    public class PlayerPrefsException : Exception { public PlayerPrefsException(string error) : base(error) { } }
+
+    public static class PlayerPrefs
+    {
+        const string FileName = "playerprefs.txt";
+        static readonly object gate = new object();
+        static Dictionary<string, object> cache;
+        static string cacheFolder;
+
+        // Stand-in: the file the values are saved to.
+        public static string FilePath { get { return Path.Combine(Application.persistentDataPath, FileName); } }
+
+        // Loaded on first use, and again when Application.persistentDataPath names another folder (STANDIN_DATA_PATH changed).
+        static Dictionary<string, object> Values
+        {
+            get
+            {
+                string folder = Application.DataFolder();
+                if (cache == null || cacheFolder != folder) { cache = Load(Path.Combine(folder, FileName)); cacheFolder = folder; }
+                return cache;
+            }
+        }
+
+        static Dictionary<string, object> Load(string path)
+        {
+            var d = new Dictionary<string, object>();
+            if (!File.Exists(path)) return d;
+            foreach (var line in File.ReadAllLines(path, Encoding.UTF8))
+            {
+                var parts = line.Split('\t');
+                if (parts.Length != 3) continue;
+                string key = Unescape(parts[1]);
+                switch (parts[0])
+                {
+                    case "i": int i; if (int.TryParse(parts[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) d[key] = i; break;
+                    case "f": float f; if (float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out f)) d[key] = f; break;
+                    case "s": d[key] = Unescape(parts[2]); break;
+                }
+            }
+            return d;
+        }
+
+        static string Escape(string s)
+        {
+            var b = new StringBuilder(s.Length);
+            foreach (char c in s)
+            {
+                switch (c)
+                {
+                    case '\\': b.Append("\\\\"); break;
+                    case '\t': b.Append("\\t"); break;
+                    case '\n': b.Append("\\n"); break;
+                    case '\r': b.Append("\\r"); break;
+                    default: b.Append(c); break;
+                }
+            }
+            return b.ToString();
+        }
+
+        static string Unescape(string s)
+        {
+            var b = new StringBuilder(s.Length);
+            for (int i = 0; i < s.Length; i++)
+            {
+                char c = s[i];
+                if (c == '\\' && i + 1 < s.Length)
+                {
+                    char n = s[++i];
+                    b.Append(n == 't' ? '\t' : n == 'n' ? '\n' : n == 'r' ? '\r' : n);
+                }
+                else b.Append(c);
+            }
+            return b.ToString();
+        }
+
+        static T Get<T>(string key, T defaultValue)
+        {
+            lock (gate)
+            {
+                object v;
+                if (key != null && Values.TryGetValue(key, out v) && v is T) return (T)v;
+                return defaultValue;
+            }
+        }
+
+        static void Set(string key, object value)
+        {
+            if (key == null) throw new ArgumentNullException("key");
+            lock (gate) Values[key] = value;
+        }
+
+        public static int GetInt(string key) { return Get(key, 0); }
+        public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
+        public static float GetFloat(string key) { return Get(key, 0f); }
+        public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
+        public static string GetString(string key) { return Get(key, ""); }
+        public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
+        public static void SetInt(string key, int value) { Set(key, value); }
+        public static void SetFloat(string key, float value) { Set(key, value); }
+        public static void SetString(string key, string value) { Set(key, value ?? ""); }
+        public static bool HasKey(string key) { lock (gate) return key != null && Values.ContainsKey(key); }
+        public static void DeleteKey(string key) { lock (gate) if (key != null) Values.Remove(key); }
+        public static void DeleteAll() { lock (gate) Values.Clear(); }
+
+        public static void Save()
+        {
+            lock (gate)
+            {
+                var b = new StringBuilder();
+                foreach (var kv in Values)
+                {
+                    string kind, text;
+                    if (kv.Value is int) { kind = "i"; text = ((int)kv.Value).ToString(CultureInfo.InvariantCulture); }
+                    else if (kv.Value is float) { kind = "f"; text = ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture); }
+                    else { kind = "s"; text = Escape((string)kv.Value); }
+                    b.Append(kind).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(text).Append('\n');
+                }
+                string path = Path.Combine(Application.persistentDataPath, FileName), tmp = path + ".tmp";
+                File.WriteAllText(tmp, b.ToString(), new UTF8Encoding(false));
+                File.Move(tmp, path, true);
+            }
+        }
+
+        // Stand-in: drops the in-memory values, so the next access reads the file again (as a new process would).
+        public static void Reload() { lock (gate) cache = null; }
+    }
+
+    // ---- Input ----
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
+        Exclaim = 33, DoubleQuote = 34, Hash = 35, Dollar = 36, Ampersand = 38, Quote = 39, LeftParen = 40, RightParen = 41,
+        Asterisk = 42, Plus = 43, Comma = 44, Minus = 45, Period = 46, Slash = 47,
+        Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52, Alpha5 = 53, Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57,
+        Colon = 58, Semicolon = 59, Less = 60, Equals = 61, Greater = 62, Question = 63, At = 64,
+        LeftBracket = 91, Backslash = 92, RightBracket = 93, Caret = 94, Underscore = 95, BackQuote = 96,
+        A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107, L = 108, M = 109,
+        N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
+        Delete = 127,
+        Keypad0 = 256, Keypad1 = 257, Keypad2 = 258, Keypad3 = 259, Keypad4 = 260, Keypad5 = 261, Keypad6 = 262, Keypad7 = 263,
+        Keypad8 = 264, Keypad9 = 265, KeypadPeriod = 266, KeypadDivide = 267, KeypadMultiply = 268, KeypadMinus = 269,
+        KeypadPlus = 270, KeypadEnter = 271, KeypadEquals = 272,
+        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Insert = 277, Home = 278, End = 279, PageUp = 280, PageDown = 281,
+        F1 = 282, F2 = 283, F3 = 284, F4 = 285, F5 = 286, F6 = 287, F7 = 288, F8 = 289, F9 = 290, F10 = 291, F11 = 292, F12 = 293,
+        F13 = 294, F14 = 295, F15 = 296,
+        Numlock = 300, CapsLock = 301, ScrollLock = 302, RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306,
+        RightAlt = 307, LeftAlt = 308,
+        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325, Mouse3 = 326, Mouse4 = 327, Mouse5 = 328, Mouse6 = 329,
+        JoystickButton0 = 330, JoystickButton1 = 331, JoystickButton2 = 332, JoystickButton3 = 333, JoystickButton4 = 334,
+        JoystickButton5 = 335, JoystickButton6 = 336, JoystickButton7 = 337, JoystickButton8 = 338, JoystickButton9 = 339
+    }
+
+    // Keys, buttons and axes are set by the host/tests through the stand-in setters (SetKey, SetButton, SetAxis).
+    public static class Input
+    {
+        sealed class State { public bool pressed; public int downFrame = int.MinValue; public int upFrame = int.MinValue; }
+        static readonly Dictionary<KeyCode, State> keys = new Dictionary<KeyCode, State>();
+        static readonly Dictionary<string, State> buttons = new Dictionary<string, State>();
+        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+
+        static Input() { StandIn.Host.OnReset += Reset; }
+
+        static int StepFrame() { return StandIn.Host.InStep ? Time.frameCount : Time.frameCount + 1; }
+        static void Press<TKey>(Dictionary<TKey, State> d, TKey k, bool down)
+        {
+            State s;
+            if (!d.TryGetValue(k, out s)) { s = new State(); d[k] = s; }
+            if (s.pressed == down) return;
+            s.pressed = down;
+            if (down) s.downFrame = StepFrame(); else s.upFrame = StepFrame();
+        }
+        static bool Held<TKey>(Dictionary<TKey, State> d, TKey k) { State s; return d.TryGetValue(k, out s) && s.pressed; }
+        static bool Down<TKey>(Dictionary<TKey, State> d, TKey k) { State s; return d.TryGetValue(k, out s) && s.pressed && s.downFrame == Time.frameCount; }
+        static bool Up<TKey>(Dictionary<TKey, State> d, TKey k) { State s; return d.TryGetValue(k, out s) && !s.pressed && s.upFrame == Time.frameCount; }
+
+        // Stand-in setters.
+        public static void SetKey(KeyCode key, bool down) { Press(keys, key, down); }
+        public static void SetButton(string buttonName, bool down) { Press(buttons, buttonName, down); }
+        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
+        public static void Reset() { keys.Clear(); buttons.Clear(); axes.Clear(); }
+
+        public static bool GetKey(KeyCode key) { return Held(keys, key); }
+        public static bool GetKeyDown(KeyCode key) { return Down(keys, key); }
+        public static bool GetKeyUp(KeyCode key) { return Up(keys, key); }
+        public static bool GetButton(string buttonName) { return Held(buttons, buttonName); }
+        public static bool GetButtonDown(string buttonName) { return Down(buttons, buttonName); }
+        public static bool GetButtonUp(string buttonName) { return Up(buttons, buttonName); }
+        public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
+        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
+        public static bool anyKey { get { foreach (var s in keys.Values) if (s.pressed) return true; foreach (var s in buttons.Values) if (s.pressed) return true; return false; } }
+        public static bool anyKeyDown { get { foreach (var s in keys.Values) if (s.pressed && s.downFrame == Time.frameCount) return true; return false; } }
+        public static void ResetInputAxes() { axes.Clear(); }
+    }
+}
+
+namespace UnityEngine.Scripting
+{
+    [AttributeUsage(AttributeTargets.All, Inherited = false)]
+    public class PreserveAttribute : Attribute { }
+}
