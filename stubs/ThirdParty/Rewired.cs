@@ -15,7 +15,6 @@ namespace Rewired
                 if (!byId.TryGetValue(playerId, out p)) { p = new Player(playerId); byId[playerId] = p; }
                 return p;
             }
-            public IList<Player> AllPlayers { get { return new List<Player>(byId.Values); } }
             internal void ResetAll() { foreach (var p in byId.Values) p.ResetState(); }
         }
 
@@ -113,8 +112,6 @@ namespace Rewired
             float v;
             return vibration.TryGetValue(motorIndex, out v) ? v : 0f;
         }
-
-        public void StopVibration() { vibration.Clear(); }
 
         internal void ResetState()
         {

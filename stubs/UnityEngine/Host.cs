@@ -170,8 +170,9 @@ namespace StandIn
         {
             foreach (var go in root.Tree(true).ToArray())
             {
-                if (go != root && !go.activeSelf) continue;
-                if (go.transform.parent != null && go != root && !go.transform.parent.gameObject.activeInHierarchy && active) continue;
+                bool reached = true;
+                for (var t = go.transform; t != root.transform && reached; t = t.parent) reached = t.gameObject.activeSelf;
+                if (!reached) continue;
                 foreach (var c in go.components.ToArray())
                 {
                     if (active) { if (!c.awoken) Wake(c); else if (c is MonoBehaviour mb && mb.enabledValue) Send(mb, "OnEnable"); }
@@ -259,7 +260,7 @@ namespace StandIn
             foreach (var co in coroutines.ToArray())
             {
                 if (co.done || !kind(co) || !co.owner || !co.owner.gameObject.activeInHierarchy) continue;
-                if (StillWaiting(co)) continue;
+                if (co.frame == Time.frameCount && !(co.waitingOn is WaitForEndOfFrame) || StillWaiting(co)) continue;
                 Advance(co);
                 if (co.done) coroutines.Remove(co);
             }
@@ -276,6 +277,7 @@ namespace StandIn
                 var y = co.stack.Peek().Current;
                 if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { co.stack.Push(nested); continue; }
                 co.waitingOn = y;
+                co.frame = Time.frameCount;
                 if (y is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
                 return;
             }
