@@ -20,7 +20,7 @@ public class CutsceneControl : MonoBehaviour
     float dc;
     public static bool End;
     public string SceneToGo;
-    bool endForever = true;
+    bool endForever;
     public Animator Anim;
     public bool StartFaded;
     [Header("GoToStage")]
