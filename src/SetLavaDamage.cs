@@ -6,10 +6,10 @@ public class SetLavaDamage : MonoBehaviour {
 	public float LavaDmgOnContact = 10;
 
 	/// <summary>
-	/// The field is static, so the last instance to start decides the stage value.
+	/// The fields are static, so the last instance to start decides the stage values.
 	/// </summary>
 	void Start () {
 		LavaDamage.LavaDamageBaseStage = LavaDmg;
-		LavaDamage.LavaDamageBaseStage = LavaDmgOnContact;
+		LavaDamage.LavaDamageBaseStageInitial = LavaDmgOnContact;
 	}
 }
