@@ -397,7 +397,7 @@ public class Samu_StateMachine : MonoBehaviour
 			Health.HP -= AttackEvents.GetDamageToDeal(h.Damage, h.ID);
 			if (GetComponent<FlatColorShine>() != null)
 			{
-				GetComponent<FlatColorShine>().Shine(apply: true);
+				GetComponent<FlatColorShine>().Shine(shine: true);
 			}
 			if (h.isParryBreak)
 			{
