@@ -518,10 +518,13 @@ namespace UnityEngine
         static readonly Dictionary<int, float> globalFloats = new Dictionary<int, float>();
         static readonly Dictionary<int, Vector4> globalVectors = new Dictionary<int, Vector4>();
         internal Shader() { }
-        // Every name is "found": the same Shader for the same name.
+        // Stand-in: names the project lacks (Find gives null for them, as Unity does); cleared by Host.Reset.
+        public static readonly HashSet<string> Missing = new HashSet<string>();
+        static Shader() { StandIn.Host.OnReset += () => Missing.Clear(); }
+        // Every other name is "found": the same Shader for the same name.
         public static Shader Find(string name)
         {
-            if (name == null) return null;
+            if (name == null || Missing.Contains(name)) return null;
             lock (found)
             {
                 Shader s;
@@ -671,7 +674,10 @@ namespace UnityEngine
     public static class Graphics
     {
         public static void Blit(Texture source, RenderTexture dest) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+        // Stand-in record: the material of the last Blit through a material (null after Host.Reset).
+        public static Material LastBlitMaterial;
+        static Graphics() { StandIn.Host.OnReset += () => LastBlitMaterial = null; }
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { LastBlitMaterial = mat; }
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
         public static void Blit(Texture source, Material mat) { }
         public static void Blit(Texture source, Material mat, int pass) { }
