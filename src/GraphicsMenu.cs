@@ -898,15 +898,15 @@ public class GraphicsMenu : MonoBehaviour {
 			break;
 
 			case 9:
-				Screen.SetResolution (3840, 2160, FullscreenMode);
+				Screen.SetResolution (3200, 1800, FullscreenMode);
 			break;
 
 			case 10:
-				Screen.SetResolution (4096, 2304, FullscreenMode);
+				Screen.SetResolution (3840, 2160, FullscreenMode);
 			break;
 
 			case 11:
-				Screen.SetResolution (2560, 1080, FullscreenMode);
+				Screen.SetResolution (4096, 2304, FullscreenMode);
 			break;
 
 			case 12:
