@@ -14,7 +14,8 @@ public class ParticleCollision : MonoBehaviour
 
 	private void Update()
 	{
-		for (int i = 0; i < this.p.Length; i++)
+		int alive = this.particle.GetParticles(this.p);
+		for (int i = 0; i < alive; i++)
 		{
 			this.Col.SetActive(true);
 			this.Col.transform.position = this.p[i].position;

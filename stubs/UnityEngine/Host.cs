@@ -294,7 +294,7 @@ namespace StandIn
                 if (inv.at > Time.time + 1e-6f || !invokes.Contains(inv)) continue;
                 invokes.Remove(inv);
                 if (inv.rate > 0f) invokes.Add((inv.owner, inv.method, inv.at + inv.rate, inv.rate));
-                if (inv.owner && inv.owner.gameObject.activeInHierarchy) Send(inv.owner, inv.method);
+                if (inv.owner) Send(inv.owner, inv.method); // as in Unity, invokes go on while the object is inactive
             }
         }
 
