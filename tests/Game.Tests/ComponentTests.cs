@@ -274,6 +274,9 @@ namespace Game.Tests
             var follow = Make<ParticleCollision>("shower", x => { x.transform.position = new Vector3(5, 0, 0); x.gameObject.AddComponent<ParticleSystem>(); x.Col = new GameObject("hit"); x.Col.transform.SetParent(x.transform, false); });
             var shower = follow.GetComponent<ParticleSystem>();
             shower.Play(); shower.Emit(1);
+            new GameObject("floor").AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
+            var enemy = Make<EnemyBhysics>("enemy", x => { x.transform.position = new Vector3(0, 1, 0); var rb = x.gameObject.AddComponent<Rigidbody>(); rb.useGravity = false; rb.velocity = new Vector3(5, 0, 0); });
+            var dust = Make<EmitBasedOnSpeedEnemy>("dust", x => { x.gameObject.AddComponent<ParticleSystem>(); x.Enemy = enemy; x.Speed = 3; });
 
             anim.Play("Slam");
             Assert.Equal(1, burst.PlayCount);
@@ -298,6 +301,16 @@ namespace Game.Tests
             repeat.StopScript();
             Host.Run(2f);
             Assert.Equal(2, repeat.Source.PlayCount);
+
+            var emitted = dust.GetComponent<ParticleSystem>();
+            Assert.Equal((int)Math.Round(Time.fixedTime / 0.02f), emitted.EmittedCount);
+            int before = emitted.EmittedCount;
+            enemy.Rigid.velocity = new Vector3(2, 0, 0);
+            Host.Step();
+            enemy.Rigid.velocity = new Vector3(5, 0, 0);
+            enemy.transform.position = new Vector3(0, 10, 0);
+            Host.Step();
+            Assert.Equal(before, emitted.EmittedCount);
         }
 
         [Fact]
