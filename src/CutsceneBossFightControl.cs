@@ -155,7 +155,7 @@ public class CutsceneBossFightControl : MonoBehaviour
                 Cam.transform.rotation = Cut_01_Win_CamPos.rotation;
                 Cut_01_Win.SetActive(true);
 
-                Fail();
+                Win();
             }
             else
             if (Phase == 2)
@@ -169,7 +169,7 @@ public class CutsceneBossFightControl : MonoBehaviour
                 Cam.transform.rotation = Cut_02_Win_CamPos.rotation;
                 Cut_02_Win.SetActive(true);
 
-                Fail();
+                Win();
             }
             else
             if (Phase == 3)
@@ -183,7 +183,7 @@ public class CutsceneBossFightControl : MonoBehaviour
                 Cam.transform.rotation = Cut_03_Win_CamPos.rotation;
                 Cut_03_Win.SetActive(true);
 
-                Fail();
+                Win();
             }
         }
 
@@ -359,11 +359,10 @@ public class CutsceneBossFightControl : MonoBehaviour
             Player.GetComponent<HurtControl>().CutsceneInfo = this;
             Cam.GetComponent<HedgeCamera>().enabled = false;
 
-            // InitialFreomPos stores the player's start and InitialPlayerPos the sword boss's
-            // start. ResetGameplay puts the player at InitialPlayerPos, and the boss resets use
-            // InitialFreomPos, so changing one means changing all uses.
-            InitialFreomPos = Player.position;
-            InitialPlayerPos = Freom_Sword01.transform.position;
+            // ResetGameplay puts the player back at InitialPlayerPos, and the boss resets use
+            // InitialFreomPos.
+            InitialPlayerPos = Player.position;
+            InitialFreomPos = Freom_Sword01.transform.position;
 
             InitialCutscene();
             firsttime = true;
