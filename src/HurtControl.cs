@@ -10,8 +10,8 @@ public class HurtControl : MonoBehaviour
 	public static bool RestartCheckpoint;
 
 	public Objects_Interaction Objects;
-	// Set by a boss fight cutscene that handles the player's death itself.
-	public MonoBehaviour CutsceneInfo;
+	// Set by a boss fight: death then plays its fail cutscene instead of the checkpoint restart.
+	public CutsceneBossFightControl CutsceneInfo;
 	public bool isDead { get; set; }
 	// Physics steps since death; the restart comes at DeadFrames.
 	public float deadCounter { get; set; }
@@ -85,6 +85,13 @@ public class HurtControl : MonoBehaviour
 	{
 		if (PlayerHealthAndStats.PlayerHP <= 0)
 			isDead = true;
+		else if (isDead && deadCounter >= DeadFrames)
+		{
+			// The fail cutscene refilled HP.
+			isDead = false;
+			deadCounter = 0;
+			Actions.Action00.CharacterAnimator.SetBool("Dead", false);
+		}
 		if (isDead && Actions.Action != 4)
 			Actions.ChangeAction(4);
 	}
@@ -96,8 +103,13 @@ public class HurtControl : MonoBehaviour
 		{
 			deadCounter++;
 			Actions.Action00.CharacterAnimator.SetBool("Dead", true);
-			if (deadCounter >= DeadFrames && CutsceneInfo == null)
-				Restart();
+			if (deadCounter == DeadFrames)
+			{
+				if (CutsceneInfo != null)
+					CutsceneBossFightControl.StartCutsceneFail = true;
+				else
+					Restart();
+			}
 			return;
 		}
 		if (Actions.Action == 4)
