@@ -43,8 +43,6 @@ static class Play
 		return t == typeof(GameObject) ? go : made ?? go.transform;
 	}
 
-	static T Add<T>(GameObject go) where T : Component { return go.GetComponent<T>() ?? go.AddComponent<T>(); }
-
 	static void Main()
 	{
 		var floor = new GameObject("Floor");
