@@ -241,7 +241,7 @@ public class CharcterAnimatorChange : MonoBehaviour {
 			if (!(BikeObjects [0].activeSelf)) 
 			{
 				BikeChangeParti.Play ();
-				BikeChangeParti.GetComponent<AudioSource> ();
+				BikeChangeParti.GetComponent<AudioSource> ().Play ();
 				for (int i = 0; i < BikeObjects.Length; i++) 
 				{
 					BikeObjects [i].SetActive (true);
@@ -258,7 +258,7 @@ public class CharcterAnimatorChange : MonoBehaviour {
 			if ((BikeObjects [0].activeSelf)) 
 			{
 				BikeChangeParti.Play ();
-				BikeChangeParti.GetComponent<AudioSource> ();
+				BikeChangeParti.GetComponent<AudioSource> ().Play ();
 				for (int i = 0; i < BikeObjects.Length; i++) 
 				{
 					BikeObjects [i].SetActive (false);

@@ -92,14 +92,14 @@ public class PowerCollectingManager : MonoBehaviour
             if (transverse > 0.5f)
             {
                 Right.Play("DpadShow", 0);
-                FetchStoreIten(3);
+                FetchStoreIten(1);
             }
             else
             if (transverse < -0.5f)
             {
                 Left.Play("DpadShow", 0);
 
-                FetchStoreIten(1);
+                FetchStoreIten(3);
             }
             if (longitudinal > 0.5f)
             {
@@ -315,7 +315,7 @@ public class PowerCollectingManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Update sends 3 for a right press and 1 for a left press. Dir 1 selects Power_Right, 3
+    /// Update sends 1 for a right press and 3 for a left press. Dir 1 selects Power_Right, 3
     /// selects Power_Left and 2 selects Power_Down; anything else, including up (0), switches to 0.
     /// </summary>
     public void FetchStoreIten(int Dir)

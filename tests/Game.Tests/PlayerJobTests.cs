@@ -66,6 +66,7 @@ namespace Game.Tests
             if (t == typeof(float) || t == typeof(bool)) return Convert.ChangeType(1, t);
             if (t == typeof(AnimationCurve)) return AnimationCurve.Constant(0, 1, 1);
             if (t == typeof(Material)) return new Material((Shader)null);
+            if (t == typeof(Gradient)) return new Gradient();
             if (t == typeof(Sprite) || t == typeof(Avatar) || t == typeof(AudioClip)) return Activator.CreateInstance(t, true);
             if (t != typeof(GameObject) && t != typeof(Transform) && t != typeof(RectTransform) && t != typeof(ParticleSystem) && t != typeof(AudioSource) && !Parts.Contains(t)) return null;
             var g = Go(name, parent);
