@@ -45,7 +45,8 @@ public class BossFightBehaviour : MonoBehaviour
             return;
         }
 
-        if (LockCameraToBoss && BossTargetObject != null)
+        // A cutscene that switches the HedgeCamera off has the camera to itself.
+        if (LockCameraToBoss && BossTargetObject != null && Cam.enabled)
         {
             HomingAttackControl.TargetObject = BossTargetObject;
             Cam.CustomDistance = true;

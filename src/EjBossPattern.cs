@@ -83,7 +83,7 @@ public class EjBossPattern : MonoBehaviour {
             }
             if (l_slow >= 0.01f)
             {
-                LookAtPlayer(LookSpeed * 0.03f);
+                LookPlayer(LookSpeed * 0.03f);
             }
             // Shake layer weight follows the remaining shake time, e.g. ShakeOnHit 0.5 gives
             // weight 0.15 that fades to 0.
@@ -279,7 +279,7 @@ public class EjBossPattern : MonoBehaviour {
         {
             for (int a = 0; a < BodyParts[i].materials.Length; a++)
             {
-                BodyParts[i].material.SetFloat("_GlowColorAmm", 15);
+                BodyParts[i].materials[a].SetFloat("_GlowColorAmm", 15);
             }
         }
         if (IsDouble && !IsFlint)

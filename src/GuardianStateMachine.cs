@@ -434,9 +434,7 @@ public class GuardianStateMachine : MonoBehaviour {
     void ForceAction(int action, bool ResetActions)
     {
         Action = action;
-        // Counter is not zeroed here, so a forced action keeps the previous elapsed count and may
-        // end early.
-        Counter += 1;
+        Counter = 0;
         TrigAction = false;
 
         if(ResetActions)

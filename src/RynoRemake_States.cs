@@ -430,7 +430,7 @@ public class RynoRemake_States : MonoBehaviour
         {
             for (int q = 0; q < Meshes[i].materials.Length; q++)
             {
-                Meshes[i].material.SetFloat("_GlowColorAmm", glowIntensity);
+                Meshes[i].materials[q].SetFloat("_GlowColorAmm", glowIntensity);
             }
         }
 
@@ -491,7 +491,7 @@ public class RynoRemake_States : MonoBehaviour
 
         else
         {
-            if(ActionIndex>=ActionList.Length-1)
+            if(ActionIndex>=ActionList.Length)
             {
                 ActionIndex = 0;
             }
