@@ -2,12 +2,17 @@ using UnityEngine;
 
 /// <summary>
 /// An enemy's physics on its Rigidbody, read and pushed by its state machine: a ground check under the enemy each
-/// physics step, the speed, and velocity changes. Gravity and air drag are the Rigidbody's own.
+/// physics step, ground drag while grounded, Gravity (applied here, not by the Rigidbody) and the speed.
 /// </summary>
 public class EnemyBhysics : MonoBehaviour {
 
 	[Header("Physics")]
 	public float MoveAccell = 1;
+	public Vector3 Gravity = new Vector3 (0, -80, 0);
+	[Range(1.0f, 10.0f)]
+	public float GroundDrag = 1.1f;
+
+	[Header("Ground Check")]
 	public float GroundCheckDistance = 1;
 	public Vector3 GroundCheckOffset;
 
@@ -17,10 +22,15 @@ public class EnemyBhysics : MonoBehaviour {
 
 	void Awake () {
 		Rigid = GetComponent<Rigidbody> ();
+		Rigid.useGravity = false;
 	}
 
 	void FixedUpdate () {
 		Grounded = Physics.Raycast (transform.position + GroundCheckOffset, -Vector3.up, GroundCheckDistance);
+		if (Grounded) {
+			ApplyGroundDrag (GroundDrag);
+		}
+		Rigid.velocity += Gravity * Time.deltaTime;
 		SpeedMagnitude = Rigid.velocity.magnitude;
 	}
 

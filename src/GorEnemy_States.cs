@@ -392,15 +392,15 @@ public class GorEnemy_States : MonoBehaviour
                 // taking the first found.
                 if (col.GetComponent<HitBoxInfo>())
                 {
-                    h = col.GetComponent<HitBoxInfo>();
+                    ApplyHitRyno(h = col.GetComponent<HitBoxInfo>());
                 }
                 else if (col.GetComponentInParent<HitBoxInfo>())
                 {
-                    h = col.GetComponentInParent<HitBoxInfo>();
+                    ApplyHitRyno(h = col.GetComponentInParent<HitBoxInfo>());
                 }
                 else if (col.GetComponentInChildren<HitBoxInfo>())
                 {
-                    h = col.GetComponentInChildren<HitBoxInfo>();
+                    ApplyHitRyno(h = col.GetComponentInChildren<HitBoxInfo>());
                 }
 
             }

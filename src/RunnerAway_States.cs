@@ -161,8 +161,8 @@ public class RunnerAway_States : MonoBehaviour
 
     private void Action02_Scare()
     {
-        // ChangeAction resets count to 0 and nothing here increments it, so this trigger does not
-        // fire from that reset.
+        // ChangeAction resets count to 0, so the trigger fires on the first fleeing step.
+        count++;
         if (count == 1)
         {
             Anim.SetTrigger("Scare");
