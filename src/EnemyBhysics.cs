@@ -2,15 +2,15 @@ using UnityEngine;
 
 /// <summary>
 /// An enemy's physics on its Rigidbody, read and pushed by its state machine: a ground check under the enemy each
-/// physics step, ground drag while grounded, Gravity (applied here, not by the Rigidbody) and the speed.
+/// physics step, GroundDrag while grounded, Gravity on top of the Rigidbody's own, and the speed.
 /// </summary>
 public class EnemyBhysics : MonoBehaviour {
 
 	[Header("Physics")]
 	public float MoveAccell = 1;
-	public Vector3 Gravity = new Vector3 (0, -80, 0);
+	public Vector3 Gravity;
 	[Range(1.0f, 10.0f)]
-	public float GroundDrag = 1.1f;
+	public float GroundDrag = 1;
 
 	[Header("Ground Check")]
 	public float GroundCheckDistance = 1;
@@ -22,7 +22,6 @@ public class EnemyBhysics : MonoBehaviour {
 
 	void Awake () {
 		Rigid = GetComponent<Rigidbody> ();
-		Rigid.useGravity = false;
 	}
 
 	void FixedUpdate () {
