@@ -126,8 +126,9 @@ public class BlasterWheeler_StateMachine : MonoBehaviour
 
 	void Action_n02_HurtFly()
 	{
-		// Leaves the launched state on landing.
-		if (Physics.Grounded && Physics.Rigid.velocity.y <= 0)
+		// Leaves the launched state once the animator reports Action 1, which the animator itself
+		// must set.
+		if (Anim.GetInteger("Action") == 1)
 		{
 			Anim.SetInteger("Action", 0);
 			ChangeAction(0);

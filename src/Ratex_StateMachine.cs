@@ -83,8 +83,8 @@ public class Ratex_StateMachine : MonoBehaviour
 
 	private void Action_n02_HurtFly()
 	{
-		// The knocked state lasts until the enemy lands.
-		if (this.Physics.Grounded && this.Physics.Rigid.velocity.y <= 0f)
+		// The knocked state lasts until the animator's Action integer reads 1.
+		if (this.Anim.GetInteger("Action") == 1)
 		{
 			this.Anim.SetInteger("Action", 0);
 			this.ChangeAction(0);

@@ -182,8 +182,8 @@ public class Trilder_StateMachine : MonoBehaviour {
     //##################################################################################
     void Action_n02_HurtFly()
     {
-        // The hurt-fly state ends on landing, not on a timer.
-        if (Physics.Grounded && Physics.Rigid.velocity.y <= 0)
+        // The hurt-fly state ends when the animator writes Action back to 1, not on a timer.
+        if (Anim.GetInteger("Action") == 1)
         {
             //Reset animation action
             Anim.SetInteger("Action",0);

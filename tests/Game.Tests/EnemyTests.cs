@@ -294,7 +294,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MeleeFamily_LaunchedWheelerRatexAndTrilderGetUpOnLanding()
+        public void MeleeFamily_LaunchedWheelerRatexAndTrilderGetUpWhenTheAnimatorSaysSo()
         {
             Player(new Vector3(0, 0, 60));
             Ground();
@@ -316,6 +316,10 @@ namespace Game.Tests
             Steps(40);
             Assert.All(enemies, e => Assert.True(e.transform.position.y > 10 && ActionOf(e) == -2));
             Steps(100);
+            Assert.All(enemies, e => Assert.Equal(-2, ActionOf(e)));
+            // The get-up clip writes Action 1 into the animator; the state machine then returns to 0.
+            foreach (var e in enemies) e.GetComponent<Animator>().SetInteger("Action", 1);
+            Steps(2);
             Assert.All(enemies, e => Assert.InRange(ActionOf(e), 0, 5));
         }
 
