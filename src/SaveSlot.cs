@@ -370,10 +370,6 @@ public class SaveSlot : MonoBehaviour
             Inputed = false;
         }
 
-        // Slot is copied before the wrap below. For one frame after stepping past an end it can
-        // hold -1 or Slots.Length; the next frame brings it back in range.
-        Slot = Index;
-
         if (padc)
         {
             // Wraps around: down from the last slot goes to 0, and up from 0 goes to the last
@@ -393,6 +389,7 @@ public class SaveSlot : MonoBehaviour
             Slots[Index].GetComponent<Animator>().SetTrigger("Highlighted");
 
         }
+        Slot = Index;
 
         // The heavy attack button opens the delete prompt for the highlighted slot, with No
         // preselected.
@@ -523,6 +520,7 @@ public class SaveSlot : MonoBehaviour
         }
         // Stores the slot that was just picked, whether it was new or already in use.
         PlayerPrefs.SetInt("LastSlotUsed", Index);
+        PlayTime.StartLocalTime(true);
     }
 
     string GetDificultyText(int dificulty)

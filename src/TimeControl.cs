@@ -119,6 +119,7 @@ public class TimeControl : MonoBehaviour
     void OnDestroy()
     {
         PlayTime.StartInStageTime(false);
+        SaveOverAllTime();
     }
 
 }
