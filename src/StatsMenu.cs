@@ -266,9 +266,9 @@ public class StatsMenu : MonoBehaviour {
         float cg_c = 0;
         float cd_c = 0;
 
-        // These fixed numbers (22 stages, 70 medals, 4 tours, 106 art) do not follow the inspector
+        // These fixed numbers (23 stages, 74 medals, 4 tours, 106 art) do not follow the inspector
         // fields, so changes there must be copied here.
-        for (int i = 0; i < 22; i++) {
+        for (int i = 0; i < 23; i++) {
             if (i < speedMedG.Length) {
                 if (speedMedG[i])
                     sg_c++;
@@ -282,7 +282,7 @@ public class StatsMenu : MonoBehaviour {
             }
         }
 
-        int totalmedals = 70;
+        int totalmedals = 74;
         float medalcomplete = (sg_c + sd_c + cd_c + cg_c) / totalmedals;
 
         float stagecompl = 1;

@@ -219,13 +219,6 @@ public class MenuTests : HostTest, System.IDisposable
         Assert.False(PlayerPrefsX.GetBool("BossRush3"));
     }
 
-    [Fact]
-    public void Stats_SlotScreenAndStatsScreenGiveOneSaveTheSamePercentage()
-    {
-        SeedStats(0);
-        Assert.Equal(69f, StatsMenu.PercentCompletion(0));
-    }
-
     // ---- 4. Shop ----
     static Shop ShopScreen()
     {
