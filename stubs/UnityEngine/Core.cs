@@ -54,7 +54,10 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(go)) found.Add(go);
                 found.AddRange(go.components.Where(type.IsInstanceOfType));
             }
-            return found.ToArray();
+            // Typed as asked, so `FindObjectsOfType(typeof(T)) as T[]` works as in Unity.
+            var typed = (Object[])Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), found.Count);
+            found.CopyTo(typed);
+            return typed;
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original, null, null, null, true); }
