@@ -13,6 +13,176 @@ namespace Game.Tests
     {
         static T On<T>(GameObject go) where T : Component { return go.GetComponent<T>() ?? go.AddComponent<T>(); }
 
+        static readonly string[] Tiers = { "QualityLevel", "FullScreen", "Resolution", "TexRes", "Aniso", "ShadowQ", "ShadowRes", "Sync", "Draw", "AA", "AO", "SS" };
+        static int Pref(string name, int slot) { return PlayerPrefs.GetInt(name + "Tier" + slot, -1); }
+
+        // The graphics panel as the scene has it: inactive, its labels and profile wired.
+        static GraphicsMenu GraphicsPanel(GameObject options, bool loadOnly = false)
+        {
+            var go = new GameObject("Graphics");
+            go.SetActive(false);
+            var g = go.AddComponent<GraphicsMenu>();
+            foreach (var f in typeof(GraphicsMenu).GetFields().Where(f => f.FieldType == typeof(UnityEngine.UI.Text)))
+                f.SetValue(g, new GameObject(f.Name).AddComponent<UnityEngine.UI.Text>());
+            g.Profile = ScriptableObject.CreateInstance<PostProcessingProfile>();
+            g.OptionsMenu = options; g.SaveLoadOnly = loadOnly;
+            return g;
+        }
+
+        // ---- job 1: graphics options menu ----
+        [Fact]
+        public void GraphicsMenu_OpensOnTheSlotStepsPresetsAndGoesBack()
+        {
+            SaveSlot.Slot = 1;
+            int[] med = { 1, 1, 4, 2, 0, 2, 1, 0, 0, 2, 1, 0 };
+            for (int i = 0; i < Tiers.Length; i++) PlayerPrefs.SetInt(Tiers[i] + "Tier1", med[i]);
+            var options = Make<OptionsMenuNew>("Options");
+            var g = GraphicsPanel(options.gameObject);
+            options.GraphicsMenu = g.gameObject;
+            options.GoToGraphics();
+            Host.Step();
+            Assert.False(options.gameObject.activeSelf);
+            Assert.False(Screen.fullScreen); Assert.Equal(1280, Screen.width); Assert.Equal(720, Screen.height);
+            Assert.Equal(1, QualitySettings.masterTextureLimit);
+            Assert.Equal(ShadowResolution.Medium, QualitySettings.shadowResolution);
+            Assert.True(g.Profile.antialiasing.enabled);
+            Assert.Equal(AntialiasingModel.FxaaPreset.Default, g.Profile.antialiasing.settings.fxaaSettings.preset);
+            Assert.Equal(AmbientOcclusionModel.SampleCount.Low, g.Profile.ambientOcclusion.settings.sampleCount);
+            Assert.False(g.Profile.screenSpaceReflection.enabled);
+            Assert.Equal(new[] { "< [MED] >", "< [OFF] >", "< [1280x720] >", "< [FULL] >", "< [NORMAL FXAA] >" },
+                new[] { g.QualityLevel.text, g.FullScreen.text, g.Resolution.text, g.TexRes.text, g.AA.text });
+
+            var p = Rewired.ReInput.players.GetPlayer(0);
+            g.MenuOption = 0;
+            p.SetAxis("LeftAnalogX", -0.9f);
+            Host.Step();
+            Assert.Equal(2, QualitySettings.masterTextureLimit);
+            Assert.Equal(ShadowResolution.Low, QualitySettings.shadowResolution);
+            Assert.False(g.Profile.antialiasing.enabled); Assert.False(g.Profile.ambientOcclusion.enabled);
+            Assert.Equal(new[] { 0, 1, 4, 1, 0, 0, 0 }, new[] { "QualityLevel", "FullScreen", "Resolution", "TexRes", "ShadowRes", "AA", "AO" }.Select(n => Pref(n, 1)));
+            Assert.Equal(new[] { "< [LOW] >", "< [MEDIUM] >", "< [OFF] >" }, new[] { g.QualityLevel.text, g.TexRes.text, g.AA.text });
+            Assert.Equal(g.QualityDescription, g.Description.text); Assert.Equal(g.QualityDescription, g.Description2.text);
+            Host.Step();
+            Assert.Equal("< [LOW] >", g.QualityLevel.text);
+
+            p.SetAxis("LeftAnalogX", 0f);
+            Host.Step();
+            g.MenuOption = 9;
+            p.SetAxis("LeftAnalogX", 0.9f);
+            Host.Step();
+            Assert.Equal("< [LOW FXAA] >", g.AA.text);
+            Assert.Equal("< [CUSTOM] >", g.QualityLevel.text);
+            Assert.Equal(0, Pref("AA", 1));
+
+            p.SetButton("JesterDash", true);
+            Host.Step();
+            Assert.False(g.gameObject.activeSelf); Assert.True(options.gameObject.activeSelf);
+            options.GoToGraphics();
+            Assert.Equal("< [OFF] >", g.AA.text);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void GraphicsMenu_StickDeadZoneAndPresetWrapApplyNothing()
+        {
+            SaveSlot.Slot = 1;
+            int[] low = { 0, 1, 4, 1, 0, 2, 0, 0, 0, 0, 0, 0 };
+            for (int i = 0; i < Tiers.Length; i++) PlayerPrefs.SetInt(Tiers[i] + "Tier1", low[i]);
+            var g = GraphicsPanel(new GameObject("Options"));
+            g.gameObject.SetActive(true);
+            Host.Step();
+            var p = Rewired.ReInput.players.GetPlayer(0);
+            p.SetAxis("LeftAnalogX", -0.5f);
+            Host.Step();
+            Assert.Equal("< [LOW] >", g.QualityLevel.text);
+            p.SetAxis("LeftAnalogX", -0.9f);
+            QualitySettings.masterTextureLimit = 3;
+            Host.Step();
+            Assert.Equal("< [CUSTOM] >", g.QualityLevel.text);
+            Assert.Equal(3, QualitySettings.masterTextureLimit);
+            Assert.Equal(0, Pref("QualityLevel", 1));
+        }
+
+        [Fact]
+        public void GraphicsMenu_HighAndUltraPresetsApplyFullTextures()
+        {
+            SaveSlot.Slot = 1;
+            int[] med = { 1, 1, 4, 2, 0, 2, 1, 0, 0, 2, 1, 0 };
+            for (int i = 0; i < Tiers.Length; i++) PlayerPrefs.SetInt(Tiers[i] + "Tier1", med[i]);
+            var g = GraphicsPanel(new GameObject("Options"));
+            g.gameObject.SetActive(true);
+            Host.Step();
+            var p = Rewired.ReInput.players.GetPlayer(0);
+            for (int tier = 2; tier <= 3; tier++)
+            {
+                p.SetAxis("LeftAnalogX", 0.9f);
+                Host.Step();
+                p.SetAxis("LeftAnalogX", 0f);
+                Host.Step();
+                Assert.Equal(0, QualitySettings.masterTextureLimit);
+                Assert.Equal(tier, Pref("QualityLevel", 1));
+                Assert.Equal(3, Pref("TexRes", 1));
+                Assert.Equal(g.QualityLevelText[tier], g.QualityLevel.text);
+            }
+            Assert.Equal(AntialiasingModel.FxaaPreset.ExtremeQuality, g.Profile.antialiasing.settings.fxaaSettings.preset);
+            Assert.True(g.Profile.screenSpaceReflection.enabled);
+            Assert.Empty(Host.Errors);
+        }
+
+        // ---- job 2: graphics restore for a save slot ----
+        [Fact]
+        public void LoadGraphics_SeedsAMissingSlotOnceAndTheMenuAppliesIt()
+        {
+            SaveSlot.Slot = 2;
+            Screen.fullScreen = false;
+            Make<LoadGraphics>("load");
+            Host.Step();
+            Assert.Equal(new[] { 2, 1, 7, 3, 1, 2, 2, 0, 0, 3, 2, 0 }, Tiers.Select(n => Pref(n, 2)));
+            PlayerPrefs.SetInt("AATier2", 0);
+            Make<LoadGraphics>("again");
+            Host.Step();
+            Assert.Equal(0, Pref("AA", 2));
+
+            PlayerPrefs.SetInt("GraphFirst", 1);
+            var g = GraphicsPanel(new GameObject("Options"), true);
+            g.gameObject.SetActive(true);
+            Host.Step();
+            Assert.Equal(1920, Screen.width); Assert.False(Screen.fullScreen);
+            Assert.Equal(0, QualitySettings.masterTextureLimit);
+            Assert.False(g.enabled);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void GraphicsMenu_FirstLaunchSeedsEverySlotAndDisablesItself()
+        {
+            SaveSlot.Slot = 0;
+            var g = GraphicsPanel(new GameObject("Options"), true);
+            g.gameObject.SetActive(true);
+            Host.Step();
+            Assert.Equal(1, PlayerPrefs.GetInt("GraphFirst"));
+            Assert.True(Screen.fullScreen); Assert.Equal(1920, Screen.width);
+            Assert.Equal(0, QualitySettings.masterTextureLimit);
+            Assert.Equal(AntialiasingModel.FxaaPreset.Quality, g.Profile.antialiasing.settings.fxaaSettings.preset);
+            Assert.Equal(AmbientOcclusionModel.SampleCount.Medium, g.Profile.ambientOcclusion.settings.sampleCount);
+            for (int slot = 0; slot < 23; slot++)
+                Assert.Equal(new[] { 2, 0, 7, 3, 1, 2, 2, 0, 0, 3, 2, 0 }, Tiers.Select(n => Pref(n, slot)));
+            Assert.False(g.enabled);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void GraphicsMenu_ResolutionTiers9To11SetTheirLabelledSize()
+        {
+            var g = GraphicsPanel(new GameObject("Options"));
+            foreach (var tier in new[] { 9, 10, 11 })
+            {
+                g.ResolutionTier = tier;
+                g.ApplyGraphics();
+                Assert.Equal(g.ResolutionText[tier], "< [" + Screen.width + "x" + Screen.height + "] >");
+            }
+        }
+
         // ---- job 3: quality-level render switch ----
         [Fact]
         public void QualitySets_Level6RendersForwardWithReplacementAndLevel1GoesBackToDeferredProfile()
@@ -88,6 +258,26 @@ namespace Game.Tests
             for (int i = 1; i <= 65; i++) { Host.Step(); seen[i] = segi.updateGI; }
             Assert.Same(sun, segi.sun); Assert.Equal(Color.red, segi.skyColor); Assert.True(segi.sphericalSkylight);
             Assert.Equal(new[] { 4, 65 }, Enumerable.Range(1, 65).Where(i => seen[i]).ToArray());
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void TowerFog_TintAlphaFollowsPlayerAltitude()
+        {
+            var player = Make<PlayerBhysics>("Player", p => { p.gameObject.AddComponent<Rigidbody>(); p.enabled = false; });
+            player.transform.position = new Vector3(0f, 25f, 0f);
+            var mat = new Material(Shader.Find("Fog"));
+            mat.SetColor("_TintColor", new Color(1f, 1f, 1f, 0.5f));
+            Make<TowerFog>("fog", x =>
+            {
+                x.Fog = x.gameObject.AddComponent<MeshRenderer>(); x.Fog.sharedMaterial = mat;
+                x.AltitudeTransparency = AnimationCurve.Linear(0f, 1f, 100f, 0f);
+            });
+            Host.Step();
+            Assert.Equal(new Color(1f, 1f, 1f, 0.75f), mat.GetColor("_TintColor"));
+            player.transform.position = new Vector3(0f, 150f, 0f);
+            Host.Step();
+            Assert.Equal(new Color(1f, 1f, 1f, 0f), mat.GetColor("_TintColor"));
             Assert.Empty(Host.Errors);
         }
 
