@@ -54,7 +54,7 @@ public class GraphicsMenu : MonoBehaviour {
 	public string [] ResolutionText = new string[] {"< [640x360] >", "< [896x504] >", "< [1024x576] >", "< [1152x648] >", "< [1280x720] >", "< [1366x768] >", "< [1600x900] >", "< [1920x1080] >", "< [2560x1440] >", "< [3200x1800] >", "< [3840x2160] >", "< [4096x2304] >"};
 	public string ResolutionDescription = "Change the game’s resolution, keep in mind that the lower the resolution the better the performance. You can get away with higher settings if you lower the resolution.";
 	public int TexResTier { get; set; }
-	public string [] TextText = new string[] {"< [BAD] >", "< [MEDIUM] >", "< [FULL] >", "< [MAX] >"};
+	public string [] TextText = new string[] {"< [BAD] >", "< [MEDIUM] >", "< [HIGH] >", "< [FULL] >"};
 	public string TexDescription = "Change the texture resolution, on full it will use the highest resolution version of that texture, any other setting will lower the size of all textures.";
 	public int AnisoTier { get; set; }
 	public string [] AnisoText = new string[] {"< [OFF] >", "< [ON] >"};

@@ -49,7 +49,7 @@ namespace Game.Tests
             Assert.Equal(AntialiasingModel.FxaaPreset.Default, g.Profile.antialiasing.settings.fxaaSettings.preset);
             Assert.Equal(AmbientOcclusionModel.SampleCount.Low, g.Profile.ambientOcclusion.settings.sampleCount);
             Assert.False(g.Profile.screenSpaceReflection.enabled);
-            Assert.Equal(new[] { "< [MED] >", "< [OFF] >", "< [1280x720] >", "< [FULL] >", "< [NORMAL FXAA] >" },
+            Assert.Equal(new[] { "< [MED] >", "< [OFF] >", "< [1280x720] >", "< [HIGH] >", "< [NORMAL FXAA] >" },
                 new[] { g.QualityLevel.text, g.FullScreen.text, g.Resolution.text, g.TexRes.text, g.AA.text });
 
             var p = Rewired.ReInput.players.GetPlayer(0);
