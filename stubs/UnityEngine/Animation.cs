@@ -28,7 +28,6 @@ namespace UnityEngine
         // Stand-in: a clip of the given length in seconds.
         public AnimationClip(string name, float length) { this.name = name; this.length = length; }
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
         public bool isLooping { get; set; }
     }
 
@@ -37,46 +36,28 @@ namespace UnityEngine
         internal AnimationClip m_Clip;
         internal float m_Weight;
         public AnimationClip clip { get { return m_Clip; } }
-        public float weight { get { return m_Weight; } }
     }
 
     public struct AnimatorStateInfo
     {
-        internal int m_FullPath, m_Name, m_Tag, m_Loop;
+        internal int m_FullPath, m_Name, m_Loop;
         internal float m_NormalizedTime, m_Length, m_Speed, m_SpeedMultiplier;
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_FullPath || h == m_Name; }
-        public bool IsTag(string tag) { return Animator.StringToHash(tag) == m_Tag; }
         public int fullPathHash { get { return m_FullPath; } }
-        public int nameHash { get { return m_FullPath; } }
         public int shortNameHash { get { return m_Name; } }
-        public int tagHash { get { return m_Tag; } }
         public float normalizedTime { get { return m_NormalizedTime; } }
-        public float length { get { return m_Length; } }
         public float speed { get { return m_Speed; } }
-        public float speedMultiplier { get { return m_SpeedMultiplier; } }
         public bool loop { get { return m_Loop != 0; } }
     }
 
     public class Avatar : Object
     {
-        public bool isValid { get { return true; } }
-        public bool isHuman { get; set; } = true;
     }
 
     public class AvatarMask : Object
     {
         readonly List<string> paths = new List<string>();
         readonly List<bool> actives = new List<bool>();
-        public int transformCount { get { return paths.Count; } set { while (paths.Count > value) { paths.RemoveAt(paths.Count - 1); actives.RemoveAt(actives.Count - 1); } while (paths.Count < value) { paths.Add(""); actives.Add(true); } } }
-        public string GetTransformPath(int index) { return paths[index]; }
-        public bool GetTransformActive(int index) { return actives[index]; }
-        public void SetTransformPath(int index, string path) { paths[index] = path; }
-        public void SetTransformActive(int index, bool value) { actives[index] = value; }
-        public void AddTransformPath(Transform transform) { AddTransformPath(transform, true); }
-        public void AddTransformPath(Transform transform, bool recursive)
-        {
-            foreach (var p in Paths(transform, recursive)) if (!paths.Contains(p)) { paths.Add(p); actives.Add(true); }
-        }
         public void RemoveTransformPath(Transform transform) { RemoveTransformPath(transform, true); }
         public void RemoveTransformPath(Transform transform, bool recursive)
         {
@@ -109,24 +90,11 @@ namespace UnityEngine
         }
     }
 
-    public class RuntimeAnimatorController : Object
-    {
-        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
-    }
-
     public class ScriptableObject : Object
     {
         public ScriptableObject() { }
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
         public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
-        public static ScriptableObject CreateInstance(string className)
-        {
-            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
-                foreach (var t in asm.GetTypes())
-                    if (t.Name == className && typeof(ScriptableObject).IsAssignableFrom(t)) return CreateInstance(t);
-            return null;
-        }
-        public void SetDirty() { }
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -134,10 +102,6 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
-        public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }
 
 
@@ -170,14 +134,6 @@ namespace UnityEngine
 
         public bool logWarnings = true;
         public Avatar avatar;
-        public RuntimeAnimatorController runtimeAnimatorController;
-        public bool applyRootMotion;
-        public bool fireEvents = true;
-        public bool keepAnimatorControllerStateOnDisable;
-        public float playbackTime;
-        public bool hasBoundPlayables { get { return true; } }
-        public bool isInitialized { get { return true; } }
-        public bool isHuman { get { return avatar != null && avatar.isHuman; } }
 
         // ---- hashing ----
         static readonly Dictionary<int, string> names = new Dictionary<int, string>();
@@ -206,15 +162,6 @@ namespace UnityEngine
             order.Add(p);
             return p.p;
         }
-        // Stand-in: declares a parameter with its default value (also its current value; Rebind goes back to it).
-        public AnimatorControllerParameter DeclareParameter(string name, AnimatorControllerParameterType type, float defaultValue)
-        {
-            var d = DeclareParameter(name, type);
-            d.defaultFloat = defaultValue; d.defaultInt = (int)defaultValue; d.defaultBool = defaultValue != 0f;
-            var p = Find(StringToHash(name));
-            p.f = d.defaultFloat; p.i = d.defaultInt; p.b = type == AnimatorControllerParameterType.Bool && d.defaultBool;
-            return d;
-        }
 
         public AnimatorControllerParameter[] parameters
         {
@@ -230,7 +177,6 @@ namespace UnityEngine
             }
         }
         public int parameterCount { get { return order.Count; } }
-        public AnimatorControllerParameter GetParameter(int index) { return parameters[index]; }
 
         static bool BoolLike(AnimatorControllerParameterType t) { return t == AnimatorControllerParameterType.Bool || t == AnimatorControllerParameterType.Trigger; }
         static bool Fits(AnimatorControllerParameterType have, AnimatorControllerParameterType want) { return have == want || (BoolLike(have) && BoolLike(want)); }
@@ -268,16 +214,12 @@ namespace UnityEngine
         public void ResetTrigger(int id) { var p = ForSet(id, AnimatorControllerParameterType.Trigger); if (p != null) p.b = false; }
         public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
         public void SetFloat(int id, float value) { var p = ForSet(id, AnimatorControllerParameterType.Float); if (p != null) p.f = value; }
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
-        public void SetFloat(int id, float value, float dampTime, float deltaTime) { SetFloat(id, value); }
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { var p = ForGet(id, AnimatorControllerParameterType.Float); return p != null ? p.f : 0f; }
         public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
         public void SetInteger(int id, int value) { var p = ForSet(id, AnimatorControllerParameterType.Int); if (p != null) p.i = value; }
         public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
         public int GetInteger(int id) { var p = ForGet(id, AnimatorControllerParameterType.Int); return p != null ? p.i : 0; }
-        public bool IsParameterControlledByCurve(string name) { return false; }
-        public bool IsParameterControlledByCurve(int id) { return false; }
 
         // ---- layers ----
         static List<Layer> NewLayers(int count)
@@ -297,12 +239,9 @@ namespace UnityEngine
                 if (ValidLayer(li) && layers[li].defaultState < 0) { layers[li].defaultState = s; Enter(li, s, 0f, false); }
             }
         }
-        // Stand-in: renames one layer.
-        public void SetLayerName(int layerIndex, string name) { if (ValidLayer(layerIndex)) layers[layerIndex].name = name; }
         bool ValidLayer(int i) { return i >= 0 && i < layers.Count; }
         public int layerCount { get { return layers.Count; } }
         public string GetLayerName(int layerIndex) { return ValidLayer(layerIndex) ? layers[layerIndex].name : null; }
-        public int GetLayerIndex(string layerName) { for (int k = 0; k < layers.Count; k++) if (layers[k].name == layerName) return k; return -1; }
         public float GetLayerWeight(int layerIndex) { return ValidLayer(layerIndex) ? layers[layerIndex].weight : 0f; }
         public void SetLayerWeight(int layerIndex, float weight)
         {
@@ -335,17 +274,6 @@ namespace UnityEngine
             int s = FindState(StringToHash(stateName), layer);
             if (s < 0) { DeclareState(stateName, 0f, layer); s = FindState(StringToHash(stateName), layer); }
             states[s].behaviours.Add(behaviour);
-        }
-        public T GetBehaviour<T>() where T : StateMachineBehaviour
-        {
-            foreach (var s in states) foreach (var b in s.behaviours) if (b is T) return (T)b;
-            return null;
-        }
-        public T[] GetBehaviours<T>() where T : StateMachineBehaviour
-        {
-            var list = new List<T>();
-            foreach (var s in states) foreach (var b in s.behaviours) if (b is T) list.Add((T)b);
-            return list.ToArray();
         }
 
         string ShortName(string stateName, int layer)
@@ -427,18 +355,9 @@ namespace UnityEngine
         public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
         public void Play(string stateName, int layer, float normalizedTime) { PlayAt(StringToHash(stateName), stateName, layer, normalizedTime, false); }
         public void Play(int stateNameHash) { Play(stateNameHash, -1, float.NegativeInfinity); }
-        public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, float.NegativeInfinity); }
         public void Play(int stateNameHash, int layer, float normalizedTime) { PlayAt(stateNameHash, null, layer, normalizedTime, false); }
-        public void PlayInFixedTime(string stateName) { PlayInFixedTime(stateName, -1, float.NegativeInfinity); }
-        public void PlayInFixedTime(string stateName, int layer) { PlayInFixedTime(stateName, layer, float.NegativeInfinity); }
         public void PlayInFixedTime(string stateName, int layer, float fixedTime) { PlayAt(StringToHash(stateName), stateName, layer, fixedTime, true); }
-        public void PlayInFixedTime(int stateNameHash) { PlayInFixedTime(stateNameHash, -1, float.NegativeInfinity); }
-        public void PlayInFixedTime(int stateNameHash, int layer) { PlayInFixedTime(stateNameHash, layer, float.NegativeInfinity); }
         public void PlayInFixedTime(int stateNameHash, int layer, float fixedTime) { PlayAt(stateNameHash, null, layer, fixedTime, true); }
-        public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) { Play(stateName, layer, normalizedTime); }
-        public void CrossFade(int stateHashName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) { Play(stateHashName, layer, normalizedTime); }
-        public void CrossFadeInFixedTime(string stateName, float transitionDuration, int layer = -1, float fixedTime = 0f) { PlayInFixedTime(stateName, layer, fixedTime); }
-        public void CrossFadeInFixedTime(int stateHashName, float transitionDuration, int layer = -1, float fixedTime = 0f) { PlayInFixedTime(stateHashName, layer, fixedTime); }
 
         AnimatorStateInfo Info(Layer l)
         {
@@ -452,8 +371,6 @@ namespace UnityEngine
             };
         }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return ValidLayer(layerIndex) ? Info(layers[layerIndex]) : new AnimatorStateInfo(); }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-        public bool IsInTransition(int layerIndex) { return false; }
         // One clip info when the current state was declared with a clip, else none.
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
@@ -462,9 +379,6 @@ namespace UnityEngine
             if (l.state < 0 || states[l.state].clip == null) return new AnimatorClipInfo[0];
             return new[] { new AnimatorClipInfo { m_Clip = states[l.state].clip, m_Weight = 1f } };
         }
-        public int GetCurrentAnimatorClipInfoCount(int layerIndex) { return GetCurrentAnimatorClipInfo(layerIndex).Length; }
-        public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) { return new AnimatorClipInfo[0]; }
-        public bool HasState(int layerIndex, int stateID) { return FindState(stateID, layerIndex) >= 0; }
 
         public float speed
         {
@@ -488,10 +402,6 @@ namespace UnityEngine
         // Stand-in: how many times Rebind was called.
         public int RebindCount;
         public void StopPlayback() { }
-        public void StartPlayback() { }
-        public void StartRecording(int frameCount) { }
-        public void StopRecording() { }
         public void Update(float deltaTime) { }
-        public void WriteDefaultValues() { }
     }
 }
