@@ -11,35 +11,34 @@ namespace UnityEngine
     public enum AnisotropicFiltering { Disable = 0, Enable = 1, ForceEnable = 2 }
     public enum ShadowQuality { Disable = 0, HardOnly = 1, All = 2 }
     public enum ShadowResolution { Low = 0, Medium = 1, High = 2, VeryHigh = 3 }
-    public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
-    [Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+    public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredShading = 3 }
+    [Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
     [Flags]
     public enum HideFlags
     {
-        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
+        None = 0,
+        DontSave = 52
     }
     public enum Space { World = 0, Self = 1 }
     public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
+    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, Windowed = 3 }
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-        FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezeRotation = 112
     }
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
-    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum CollisionDetectionMode { Discrete = 0 }
+    public enum RigidbodyInterpolation { None = 0 }
+    public enum CursorLockMode { None = 0, Locked = 1 }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2 }
 
     // ---- attributes ----
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public abstract class PropertyAttribute : Attribute
     {
-        public int order { get; set; }
         protected PropertyAttribute() { }
     }
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
@@ -48,44 +47,12 @@ namespace UnityEngine
     public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
-    public class SpaceAttribute : PropertyAttribute { public readonly float height; public SpaceAttribute() { height = 8f; } public SpaceAttribute(float height) { this.height = height; } }
-    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-    public class TextAreaAttribute : PropertyAttribute
-    {
-        public readonly int minLines, maxLines;
-        public TextAreaAttribute() { minLines = 3; maxLines = 3; }
-        public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
-    }
-    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-    public sealed class MultilineAttribute : PropertyAttribute { public readonly int lines; public MultilineAttribute() { lines = 3; } public MultilineAttribute(int lines) { this.lines = lines; } }
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = false)]
     public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = false)]
-    public sealed class ExecuteAlways : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = false)]
-    public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = false)]
-    public sealed class AddComponentMenu : Attribute
-    {
-        public readonly string componentMenu; public readonly int componentOrder;
-        public AddComponentMenu(string menuName) { componentMenu = menuName; }
-        public AddComponentMenu(string menuName, int order) { componentMenu = menuName; componentOrder = order; }
-    }
-    [AttributeUsage(AttributeTargets.Method, Inherited = true, AllowMultiple = true)]
-    public sealed class ContextMenu : Attribute
-    {
-        public readonly string menuItem;
-        public ContextMenu(string itemName) { menuItem = itemName; }
-        public ContextMenu(string itemName, bool isValidateFunction) { menuItem = itemName; }
-    }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class ImageEffectOpaque : Attribute { }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class ImageEffectTransformsToLDR : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ImageEffectAllowedInSceneView : Attribute { }
 
     // ---- Screen ----
     public struct Resolution
@@ -101,7 +68,6 @@ namespace UnityEngine
         static Screen() { StandIn.Host.OnReset += Reset; }
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        public static float dpi { get { return 96f; } }
         static bool full = true;
         static FullScreenMode mode = FullScreenMode.FullScreenWindow;
         public static bool fullScreen
@@ -109,33 +75,14 @@ namespace UnityEngine
             get { return full; }
             set { full = value; mode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; }
         }
-        public static FullScreenMode fullScreenMode
-        {
-            get { return mode; }
-            set { mode = value; full = value != FullScreenMode.Windowed; }
-        }
         // Stand-in: the monitor's (desktop) resolution; SetResolution does not change it.
         public static Resolution currentResolution { get; set; } = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
-        public static Resolution[] resolutions
-        {
-            get
-            {
-                int[,] sizes = { { 640, 360 }, { 1024, 576 }, { 1280, 720 }, { 1366, 768 }, { 1600, 900 }, { 1920, 1080 } };
-                var list = new Resolution[sizes.GetLength(0)];
-                for (int i = 0; i < list.Length; i++) list[i] = new Resolution { width = sizes[i, 0], height = sizes[i, 1], refreshRate = 60 };
-                return list;
-            }
-        }
         // Stand-in: how many times SetResolution was called.
         public static int SetResolutionCount;
         public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen, 0); }
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
         {
             Screen.width = width; Screen.height = height; fullScreen = fullscreen; SetResolutionCount++;
-        }
-        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode, int preferredRefreshRate = 0)
-        {
-            Screen.width = width; Screen.height = height; fullScreenMode = fullscreenMode; SetResolutionCount++;
         }
         // Stand-in: back to 1920x1080 fullscreen (also done by StandIn.Host.Reset).
         public static void Reset()
@@ -158,8 +105,6 @@ namespace UnityEngine
         {
             level = Math.Max(0, Math.Min(index, names.Length - 1));
         }
-        public static void IncreaseLevel(bool applyExpensiveChanges = false) { SetQualityLevel(level + 1, applyExpensiveChanges); }
-        public static void DecreaseLevel(bool applyExpensiveChanges = false) { SetQualityLevel(level - 1, applyExpensiveChanges); }
         public static AnisotropicFiltering anisotropicFiltering = AnisotropicFiltering.Enable;
         public static float lodBias = 1f;
         public static int maximumLODLevel;
@@ -194,12 +139,6 @@ namespace UnityEngine
     {
         public static string deviceModel { get; set; } = "StandIn PC";
         public static string deviceName { get; set; } = Environment.MachineName;
-        public static string deviceUniqueIdentifier { get; set; } = "standin-device";
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
-        public static int systemMemorySize { get; set; } = 16384;
-        public static string graphicsDeviceName { get; set; } = "StandIn GPU";
-        public static int graphicsMemorySize { get; set; } = 4096;
     }
 
     // ---- Application ----
@@ -213,30 +152,17 @@ namespace UnityEngine
             string p = Environment.GetEnvironmentVariable("STANDIN_DATA_PATH");
             return string.IsNullOrEmpty(p) ? Path.Combine(Path.GetTempPath(), "standin-data") : p;
         }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isFocused { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
-        public static string version { get; set; } = "1.0";
-        public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "DefaultCompany";
-        public static string unityVersion { get { return "2018.4.0f1"; } }
         // Stand-in: Quit only records that it was asked for.
         public static bool QuitCalled;
         public static int QuitCount;
         public static void Quit() { QuitCalled = true; QuitCount++; }
-        public static void Quit(int exitCode) { Quit(); }
         // Stand-in: OpenURL only records the last address.
         public static string LastOpenedURL;
-        public static void OpenURL(string url) { LastOpenedURL = url; }
     }
 
     // ---- PlayerPrefs ----
-    public class PlayerPrefsException : Exception { public PlayerPrefsException(string error) : base(error) { } }
 
     public static class PlayerPrefs
     {
@@ -244,9 +170,6 @@ namespace UnityEngine
         static readonly object gate = new object();
         static Dictionary<string, object> cache;
         static string cacheFolder;
-
-        // Stand-in: the file the values are saved to.
-        public static string FilePath { get { return Path.Combine(Application.persistentDataPath, FileName); } }
 
         // Loaded on first use, and again when Application.persistentDataPath names another folder (STANDIN_DATA_PATH changed).
         static Dictionary<string, object> Values
@@ -330,9 +253,7 @@ namespace UnityEngine
         public static int GetInt(string key) { return Get(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
         public static float GetFloat(string key) { return Get(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public static string GetString(string key) { return Get(key, ""); }
-        public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
@@ -358,34 +279,19 @@ namespace UnityEngine
                 File.Move(tmp, path, true);
             }
         }
-
-        // Stand-in: drops the in-memory values, so the next access reads the file again (as a new process would).
-        public static void Reload() { lock (gate) cache = null; }
     }
 
     // ---- Input ----
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
-        Exclaim = 33, DoubleQuote = 34, Hash = 35, Dollar = 36, Ampersand = 38, Quote = 39, LeftParen = 40, RightParen = 41,
-        Asterisk = 42, Plus = 43, Comma = 44, Minus = 45, Period = 46, Slash = 47,
-        Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52, Alpha5 = 53, Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57,
-        Colon = 58, Semicolon = 59, Less = 60, Equals = 61, Greater = 62, Question = 63, At = 64,
-        LeftBracket = 91, Backslash = 92, RightBracket = 93, Caret = 94, Underscore = 95, BackQuote = 96,
-        A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107, L = 108, M = 109,
-        N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
+        None = 0, Clear = 12,
+        Slash = 47,
+        Alpha5 = 53, Alpha7 = 55, Alpha8 = 56,
+        A = 97, B = 98, D = 100, H = 104, L = 108,
+        N = 110, R = 114, T = 116, W = 119, X = 120, Y = 121,
         Delete = 127,
-        Keypad0 = 256, Keypad1 = 257, Keypad2 = 258, Keypad3 = 259, Keypad4 = 260, Keypad5 = 261, Keypad6 = 262, Keypad7 = 263,
-        Keypad8 = 264, Keypad9 = 265, KeypadPeriod = 266, KeypadDivide = 267, KeypadMultiply = 268, KeypadMinus = 269,
-        KeypadPlus = 270, KeypadEnter = 271, KeypadEquals = 272,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Insert = 277, Home = 278, End = 279, PageUp = 280, PageDown = 281,
-        F1 = 282, F2 = 283, F3 = 284, F4 = 285, F5 = 286, F6 = 287, F7 = 288, F8 = 289, F9 = 290, F10 = 291, F11 = 292, F12 = 293,
-        F13 = 294, F14 = 295, F15 = 296,
-        Numlock = 300, CapsLock = 301, ScrollLock = 302, RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306,
-        RightAlt = 307, LeftAlt = 308,
-        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325, Mouse3 = 326, Mouse4 = 327, Mouse5 = 328, Mouse6 = 329,
-        JoystickButton0 = 330, JoystickButton1 = 331, JoystickButton2 = 332, JoystickButton3 = 333, JoystickButton4 = 334,
-        JoystickButton5 = 335, JoystickButton6 = 336, JoystickButton7 = 337, JoystickButton8 = 338, JoystickButton9 = 339
+        UpArrow = 273, DownArrow = 274, End = 279,
+        F1 = 282, F3 = 284
     }
 
     // Keys, buttons and axes are set by the host/tests through the stand-in setters (SetKey, SetButton, SetAxis).
@@ -409,30 +315,15 @@ namespace UnityEngine
         }
         static bool Held<TKey>(Dictionary<TKey, State> d, TKey k) { State s; return d.TryGetValue(k, out s) && s.pressed; }
         static bool Down<TKey>(Dictionary<TKey, State> d, TKey k) { State s; return d.TryGetValue(k, out s) && s.pressed && s.downFrame == Time.frameCount; }
-        static bool Up<TKey>(Dictionary<TKey, State> d, TKey k) { State s; return d.TryGetValue(k, out s) && !s.pressed && s.upFrame == Time.frameCount; }
 
         // Stand-in setters.
         public static void SetKey(KeyCode key, bool down) { Press(keys, key, down); }
-        public static void SetButton(string buttonName, bool down) { Press(buttons, buttonName, down); }
-        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
         public static void Reset() { keys.Clear(); buttons.Clear(); axes.Clear(); }
 
         public static bool GetKey(KeyCode key) { return Held(keys, key); }
-        public static bool GetKeyDown(KeyCode key) { return Down(keys, key); }
-        public static bool GetKeyUp(KeyCode key) { return Up(keys, key); }
-        public static bool GetButton(string buttonName) { return Held(buttons, buttonName); }
-        public static bool GetButtonDown(string buttonName) { return Down(buttons, buttonName); }
-        public static bool GetButtonUp(string buttonName) { return Up(buttons, buttonName); }
-        public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-        public static bool anyKey { get { foreach (var s in keys.Values) if (s.pressed) return true; foreach (var s in buttons.Values) if (s.pressed) return true; return false; } }
-        public static bool anyKeyDown { get { foreach (var s in keys.Values) if (s.pressed && s.downFrame == Time.frameCount) return true; return false; } }
-        public static void ResetInputAxes() { axes.Clear(); }
     }
 }
 
 namespace UnityEngine.Scripting
 {
-    [AttributeUsage(AttributeTargets.All, Inherited = false)]
-    public class PreserveAttribute : Attribute { }
 }
