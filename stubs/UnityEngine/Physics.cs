@@ -11,18 +11,14 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f, sleepThreshold = 0.005f;
+        public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f;
         public bool useGravity = true, isKinematic, detectCollisions = true, freezeRotation;
         public RigidbodyConstraints constraints;
-        public RigidbodyInterpolation interpolation;
-        public CollisionDetectionMode collisionDetectionMode;
-        public Vector3 centerOfMass;
         internal Vector3 force, torque;
         internal bool sleeping;
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 
         static Vector3 Change(Vector3 f, ForceMode mode, float mass)
         {
@@ -36,17 +32,8 @@ namespace UnityEngine
         }
         public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
         public void AddForce(Vector3 f, ForceMode mode) { force += Change(f, mode, mass); sleeping = false; }
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
-        public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(f), mode); }
         public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { torque += Change(t, mode, mass); }
-        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddTorque(new Vector3(x, y, z), mode); }
         public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(t), mode); }
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
-        {
-            var d = position - explosionPosition;
-            if (d.magnitude > explosionRadius) return;
-            AddForce((d.normalized + Vector3.up * upwardsModifier).normalized * explosionForce * (1f - d.magnitude / Mathf.Max(explosionRadius, 1e-5f)), mode);
-        }
         public void MovePosition(Vector3 p) { position = p; }
         public void MoveRotation(Quaternion r) { rotation = r; }
         public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
@@ -73,20 +60,14 @@ namespace UnityEngine
         }
     }
 
-    public class PhysicMaterial : Object { public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness; }
-
     public class Collider : Component
     {
         bool enabledValue = true;
         public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
         public bool isTrigger;
-        public PhysicMaterial material, sharedMaterial;
-        public float contactOffset = 0.01f;
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         public virtual Bounds bounds { get { return BoxBounds(Vector3.zero, Vector3.one); } }
         public Vector3 ClosestPoint(Vector3 p) { return bounds.ClosestPoint(p); }
-        public Vector3 ClosestPointOnBounds(Vector3 p) { return bounds.ClosestPoint(p); }
-        public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Physics.RayBounds(this, ray.origin, ray.direction, maxDistance, 0f, out hit); }
 
         protected Bounds BoxBounds(Vector3 center, Vector3 size)
         {
@@ -120,41 +101,20 @@ namespace UnityEngine
         }
     }
 
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f, height = 2f;
-        public int direction = 1;
-        public override Bounds bounds
-        {
-            get
-            {
-                var size = Vector3.one * (2f * radius);
-                size[direction] = Mathf.Max(height, 2f * radius);
-                return BoxBounds(center, size);
-            }
-        }
-    }
-
-    public class MeshCollider : Collider { public bool convex; }
-
     public struct ContactPoint
     {
         public Vector3 point, normal;
         public Collider thisCollider, otherCollider;
-        public float separation;
     }
 
     public class Collision
     {
         public Collider collider;
         public Rigidbody rigidbody;
-        public Vector3 relativeVelocity, impulse;
+        public Vector3 relativeVelocity;
         public ContactPoint[] contacts = new ContactPoint[0];
         public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
         public Transform transform { get { return gameObject.transform; } }
-        public int contactCount { get { return contacts.Length; } }
-        public ContactPoint GetContact(int index) { return contacts[index]; }
     }
 
     public struct RaycastHit
@@ -163,14 +123,11 @@ namespace UnityEngine
         public float distance;
         public Collider collider { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~4;
-        public const int AllLayers = ~0;
-        public const int IgnoreRaycastLayer = 4;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         public static bool queriesHitTriggers = true;
         static HashSet<(Collider, Collider, bool)> contacts = new HashSet<(Collider, Collider, bool)>();
@@ -291,8 +248,6 @@ namespace UnityEngine
         }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
         { return SphereCastAll(origin, 0f, direction, maxDistance, layerMask, q); }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        { return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask); }
 
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
         {
@@ -304,20 +259,7 @@ namespace UnityEngine
         { return SphereCast(origin, 0f, direction, out hitInfo, maxDistance, layerMask, q); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
         { return Raycast(origin, direction, out _, maxDistance, layerMask, q); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-        { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, q); }
         public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         { return Raycast(ray.origin, ray.direction, out _, maxDistance, layerMask); }
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
-        { return Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask); }
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
-        { return Linecast(start, end, out _, layerMask); }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-        {
-            return Live().Where(c => Accept(c, layerMask, q) && (c.bounds.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
-        }
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-        { return OverlapSphere(position, radius, layerMask, q).Length > 0; }
     }
 }
