@@ -20,7 +20,7 @@ namespace UnityEngine.PostProcessing
     [Serializable]
     public class AmbientOcclusionModel : PostProcessingModel
     {
-        public enum SampleCount { Lowest = 3, Low = 6, Medium = 10, High = 16 }
+        public enum SampleCount { Low = 6, Medium = 10, High = 16 }
 
         [Serializable]
         public struct Settings
@@ -110,7 +110,7 @@ namespace UnityEngine.PostProcessing
     public class ScreenSpaceReflectionModel : PostProcessingModel
     {
         public enum SSRResolution { High = 0, Low = 2 }
-        public enum SSRReflectionBlendType { PhysicallyBased, Additive }
+        public enum SSRReflectionBlendType { PhysicallyBased }
 
         [Serializable]
         public struct IntensitySettings
