@@ -34,7 +34,6 @@ namespace Rewired
         {
             internal readonly List<Controller> list = new List<Controller>();
             public IEnumerable<Controller> Controllers { get { return list; } }
-            public int controllerCount { get { return list.Count; } }
             // Stand-in: lets the host/tests assign a controller to the player.
             public void AddController(Controller controller) { if (controller != null && !list.Contains(controller)) list.Add(controller); }
         }
@@ -82,12 +81,6 @@ namespace Rewired
             return buttons.TryGetValue(actionName, out s) && s.pressed && UnityEngine.Time.frameCount == s.downFrame;
         }
 
-        public bool GetButtonUp(string actionName)
-        {
-            ButtonState s;
-            return buttons.TryGetValue(actionName, out s) && !s.pressed && UnityEngine.Time.frameCount == s.upFrame;
-        }
-
         // Like Rewired, the action's value combines its element maps: a held button counts as 1,
         // and whichever of button and axis has the larger magnitude wins.
         public float GetAxis(string actionName)
@@ -125,21 +118,11 @@ namespace Rewired
     public class Controller
     {
         public Controller() { }
-        public Controller(int id, string name) { this.id = id; this.name = name; }
-        public int id { get; set; }
-        public string name { get; set; }
         public bool enabled { get; set; } = true;
     }
 
     public struct AxisCalibrationData
     {
-        public bool enabled;
-        public float deadZone;
-        public float zero;
-        public float min;
-        public float max;
-        public bool invert;
-        public float sensitivity;
     }
 
     public abstract class InputManager_Base : UnityEngine.MonoBehaviour
@@ -175,12 +158,12 @@ namespace Rewired.Platforms
 {
     public enum Platform
     {
-        Unknown, Windows, OSX, Linux, Android, iOS, WindowsAppStore, WebGL, XboxOne, PS4, NintendoSwitch, Webplayer
+        Unknown, Windows
     }
 
-    public enum EditorPlatform { None, Windows, OSX, Linux, Unknown }
+    public enum EditorPlatform { None }
 
-    public enum WebplayerPlatform { None, Windows, OSX, Linux, Unknown }
+    public enum WebplayerPlatform { None }
 }
 
 namespace Rewired.Utils.Interfaces
