@@ -7,8 +7,6 @@ namespace TMPro
     {
         protected string m_text = string.Empty;
         public virtual string text { get { return m_text; } set { m_text = value ?? string.Empty; } }
-        public UnityEngine.Color color { get; set; } = new UnityEngine.Color(1f, 1f, 1f, 1f);
-        public float fontSize { get; set; } = 36f;
         public int meshUpdateCount { get; private set; }
         public void ForceMeshUpdate() { meshUpdateCount++; }
     }
