@@ -379,9 +379,6 @@ namespace UnityEngine
         public virtual int width { get; set; }
         public virtual int height { get; set; }
     }
-    public class Texture2D : Texture
-    {
-    }
     public class RenderTexture : Texture
     {
         public int depth;
@@ -395,7 +392,6 @@ namespace UnityEngine
         // Stand-in: sprites can be made directly (Unity makes them from texture assets).
         public Sprite() { }
         public Sprite(string name) { this.name = name; }
-        public Texture2D texture;
     }
 
     public static class Graphics
@@ -430,12 +426,6 @@ namespace UnityEngine
     }
 
     // ---------------- text mesh ----------------
-    public enum FontStyle { Normal = 0 }
-    public enum TextAnchor { UpperLeft = 0 }
-    public class Font : Object
-    {
-        public Font() { }
-    }
     public class TextMesh : Component
     {
         public string text = "";
