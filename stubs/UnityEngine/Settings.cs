@@ -21,7 +21,6 @@ namespace UnityEngine
     }
     public enum Space { World = 0, Self = 1 }
     public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
     public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, Windowed = 3 }
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
     [Flags]
@@ -30,8 +29,6 @@ namespace UnityEngine
         None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
         FreezeRotation = 112
     }
-    public enum CollisionDetectionMode { Discrete = 0 }
-    public enum RigidbodyInterpolation { None = 0 }
     public enum CursorLockMode { None = 0, Locked = 1 }
     public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2 }
 
