@@ -133,7 +133,6 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum FillMethod { Horizontal = 0, Vertical = 1 }
         public Sprite sprite;
         float fill = 1f;
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
@@ -196,7 +195,6 @@ namespace UnityEngine.UI
     }
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Axis { Horizontal = 0, Vertical = 1 }
     }
 }
 
