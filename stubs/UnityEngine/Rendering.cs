@@ -29,7 +29,7 @@ namespace UnityEngine
 
         bool playing, paused;
         float startAt, offset, pausedPos;
-        // Stand-in records: Play calls, and the clips given to PlayOneShot.
+        // Stand-in record: Play calls.
         public int PlayCount;
 
         float Now { get { return Time.unscaledTime; } }
