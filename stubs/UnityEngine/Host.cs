@@ -321,8 +321,8 @@ namespace StandIn
             var go = new GameObject(source.name);
             go.tag = source.tag; go.layer = source.layer; go.activeSelfValue = source.activeSelf; go.isStatic = source.isStatic;
             if (source.transform.GetType() != typeof(Transform)) SwapTransform(go, (Transform)Activator.CreateInstance(source.transform.GetType(), true));
+            if (parent != null) go.transform.SetParent(parent, false);
             go.transform.CopyLocal(source.transform);
-            if (parent != null) { go.transform.SetParent(parent, false); go.transform.CopyLocal(source.transform); }
             map[source] = go;
             map[source.transform] = go.transform;
             foreach (var c in source.components)
@@ -365,7 +365,7 @@ namespace StandIn
                 foreach (var item in (IList)v) list.Add(CopyValue(item, map, engineState, depth + 1));
                 return list;
             }
-            if (engineState && v is IEnumerable && type.GetConstructor(new[] { type }) == null)
+            if (engineState && v is IEnumerable)
             {
                 var ctor = type.GetConstructors().FirstOrDefault(c => c.GetParameters().Length == 1 && c.GetParameters()[0].ParameterType.IsAssignableFrom(type));
                 return ctor != null ? ctor.Invoke(new[] { v }) : v;
