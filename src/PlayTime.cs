@@ -79,6 +79,7 @@ public class PlayTime : MonoBehaviour
                 PlayerPrefs.SetFloat("LocalGameTime" + SaveSlot.Slot, 0);
             }
 
+            InStageTime = PlayerPrefs.GetFloat("InStageTime" + SaveSlot.Slot);
             LocalEnabled = true;
         }
 

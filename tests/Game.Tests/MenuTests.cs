@@ -524,8 +524,9 @@ public class MenuTests : HostTest, System.IDisposable
     [Fact]
     public void PlayTime_APickedSlotsPlayTimeIsCountedAndSavedByTheMap()
     {
+        PlayTime.StartInStageTime(false);
         PlayerPrefsX.SetBoolArray("SlotUsed", new[] { true, false, false });
-        PlayerPrefs.SetFloat("LocalGameTime0", 50);
+        PlayerPrefs.SetFloat("LocalGameTime0", 50); PlayerPrefs.SetFloat("InStageTime0", 20);
         Host.FrameTime = 0.25f;
         SlotScreen();
         Make<PlayTime>("playtime");
@@ -534,6 +535,7 @@ public class MenuTests : HostTest, System.IDisposable
         Host.Run(10f);
         PlayTime.SaveTime();
         Assert.Equal(60f, PlayerPrefs.GetFloat("LocalGameTime0"), 0);
+        Assert.Equal(20f, PlayerPrefs.GetFloat("InStageTime0"));
     }
 
     [Fact]
