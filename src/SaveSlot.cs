@@ -293,6 +293,7 @@ public class SaveSlot : MonoBehaviour
         PlayerPrefs.DeleteKey("ScoreTargetDia" + Slot);
         PlayerPrefs.DeleteKey("NewStageUnlocked" + Slot);
         PlayerPrefs.DeleteKey("LocalGameTime" + Slot);
+        PlayerPrefs.DeleteKey("InStageTime" + Slot);
         PlayerPrefs.DeleteKey("MUSIC_VOL" + Slot);
         PlayerPrefs.DeleteKey("SFX_VOL" + Slot);
         PlayerPrefs.DeleteKey("X_SENS" + Slot);

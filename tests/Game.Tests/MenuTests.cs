@@ -87,7 +87,7 @@ public class MenuTests : HostTest, System.IDisposable
     {
         PlayerPrefsX.SetBoolArray("SlotUsed", new[] { false, true, false });
         PlayerPrefs.SetFloat("LocalGameTime1", 3725); PlayerPrefsX.SetBool("GameBeat1", true); PlayerPrefs.SetInt("Dificulty1", 4);
-        PlayerPrefs.SetInt("Bits1", 900); PlayerPrefs.SetInt("Bits0", 500);
+        PlayerPrefs.SetInt("Bits1", 900); PlayerPrefs.SetInt("Bits0", 500); PlayerPrefs.SetFloat("InStageTime1", 500);
         TitleScreenMusic.EndFast = false;
         var ss = SlotScreen();
         Host.Step(); Assert.Equal(new[] { "PLAY TIME: 01h : 02m : 05s", "VERY HARD", "CLEAR!", "25%" }, new[] { "T", "D", "c", "p" }.Select(n => TextOf(ss.Slots[1], n).text));
@@ -98,7 +98,7 @@ public class MenuTests : HostTest, System.IDisposable
 
         Press("AttackHeavy");
         Push("LeftAnalogX", -1);
-        Press("Jump"); Assert.False(PlayerPrefs.HasKey("Bits1") || PlayerPrefs.HasKey("GameBeat1"));
+        Press("Jump"); Assert.False(PlayerPrefs.HasKey("Bits1") || PlayerPrefs.HasKey("GameBeat1") || PlayerPrefs.HasKey("InStageTime1"));
         Assert.True(PlayerPrefs.HasKey("Bits0"));
         Assert.False(PlayerPrefsX.GetBoolArray("SlotUsed")[1]);
         Assert.Equal("PLAY TIME: ---", TextOf(ss.Slots[1], "T").text);
