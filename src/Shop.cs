@@ -175,7 +175,7 @@ public class Shop : MonoBehaviour {
         else if (Index == 6) { // Super Move
             if (Rewinp.GetButtonDown("Jump")) {
                 if (hasSuper)
-                    BuyPower(6);
+                    CheckForBuy(6);
             }
         }
     }

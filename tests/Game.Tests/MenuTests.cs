@@ -242,9 +242,12 @@ public class MenuTests : HostTest, System.IDisposable
         SaveSlot.Slot = 0;
         PowerCollectingManager.Power_Right = PowerCollectingManager.Power_Down = PowerCollectingManager.Power_Left = 0;
         PlayerPrefs.SetInt("Bits0", 2500);
+        var medals = Enumerable.Range(0, 55).Select(i => i < 35).ToArray();
+        PlayerPrefsX.SetBoolArray("SpeedGotGold0", medals); PlayerPrefsX.SetBoolArray("SpeedDiaGot0", medals);
+        PlayerPrefsX.SetBoolArray("ScoreGotGold0", new bool[55]); PlayerPrefsX.SetBoolArray("ScoreDiaGot0", new bool[55]);
         var shop = ShopScreen();
         Host.Step(); Assert.Equal("000,002,500 - BITS", shop.BitsAmm.text);
-        Assert.Equal("00 / 70 - Medals", shop.MedalsAmmount.text);
+        Assert.Equal("70 / 70 - Medals", shop.MedalsAmmount.text);
         Assert.Equal("000 / 106 - Art Unlocked", shop.ArtAmm.text);
 
         Press("Jump"); Assert.Equal(1, PowerCollectingManager.Power_Right);
@@ -258,6 +261,9 @@ public class MenuTests : HostTest, System.IDisposable
         Press("Jump"); Assert.True(shop.NotEnoughtMoney.activeSelf);
         Assert.Equal(1500, PlayerPrefs.GetInt("Bits0"));
         Assert.DoesNotContain(true, PlayerPrefsX.GetBoolArray("ArtUnlocked0"));
+        Push("LeftAnalogY", -1);
+        Press("Jump"); Assert.Equal(6, PowerCollectingManager.Power_Right);
+        Press("Jump"); Assert.Equal(500, PlayerPrefs.GetInt("Bits0"));
 
         Press("JesterDash");
         Host.Run(0.6f); Assert.Equal("[MainMenu]", Scene);
