@@ -12,18 +12,12 @@ public class Action01_Jump : MonoBehaviour
 
 	public float JumpSpeed = 30f;
 	public float DoubleJumpSpeed = 28f;
-	// Releasing Jump before this many seconds cuts the rise to JumpCutSpeed.
-	public float JumpHoldTime = 0.25f;
-	public float JumpCutSpeed = 12f;
 	// Landing is only checked after this many seconds, so the take-off step doesn't land at once.
 	public float MinAirTime = 0.1f;
-	public float WallSlideSpeed = 8f;
-	public float WallJumpPush = 25f;
 
 	public float Counter { get; set; }
 	public bool DoubleJumpAvailable { get; set; }
 	public bool OnWall { get; set; }
-	Vector3 WallNormal;
 
 	void Awake()
 	{
@@ -70,18 +64,12 @@ public class Action01_Jump : MonoBehaviour
 	void FixedUpdate()
 	{
 		Counter += Time.deltaTime;
-		Vector3 up = -Player.Gravity.normalized;
-		float upSpeed = Vector3.Dot(Player.rigid.velocity, up);
-
-		if (Counter < JumpHoldTime && !Inp.Rewinp.GetButton("Jump") && upSpeed > JumpCutSpeed)
-			Player.rigid.velocity -= up * (upSpeed - JumpCutSpeed);
 
 		if (Inp.Rewinp.GetButtonDown("Jump") && Counter > MinAirTime)
 		{
 			if (OnWall)
 			{
 				OnWall = false;
-				Player.rigid.velocity = WallNormal * WallJumpPush;
 				InitialEvents();
 			}
 			else if (DoubleJumpAvailable)
@@ -90,9 +78,6 @@ public class Action01_Jump : MonoBehaviour
 				DoDoubleJump();
 			}
 		}
-
-		if (OnWall && upSpeed < -WallSlideSpeed)
-			Player.rigid.velocity += up * (-WallSlideSpeed - upSpeed);
 
 		if (Player.Grounded && Counter > MinAirTime)
 		{
@@ -119,11 +104,9 @@ public class Action01_Jump : MonoBehaviour
 	{
 		if (Player.Grounded || col.contacts.Length == 0)
 			return;
-		Vector3 normal = col.contacts[0].normal;
-		if (Mathf.Abs(Vector3.Dot(normal, -Player.Gravity.normalized)) < 0.3f)
+		if (Mathf.Abs(Vector3.Dot(col.contacts[0].normal, -Player.Gravity.normalized)) < 0.3f)
 		{
 			OnWall = true;
-			WallNormal = normal;
 			Actions.Action00.CharacterAnimator.SetBool("InWall", true);
 		}
 	}
