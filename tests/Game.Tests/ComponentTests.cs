@@ -210,6 +210,9 @@ namespace Game.Tests
             Assert.True(timer.gameObject.activeSelf);
             Host.Step();
             Assert.False(timer.gameObject.activeSelf);
+            timer.gameObject.SetActive(true); Host.Run(1f); Assert.True(timer.gameObject.activeSelf);
+            Host.Step();
+            Assert.False(timer.gameObject.activeSelf);
         }
 
         // job 5: spawn, destroy and disable on events
