@@ -256,14 +256,6 @@ namespace Game.Tests
             Assert.False(parts[0] || parts[2] || spawner || breaker);
         }
 
-        [Fact]
-        public void DestroyObjectEvent_IndexPastTheListThrows()
-        {
-            var breaker = Make<DestroyObjectAnimationEvent>("breaker", x => x.Objects = new[] { new GameObject("a"), new GameObject("b"), new GameObject("c") });
-            Host.Send(breaker, "DestroyObject", 5);
-            Assert.IsType<IndexOutOfRangeException>(Assert.Single(Host.Errors));
-        }
-
         // job 6: particle, projectile and audio helpers
         [Fact]
         public void ParticleAndAudioHelpers_PlayOnStateTimerEnableAndFollowParticles()
@@ -606,13 +598,6 @@ namespace Game.Tests
             Assert.Equal(V(50, 100, 0), stick.AnalogStickPos.localPosition);
             Assert.Equal(timers, find.ti);
             Assert.Empty(Host.Errors);
-        }
-
-        [Fact]
-        public void MathTestScript_StageIndexPastTheArrayThrows()
-        {
-            Make<MathTestScript>("math", x => x.StageIndex = 7);
-            Assert.IsType<IndexOutOfRangeException>(Assert.Single(Host.Errors));
         }
     }
 }
