@@ -423,6 +423,7 @@ public class PlayerJobTests : PlayerScene
         for (int i = 0; i < 40 && Am.Action != 4; i++) Step();
         Pad.SetAxis("LeftAnalogY", 0);
         Assert.Equal(4, Am.Action);
+        var shot = Put<HurtType>("Shot", P.transform.position, Vector3.one); Step(); Object.Destroy(shot.gameObject);
         Assert.InRange(PlayerHP, 89.7f, 90f);
         Assert.True(Ph.rigid.velocity.z < -10 && Ph.rigid.velocity.y > 10 && Anim.GetBool("Hurt"));
         Step(50); Assert.Equal(0, Am.Action);
