@@ -371,6 +371,9 @@ public class PlayerPartsTests : PlayerScene
         var dbg = Make<DebugText>("Debug", d => { d.text = d.gameObject.AddComponent<TextMesh>(); d.Inp = Inp; d.Player = Ph; d.Action = Am; });
         Pad.SetAxis("LeftAnalogX", 1); Step(50);
         Assert.StartsWith("INP(MOVE): " + Ph.MoveInput + "\nINP(LOCAL): (1.0, 0.0, 0.0)\n", dbg.text.text);
+        Inp.LockInputForAWhile(3, true); Step(3);
+        Assert.True(Ph.RawInput == Vector3.zero && A8.Cam.Locked);
+        Step(); Assert.True(Ph.RawInput != Vector3.zero && !A8.Cam.Locked);
         lockGo.SetActive(true);
         Assert.True(!Inp.enabled && Ph.MoveInput == Vector3.zero);
         lockGo.SetActive(false);
