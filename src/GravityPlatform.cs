@@ -54,6 +54,14 @@ public class GravityPlatform : MonoBehaviour {
     void FixedUpdate ()
     {
 
+        // The rebake is raised here, before any Update, so every probe renders it once whatever the
+        // order of the LateUpdates that clear it.
+        if(updateProbes >= 2)
+        {
+            BakeRealTimeProbe.UpdateRealtimeProbes = true;
+            updateProbes = 0;
+        }
+
 		if(active)
         {
             if(Imediate)
@@ -93,6 +101,7 @@ public class GravityPlatform : MonoBehaviour {
                         done = true;
                         Sources[1].Play();
                         Rot.Rotate(180, TransformDirection.forward);
+                        updateProbes = 1;
                     }
                     else
                     {
@@ -120,6 +129,7 @@ public class GravityPlatform : MonoBehaviour {
                             Debug.Log("DONE ROT");
 
                             done = true;
+                            updateProbes = 1;
 
                             // Colliders are switched off for 5 seconds so the turned geometry
                             // doesn't catch the player mid-turn.
@@ -165,16 +175,10 @@ public class GravityPlatform : MonoBehaviour {
     void LateUpdate()
     {
 
-        // A nonzero value delays the probe rebake by one frame; no code shown here ever sets it.
+        // A turn sets 1; the count delays the probe rebake by one frame.
         if(updateProbes>=1)
         {
             updateProbes += 1;
-        }
-
-        if(updateProbes >= 2)
-        {
-            BakeRealTimeProbe.UpdateRealtimeProbes = true;
-            updateProbes = 0;
         }
 
     }

@@ -201,16 +201,21 @@ public class PlayerPartsTests : PlayerScene
         Assert.True(bits.GetComponent<Text>().text == "000,001,234 - BITS" && PlayerPrefs.GetInt("Bits0") == 1234);
     }
 
-    [Fact]
-    public void GravityPlatform_PullsInThenTurnsStageOnce_RearmsAfter35s()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void GravityPlatform_PullsInThenTurnsStageOnce_ProbesRenderOnce_RearmsAfter35s(bool probeFirst)
     {
         Build();
+        ReflectionProbe Probe() => Make<BakeRealTimeProbe>("Probe", b => b.gameObject.AddComponent<ReflectionProbe>()).GetComponent<ReflectionProbe>();
+        var probe = probeFirst ? Probe() : null;
         var stage = Go("Stage");
         var plat = Go("Gravity", stage, V(0, 1, 0));
         Box(plat, Vector3.one * 2, true);
         var gp = plat.AddComponent<GravityPlatform>();
         gp.Rot = stage.AddComponent<StageRotation>(); gp.Player = Ph; gp.PosToLerp = Go("Spot", stage, V(0, 1, 10)).transform;
         Fill(gp);
+        probe ??= Probe();
         Step(); Assert.Equal(1, gp.Sources[0].PlayCount);
         Step(2); Assert.Equal(3.6f, P.transform.position.z, 3);
         Assert.Equal(Vector3.zero, Ph.rigid.velocity);
@@ -222,6 +227,7 @@ public class PlayerPartsTests : PlayerScene
         Step(); Assert.Equal(1, gp.Sources[0].PlayCount);
         P.transform.position = V(0, 1, 10); Step(175); P.transform.position = V(0, 1, 0); Step();
         Assert.Equal(2, gp.Sources[0].PlayCount);
+        Assert.Equal(3, probe.RenderCount);
     }
 
     [Theory]
