@@ -126,8 +126,8 @@ public class BlasterWheeler_StateMachine : MonoBehaviour
 
 	void Action_n02_HurtFly()
 	{
-		// Leaves the launched state once the animator reports Action 1, which the animator itself
-		// must set.
+		// Leaves the launched state once the animator reports Action 1, or when StateCheck on the
+		// get-up state calls ChangeAction(0).
 		if (Anim.GetInteger("Action") == 1)
 		{
 			Anim.SetInteger("Action", 0);

@@ -17,5 +17,20 @@ public class StateCheck : StateMachineBehaviour
         {
             animator.gameObject.GetComponent<Samu_StateMachine>().ChangeAction(0);
         }
+
+        if (animator.gameObject.GetComponent<BlasterWheeler_StateMachine>())
+        {
+            animator.gameObject.GetComponent<BlasterWheeler_StateMachine>().ChangeAction(0);
+        }
+
+        if (animator.gameObject.GetComponent<Ratex_StateMachine>())
+        {
+            animator.gameObject.GetComponent<Ratex_StateMachine>().ChangeAction(0);
+        }
+
+        if (animator.gameObject.GetComponent<Trilder_StateMachine>())
+        {
+            animator.gameObject.GetComponent<Trilder_StateMachine>().ChangeAction(0);
+        }
     }
 }

@@ -294,7 +294,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MeleeFamily_LaunchedWheelerRatexAndTrilderGetUpWhenTheAnimatorSaysSo()
+        public void MeleeFamily_LaunchedWheelerRatexAndTrilderGetUpWhenTheAnimatorEntersGetUp()
         {
             Player(new Vector3(0, 0, 60));
             Ground();
@@ -317,8 +317,8 @@ namespace Game.Tests
             Assert.All(enemies, e => Assert.True(e.transform.position.y > 10 && ActionOf(e) == -2));
             Steps(100);
             Assert.All(enemies, e => Assert.Equal(-2, ActionOf(e)));
-            // The get-up clip writes Action 1 into the animator; the state machine then returns to 0.
-            foreach (var e in enemies) e.GetComponent<Animator>().SetInteger("Action", 1);
+            // The animator enters the get-up state, whose StateCheck behaviour brings the enemy back to 0.
+            foreach (var e in enemies) { var a = e.GetComponent<Animator>(); a.DeclareState("HurtFly"); a.AddStateBehaviour("GetUp", ScriptableObject.CreateInstance<StateCheck>()); a.Play("GetUp"); }
             Steps(2);
             Assert.All(enemies, e => Assert.InRange(ActionOf(e), 0, 5));
         }
