@@ -89,7 +89,7 @@ public class HitEn : MonoBehaviour
     public void OnTriggerEnter(Collider col)
     {
 
-        if (col.tag == "HitBox" && OnCollisionCounter == 0)
+        if (col.tag == "HitBox" && OnCollisionCounter == 0 && enabled)
         {
             // Searches up to seven ancestor levels, taking the first HitBoxInfo found anywhere
             // under the nearest matching ancestor.

@@ -118,7 +118,9 @@ public class BossTests : HostTest, IDisposable
         var boom = Prefab("Boom");
         var door = Make<Animator>("Door");
         var g = Guardian(boom, door, 1, 2);
-        Steps(121);
+        Hit(g.Head, 50);
+        Assert.Equal(100, g.Head.HP);
+        Steps(119);
         Assert.Equal(1, g.Action);
         Host.Step();
         Assert.True(Fired(g.Anim, "HA_Swipe01"));
