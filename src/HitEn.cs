@@ -68,6 +68,12 @@ public class HitEn : MonoBehaviour
 
     void SendData(HitBoxInfo h)
     {
+        if(StateMachineScript is GorilStateMachine)
+        {
+            H = ((GorilStateMachine)StateMachineScript).Hit;
+            H.Hit = true;
+            H.Parryed = h.isParryBreak;
+        }
         if(h.isParryBreak)
         {
             // StateMachineScript must sit on an object that also has an Animator.

@@ -79,12 +79,13 @@ public class BossTests : HostTest, IDisposable
     static void Steps(int n) { for (int i = 0; i < n; i++) Host.Step(); }
 
     // An attack's hit box laid over a target for one physics step: a HitBox-tagged trigger with its HitBoxInfo, under a parent.
-    static void Hit(Component target, float damage)
+    static void Hit(Component target, float damage, bool parry = false)
     {
         var box = T("Box", target.transform.position, T("Attack"));
         box.tag = "HitBox";
         box.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-        box.gameObject.AddComponent<HitBoxInfo>().Damage = damage;
+        var info = box.gameObject.AddComponent<HitBoxInfo>();
+        info.Damage = damage; info.isParryBreak = parry;
         Host.Step();
         Object.Destroy(box.parent.gameObject);
         Host.Step();
@@ -197,6 +198,11 @@ public class BossTests : HostTest, IDisposable
             x.HpScript = Health(1000, x.gameObject);
             x.Explosion = Prefab("Boom"); x.ExplosionPos = x.transform;
         });
+        Body(g.gameObject);
+        var en = g.gameObject.AddComponent<HitEn>(); en.Health = g.HpScript; en.StateMachineScript = g;
+        Hit(g, 100, true);
+        Assert.Equal((900f, 1f, 0f), (g.HpScript.HP, g.Anim.GetLayerWeight(0), Time.timeScale));
+        Time.timeScale = 1;
         g.Anim.SetBool("IsIdle", true);
         Host.Step();
         Assert.True(Fired(g.Anim, "HA_PunchF"));
