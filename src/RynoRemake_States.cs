@@ -102,9 +102,13 @@ public class RynoRemake_States : MonoBehaviour
         }
 
         // Runs after the switch. -99 matches no case, so from here on only Action20_Die advances
-        // each step.
+        // each step, its count starting from 0.
         if(Health.HP<=0)
         {
+            if(Action != -99)
+            {
+                count = 0;
+            }
             Action = -99;
             Action20_Die();
         }

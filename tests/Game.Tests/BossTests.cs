@@ -266,6 +266,10 @@ public class BossTests : HostTest, IDisposable
         Steps(18);
         Assert.True(r.Action == -99 && r.Anim.GetBool("Die"));
         Assert.Equal(3, Clones("Boom").Length);
+        Steps(12);
+        Assert.Equal(1f, Time.timeScale);
+        Host.Step();
+        Assert.Equal(0.01f, Time.timeScale);
     }
 
     [Fact]
