@@ -406,11 +406,11 @@ public class FloatBattleBehaviour : MonoBehaviour {
         // Always pushes along z, away from the boss, whatever dir is.
         if (p.z > playerp.z)
         {
-            PlayerBhysics.PlayerTransform.GetComponent<PlayerBhysics>().AddVelocity(Vector3.forward * speed);
+            PlayerBhysics.PlayerTransform.GetComponent<PlayerBhysics>().AddVelocity(Vector3.back * speed);
         }
         else
         {
-            PlayerBhysics.PlayerTransform.GetComponent<PlayerBhysics>().AddVelocity(Vector3.back * speed);
+            PlayerBhysics.PlayerTransform.GetComponent<PlayerBhysics>().AddVelocity(Vector3.forward * speed);
         }
 
         if(resetState)

@@ -358,12 +358,12 @@ public class FloatBattleBehaviour3D : MonoBehaviour
 		// Pushes the player along z away from the boss, the only axis used in the side-on phase.
 		if (meVec.z > YouVec.z)
 		{
-			PlayerBhysics.PlayerTransform.GetComponent<PlayerBhysics>().AddVelocity(Vector3.forward * speed);
+			PlayerBhysics.PlayerTransform.GetComponent<PlayerBhysics>().AddVelocity(Vector3.back * speed);
 
 		}
 		else
 		{
-			PlayerBhysics.PlayerTransform.GetComponent<PlayerBhysics>().AddVelocity(Vector3.back * speed);
+			PlayerBhysics.PlayerTransform.GetComponent<PlayerBhysics>().AddVelocity(Vector3.forward * speed);
 
 		}
 		if (resetState)

@@ -322,7 +322,7 @@ public class BossTests : HostTest, IDisposable
         for (int i = 0; i < 11; i++) Hit(boss, 10);
         Assert.Equal(6, boss.Action);
         Steps(5);
-        Assert.Equal((new Vector3(0, 0, 5), 0, 0.02f), (player.rigid.velocity, player.GetComponent<ActionManager>().Action, Time.timeScale));
+        Assert.Equal((new Vector3(0, 0, -5), 0, 0.02f), (player.rigid.velocity, player.GetComponent<ActionManager>().Action, Time.timeScale));
         Host.Run(1.1f);
 
         // Beaten: the camera takes the transition pose, then the 3D boss and stage replace the 2D ones.
@@ -347,6 +347,12 @@ public class BossTests : HostTest, IDisposable
         Steps(90);
         Assert.Equal(2, boss3D.Action);
         Assert.Equal(Vector3.Distance(boss3D.transform.position, player.transform.position), boss3D.Anim.GetFloat("Distance"), 1);
+        Body(boss3D.gameObject);
+        boss3D.Anim.SetBool("isIdle", false);
+        for (int i = 0; i < 13; i++) Hit(boss3D, 10);
+        player.rigid.velocity = Vector3.zero;
+        Steps(5);
+        Assert.Equal((6, new Vector3(0, 0, -5)), (boss3D.Action, player.rigid.velocity));
     }
 
     [Fact]
