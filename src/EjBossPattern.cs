@@ -411,7 +411,7 @@ public class EjBossPattern : MonoBehaviour {
         // Places the boss on the far side of the player along the line from boss to player, e.g.
         // distance 5 lands 5 units behind the player.
         Vector3 normalDir = (PlayerBhysics.GetPlayerTranform().position - transform.position).normalized;
-        transform.position = toChangePlayerPos - (normalDir * distance);
+        transform.position = toChangePlayerPos + (normalDir * distance);
     }
 
     void ApplyHit(HitBoxInfo h)

@@ -462,6 +462,7 @@ public class BossTests : HostTest, IDisposable
         Assert.Equal(x1, ej.transform.position.x);
         ej.TeleportToBack(5);
         Assert.Equal(5f, Vector3.Distance(ej.transform.position, player.transform.position), 3);
+        Assert.Equal(-35f, ej.transform.position.x, 3);
 
         var target = T("FlintTarget", new Vector3(0, 0, 40));
         var fight = Make<BossFightBehaviour>("Fight", b => { b.Cam = cam; b.BossTargetObject = target.gameObject; b.CamDistanceNormal = -20; b.CamHeight = 8; });
