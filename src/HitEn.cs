@@ -68,6 +68,12 @@ public class HitEn : MonoBehaviour
 
     void SendData(HitBoxInfo h)
     {
+        if(StateMachineScript is GorilStateMachine)
+        {
+            H = ((GorilStateMachine)StateMachineScript).Hit;
+            H.Hit = true;
+            H.Parryed = h.isParryBreak;
+        }
         if(h.isParryBreak)
         {
             // StateMachineScript must sit on an object that also has an Animator.
@@ -89,7 +95,7 @@ public class HitEn : MonoBehaviour
     public void OnTriggerEnter(Collider col)
     {
 
-        if (col.tag == "HitBox" && OnCollisionCounter == 0)
+        if (col.tag == "HitBox" && OnCollisionCounter == 0 && enabled)
         {
             // Searches up to seven ancestor levels, taking the first HitBoxInfo found anywhere
             // under the nearest matching ancestor.

@@ -79,12 +79,13 @@ public class BossTests : HostTest, IDisposable
     static void Steps(int n) { for (int i = 0; i < n; i++) Host.Step(); }
 
     // An attack's hit box laid over a target for one physics step: a HitBox-tagged trigger with its HitBoxInfo, under a parent.
-    static void Hit(Component target, float damage)
+    static void Hit(Component target, float damage, bool parry = false)
     {
         var box = T("Box", target.transform.position, T("Attack"));
         box.tag = "HitBox";
         box.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-        box.gameObject.AddComponent<HitBoxInfo>().Damage = damage;
+        var info = box.gameObject.AddComponent<HitBoxInfo>();
+        info.Damage = damage; info.isParryBreak = parry;
         Host.Step();
         Object.Destroy(box.parent.gameObject);
         Host.Step();
@@ -118,7 +119,9 @@ public class BossTests : HostTest, IDisposable
         var boom = Prefab("Boom");
         var door = Make<Animator>("Door");
         var g = Guardian(boom, door, 1, 2);
-        Steps(121);
+        Hit(g.Head, 50);
+        Assert.Equal(100, g.Head.HP);
+        Steps(119);
         Assert.Equal(1, g.Action);
         Host.Step();
         Assert.True(Fired(g.Anim, "HA_Swipe01"));
@@ -195,6 +198,11 @@ public class BossTests : HostTest, IDisposable
             x.HpScript = Health(1000, x.gameObject);
             x.Explosion = Prefab("Boom"); x.ExplosionPos = x.transform;
         });
+        Body(g.gameObject);
+        var en = g.gameObject.AddComponent<HitEn>(); en.Health = g.HpScript; en.StateMachineScript = g;
+        Hit(g, 100, true);
+        Assert.Equal((900f, 1f, 0f), (g.HpScript.HP, g.Anim.GetLayerWeight(0), Time.timeScale));
+        Time.timeScale = 1;
         g.Anim.SetBool("IsIdle", true);
         Host.Step();
         Assert.True(Fired(g.Anim, "HA_PunchF"));
@@ -258,6 +266,10 @@ public class BossTests : HostTest, IDisposable
         Steps(18);
         Assert.True(r.Action == -99 && r.Anim.GetBool("Die"));
         Assert.Equal(3, Clones("Boom").Length);
+        Steps(12);
+        Assert.Equal(1f, Time.timeScale);
+        Host.Step();
+        Assert.Equal(0.01f, Time.timeScale);
     }
 
     [Fact]
@@ -310,7 +322,7 @@ public class BossTests : HostTest, IDisposable
         for (int i = 0; i < 11; i++) Hit(boss, 10);
         Assert.Equal(6, boss.Action);
         Steps(5);
-        Assert.Equal((new Vector3(0, 0, 5), 0, 0.02f), (player.rigid.velocity, player.GetComponent<ActionManager>().Action, Time.timeScale));
+        Assert.Equal((new Vector3(0, 0, -5), 0, 0.02f), (player.rigid.velocity, player.GetComponent<ActionManager>().Action, Time.timeScale));
         Host.Run(1.1f);
 
         // Beaten: the camera takes the transition pose, then the 3D boss and stage replace the 2D ones.
@@ -335,6 +347,12 @@ public class BossTests : HostTest, IDisposable
         Steps(90);
         Assert.Equal(2, boss3D.Action);
         Assert.Equal(Vector3.Distance(boss3D.transform.position, player.transform.position), boss3D.Anim.GetFloat("Distance"), 1);
+        Body(boss3D.gameObject);
+        boss3D.Anim.SetBool("isIdle", false);
+        for (int i = 0; i < 13; i++) Hit(boss3D, 10);
+        player.rigid.velocity = Vector3.zero;
+        Steps(5);
+        Assert.Equal((6, new Vector3(0, 0, -5)), (boss3D.Action, player.rigid.velocity));
     }
 
     [Fact]
@@ -444,6 +462,7 @@ public class BossTests : HostTest, IDisposable
         Assert.Equal(x1, ej.transform.position.x);
         ej.TeleportToBack(5);
         Assert.Equal(5f, Vector3.Distance(ej.transform.position, player.transform.position), 3);
+        Assert.Equal(-35f, ej.transform.position.x, 3);
 
         var target = T("FlintTarget", new Vector3(0, 0, 40));
         var fight = Make<BossFightBehaviour>("Fight", b => { b.Cam = cam; b.BossTargetObject = target.gameObject; b.CamDistanceNormal = -20; b.CamHeight = 8; });
