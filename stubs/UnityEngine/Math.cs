@@ -508,7 +508,9 @@ namespace UnityEngine
     public struct LayerMask
     {
         int m_Mask;
+        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask m) => m.m_Mask;
+        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
     }
 
     public struct Keyframe

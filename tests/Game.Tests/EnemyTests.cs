@@ -530,8 +530,10 @@ namespace Game.Tests
         public void GorEnemy_HitsHurtIt_AParryBreakStunsIt()
         {
             Player(new Vector3(0, 0, 40));
-            var gor = Enemy<GorEnemy_States>(Vector3.zero, g => { g.RayPos = g.transform; g.GetComponent<Rigidbody>().isKinematic = true; }, false);
+            var gor = Enemy<GorEnemy_States>(Vector3.zero, g => { g.RayPos = g.transform; g.RayMask = 1; g.GetComponent<Rigidbody>().isKinematic = true; }, false);
+            Ground().transform.position = new Vector3(0, -5, 0); // 4.5 below: within the 5-unit ground ray, past the 4-unit wall ray
             Host.Step();
+            Assert.True(gor.Anim.GetBool("Ground"));
             Strike(gor.transform.position, 10);
             Assert.Equal(90, gor.Health.HP);
             Strike(gor.transform.position, 10, parry: true);
