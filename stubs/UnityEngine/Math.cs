@@ -571,42 +571,28 @@ namespace UnityEngine
 
     public class Gradient
     {
-        GradientColorKey[] m_Color = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
-        GradientAlphaKey[] m_Alpha = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
+        public GradientColorKey[] colorKeys { get; set; } = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
+        public GradientAlphaKey[] alphaKeys { get; set; } = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
+        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
         public Color Evaluate(float time)
         {
-            Color c = Color.white;
-            int n = m_Color.Length;
-            if (n > 0)
-            {
-                if (time <= m_Color[0].time) c = m_Color[0].color;
-                else if (time >= m_Color[n - 1].time) c = m_Color[n - 1].color;
-                else
-                    for (int i = 0; i < n - 1; i++)
-                    {
-                        if (time > m_Color[i + 1].time) continue;
-                        float span = m_Color[i + 1].time - m_Color[i].time;
-                        c = span > 0f ? Color.LerpUnclamped(m_Color[i].color, m_Color[i + 1].color, (time - m_Color[i].time) / span) : m_Color[i + 1].color;
-                        break;
-                    }
-            }
-            float alpha = 1f;
-            int m = m_Alpha.Length;
-            if (m > 0)
-            {
-                if (time <= m_Alpha[0].time) alpha = m_Alpha[0].alpha;
-                else if (time >= m_Alpha[m - 1].time) alpha = m_Alpha[m - 1].alpha;
-                else
-                    for (int i = 0; i < m - 1; i++)
-                    {
-                        if (time > m_Alpha[i + 1].time) continue;
-                        float span = m_Alpha[i + 1].time - m_Alpha[i].time;
-                        alpha = span > 0f ? Mathf.LerpUnclamped(m_Alpha[i].alpha, m_Alpha[i + 1].alpha, (time - m_Alpha[i].time) / span) : m_Alpha[i + 1].alpha;
-                        break;
-                    }
-            }
-            c.a = alpha;
+            Color c = Key(colorKeys, k => k.time, k => k.color, time);
+            c.a = Key(alphaKeys, k => k.time, k => new Vector4(k.alpha, 0f, 0f, 0f), time).x;
             return c;
+        }
+        // Linear between keys (in time order), held at the first/last key outside their range.
+        static Vector4 Key<T>(T[] keys, Func<T, float> at, Func<T, Vector4> value, float time)
+        {
+            int n = keys.Length;
+            if (n == 0) return Color.white;
+            if (time <= at(keys[0])) return value(keys[0]);
+            for (int i = 0; i < n - 1; i++)
+            {
+                if (time > at(keys[i + 1])) continue;
+                float span = at(keys[i + 1]) - at(keys[i]);
+                return span > 0f ? Color.LerpUnclamped(value(keys[i]), value(keys[i + 1]), (time - at(keys[i])) / span) : value(keys[i + 1]);
+            }
+            return value(keys[n - 1]);
         }
     }
 }

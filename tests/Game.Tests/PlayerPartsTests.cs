@@ -177,6 +177,7 @@ public class PlayerPartsTests : PlayerScene
     {
         Build();
         var sm = Score();
+        sm.ScoreGradient.colorKeys = new[] { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.red, 1) };
         AddEnergy(50); Step();
         AddStageScore(100); Step();
         Assert.True(sm.ScoreText.text == "000,000,400" && Notice(sm) == "+ 400  ");
@@ -186,6 +187,7 @@ public class PlayerPartsTests : PlayerScene
         AddStageScore(100); Step();
         Assert.True(CurrentScore == 1200 && Notice(sm) == "+ 800  ");
         Step(125); Assert.InRange(Charge, 0.9f, 1.1f);
+        Assert.Equal(1 - Charge / 20, sm.MultiplierBar.color.g, 2);
         StageTimer.StageTime = 500;
         Step(); Assert.Equal("", sm.PenaltyText.text);
         Step(50); Assert.Equal("TIME PENALTY!", sm.PenaltyText.text);
@@ -193,7 +195,7 @@ public class PlayerPartsTests : PlayerScene
         StageTimer.StageTime = 601; Step(50);
         Assert.Equal(1165f, CurrentScore, 0);
         AddMultiplier(100); CurrentScore = 2e9f; Step();
-        Assert.True(Charge == 20 && CurrentScore == 1e9f);
+        Assert.True(Charge == 20 && CurrentScore == 1e9f && sm.ScoreText.color == Color.red);
         CurrentScore = -5; Step();
         Assert.Equal(0f, CurrentScore);
         Bits = 1234;
