@@ -3,52 +3,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.Events
 {
+    // Only so a script's `using UnityEngine.Events;` finds the namespace.
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-
-    [Serializable]
-    public abstract class UnityEventBase
-    {
-        internal List<Delegate> listeners = new List<Delegate>();
-        internal Delegate[] Snapshot() { return listeners.ToArray(); }
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
-    {
-        public void Invoke() { foreach (UnityAction d in Snapshot()) d(); }
-    }
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> d in Snapshot()) d(arg0); }
-    }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
-    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
-    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
-
-    public abstract class AbstractEventData
-    {
-        protected bool m_Used;
-        public virtual void Reset() { m_Used = false; }
-    }
-    public class BaseEventData : AbstractEventData
-    {
-        readonly EventSystem system;
-        public BaseEventData(EventSystem eventSystem) { system = eventSystem; }
-    }
-
     public abstract class UIBehaviour : MonoBehaviour
     {
         protected virtual void Awake() { }
@@ -56,7 +20,6 @@ namespace UnityEngine.EventSystems
         protected virtual void Start() { }
         protected virtual void OnDisable() { }
         protected virtual void OnDestroy() { }
-        public virtual bool IsActive() { return isActiveAndEnabled; }
     }
 
     // current is the most recently enabled EventSystem (the previous one again when that is disabled).
@@ -68,7 +31,6 @@ namespace UnityEngine.EventSystems
 
         GameObject selected;
         public GameObject firstSelectedGameObject;
-        public bool alreadySelecting { get; private set; }
         public GameObject currentSelectedGameObject { get { return selected; } }
 
         protected override void OnEnable()
@@ -87,36 +49,13 @@ namespace UnityEngine.EventSystems
             if (selected == null && firstSelectedGameObject != null) SetSelectedGameObject(firstSelectedGameObject);
         }
 
-        // Tells the old selection's IDeselectHandlers and the new one's ISelectHandlers, as Unity does.
-        public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-        {
-            if (alreadySelecting) return;
-            alreadySelecting = true;
-            try
-            {
-                if (selected == this.selected) return;
-                var old = this.selected;
-                if (old) foreach (var h in old.GetComponents<IDeselectHandler>()) h.OnDeselect(pointer);
-                this.selected = selected;
-                if (selected) foreach (var h in selected.GetComponents<ISelectHandler>()) h.OnSelect(pointer);
-            }
-            finally { alreadySelecting = false; }
-        }
+        public void SetSelectedGameObject(GameObject selected) { this.selected = selected; }
     }
 
     public abstract class BaseInputModule : UIBehaviour
     {
     }
     public abstract class PointerInputModule : BaseInputModule { }
-}
-
-namespace UnityEngine
-{
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1f;
-    }
 }
 
 namespace UnityEngine.UI
@@ -144,49 +83,25 @@ namespace UnityEngine.UI
     }
 
     [RequireComponent(typeof(RectTransform))]
-    public class Selectable : UIBehaviour, ISelectHandler, IDeselectHandler
+    public class Selectable : UIBehaviour
     {
-        public bool interactable = true;
-        // Stand-in record: whether this object is the EventSystem's selection (set by OnSelect/OnDeselect).
-        public bool IsSelected;
-        public virtual bool IsInteractable() { return interactable; }
         public virtual void Select()
         {
             var es = EventSystem.current;
-            if (es == null || es.alreadySelecting) return;
-            es.SetSelectedGameObject(gameObject);
+            if (es != null) es.SetSelectedGameObject(gameObject);
         }
-        public virtual void OnSelect(BaseEventData eventData) { IsSelected = true; }
-        public virtual void OnDeselect(BaseEventData eventData) { IsSelected = false; }
     }
 
-    public class Button : Selectable, ISubmitHandler
+    public class Button : Selectable
     {
-        [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public virtual void OnSubmit(BaseEventData eventData) { Click(); }
-        // Stand-in: a click (invokes onClick when the button is active and interactable).
-        public void Click() { if (IsActive() && IsInteractable()) onClick.Invoke(); }
     }
 
-    // value is clamped to minValue..maxValue (rounded when wholeNumbers); a change invokes onValueChanged.
+    // value is clamped to 0..maxValue.
     public class Slider : Selectable
     {
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
-        public SliderEvent onValueChanged = new SliderEvent();
-        float min = 0f, max = 1f, val;
-        bool whole;
-
-        float Clamp(float v) { v = Mathf.Clamp(v, min, max); return whole ? Mathf.Round(v) : v; }
-        void Set(float v, bool notify)
-        {
-            v = Clamp(v);
-            if (val == v) return;
-            val = v;
-            if (notify) onValueChanged.Invoke(v);
-        }
-        public float maxValue { get { return max; } set { if (max == value) return; max = value; Set(val, true); } }
-        public virtual float value { get { return whole ? Mathf.Round(val) : val; } set { Set(value, true); } }
+        float max = 1f, val;
+        public float maxValue { get { return max; } set { max = value; val = Mathf.Clamp(val, 0f, max); } }
+        public virtual float value { get { return val; } set { val = Mathf.Clamp(value, 0f, max); } }
     }
 
     [RequireComponent(typeof(RectTransform))]
@@ -202,7 +117,6 @@ namespace UnityEngine
 {
     public class AsyncOperation : YieldInstruction
     {
-        public float progress { get { return 1f; } }
     }
 }
 
@@ -220,27 +134,22 @@ namespace UnityEngine.SceneManagement
     }
 
     // There are no scene files: BuildScenes is the build list (names by build index). Loading (Single) makes the scene
-    // active, counts the load, and calls StandIn.Host.UnloadScene(), which destroys every object not kept with
+    // active, records its name, and calls StandIn.Host.UnloadScene(), which destroys every object not kept with
     // DontDestroyOnLoad; the objects of the new scene are whatever the host/test builds next.
     public static class SceneManager
     {
         // Stand-in: the scenes in build order. Loading a name not in it appends it; loading an index past its end pads it
         // with "Scene <index>" names.
         public static List<string> BuildScenes = new List<string>();
-        // Stand-in: how many scene loads were done, and the names loaded in order.
-        public static int LoadCount;
+        // Stand-in: the names loaded in order.
         public static List<string> LoadedScenes = new List<string>();
 
         static Scene active = new Scene { m_Name = "", m_BuildIndex = -1, m_Loaded = true, m_Handle = 1 };
         static int nextHandle = 2;
         static SceneManager()
         {
-            StandIn.Host.OnReset += () => { active = new Scene { m_Name = "", m_BuildIndex = -1, m_Loaded = true, m_Handle = 1 }; LoadCount = 0; LoadedScenes.Clear(); };
+            StandIn.Host.OnReset += () => { active = new Scene { m_Name = "", m_BuildIndex = -1, m_Loaded = true, m_Handle = 1 }; LoadedScenes.Clear(); };
         }
-
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         public static Scene GetActiveScene() { return active; }
 
@@ -263,17 +172,12 @@ namespace UnityEngine.SceneManagement
         static void Load(string name, int index, LoadSceneMode mode)
         {
             var scene = new Scene { m_Name = name, m_BuildIndex = index, m_Loaded = true, m_Handle = nextHandle++ };
-            LoadCount++;
             LoadedScenes.Add(name);
             if (mode == LoadSceneMode.Single)
             {
-                var old = active;
                 active = scene;
                 StandIn.Host.UnloadScene();
-                sceneUnloaded?.Invoke(old);
-                activeSceneChanged?.Invoke(old, scene);
             }
-            sceneLoaded?.Invoke(scene, mode);
         }
     }
 }
