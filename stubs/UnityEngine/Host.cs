@@ -23,7 +23,6 @@ namespace StandIn
         /// <summary>Real seconds one Step() stands for (60 frames a second unless a scene or test sets it).</summary>
         public static float FrameTime = 1f / 60f;
         public static bool InStep { get; private set; }
-        public static float LevelLoadTime { get; private set; }
         /// <summary>Exceptions thrown from messages: written to the console and kept here, and the loop goes on.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
         public static event Action OnReset;
@@ -60,20 +59,16 @@ namespace StandIn
                     fixedAccumulator -= Time.fixedDeltaTime;
                     Time.fixedTime += Time.fixedDeltaTime;
                     Time.deltaTime = Time.fixedDeltaTime;
-                    Time.inFixedTimeStep = true;
                     Broadcast("FixedUpdate");
                     Physics.Simulate(Time.fixedDeltaTime);
-                    ResumeCoroutines(c => c.waitingOn is WaitForFixedUpdate);
-                    Time.inFixedTimeStep = false;
                     RunStarts();
                 }
                 Time.deltaTime = dt * Time.timeScale;
                 Time.time += Time.deltaTime;
                 Broadcast("Update");
                 RunInvokes();
-                ResumeCoroutines(c => c.waitingOn == null || c.waitingOn is WaitForSeconds || c.waitingOn is Coroutine || c.waitingOn is IEnumerator);
+                ResumeCoroutines(c => c.waitingOn == null || c.waitingOn is WaitForSeconds || c.waitingOn is Coroutine);
                 Broadcast("LateUpdate");
-                ResumeCoroutines(c => c.waitingOn is WaitForEndOfFrame);
                 RunDestroys();
             }
             finally { InStep = false; }
@@ -88,7 +83,6 @@ namespace StandIn
             FrameTime = 1f / 60f;
             Time.time = Time.unscaledTime = Time.fixedTime = Time.deltaTime = Time.unscaledDeltaTime = 0f;
             Time.frameCount = 0; Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f;
-            LevelLoadTime = 0f;
             Physics.ResetState();
             OnReset?.Invoke();
         }
@@ -97,7 +91,6 @@ namespace StandIn
         public static void UnloadScene()
         {
             foreach (var go in Objects().Where(g => g.transform.parent == null && !g.keepOnLoad)) DestroyNow(go);
-            LevelLoadTime = Time.time;
         }
 
         static IEnumerable<MonoBehaviour> Behaviours()
@@ -250,7 +243,6 @@ namespace StandIn
             {
                 case WaitForSeconds _: return Time.time < co.resumeAt - 1e-6f;
                 case Coroutine other: return !other.done;
-                case IEnumerator nested: return nested.MoveNext();
                 default: return false;
             }
         }
@@ -260,7 +252,7 @@ namespace StandIn
             foreach (var co in coroutines.ToArray())
             {
                 if (co.done || !kind(co) || !co.owner || !co.owner.gameObject.activeInHierarchy) continue;
-                if (co.frame == Time.frameCount && !(co.waitingOn is WaitForEndOfFrame) || StillWaiting(co)) continue;
+                if (co.frame == Time.frameCount || StillWaiting(co)) continue;
                 Advance(co);
                 if (co.done) coroutines.Remove(co);
             }
@@ -275,7 +267,7 @@ namespace StandIn
                 catch (Exception e) { Log(e); co.done = true; return; }
                 if (!moved) { co.stack.Pop(); continue; }
                 var y = co.stack.Peek().Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { co.stack.Push(nested); continue; }
+                if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
                 co.waitingOn = y;
                 co.frame = Time.frameCount;
                 if (y is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
@@ -319,7 +311,7 @@ namespace StandIn
         static GameObject CloneTree(GameObject source, Dictionary<object, object> map, Transform parent)
         {
             var go = new GameObject(source.name);
-            go.tag = source.tag; go.layer = source.layer; go.activeSelfValue = source.activeSelf; go.isStatic = source.isStatic;
+            go.tag = source.tag; go.layer = source.layer; go.activeSelfValue = source.activeSelf;
             if (source.transform.GetType() != typeof(Transform)) SwapTransform(go, (Transform)Activator.CreateInstance(source.transform.GetType(), true));
             if (parent != null) go.transform.SetParent(parent, false);
             go.transform.CopyLocal(source.transform);

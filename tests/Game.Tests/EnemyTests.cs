@@ -92,7 +92,7 @@ namespace Game.Tests
                 x.Damage = damage; x.KnockBack = knock; x.KnockBackPower = power; x.isParryBreak = parry;
                 x.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             }, root);
-            if (step) { Host.Step(); Object.DestroyImmediate(root); }
+            if (step) { Host.Step(); root.SetActive(false); }
         }
 
         static void Steps(int n) { for (int i = 0; i < n; i++) Host.Step(); }
@@ -653,12 +653,12 @@ namespace Game.Tests
             Assert.Equal(3, Count("Bomb(Clone)"));
             Assert.Equal(0.1f, HedgeCamera.Shakeforce, 4);
 
-            var bomb = Make<BombControl>("Mine", b => { b.Explosion = Prefab("Bang"); b.gameObject.AddComponent<SphereCollider>().isTrigger = true; b.gameObject.AddComponent<Rigidbody>().isKinematic = true; });
+            var bomb = Make<BombControl>("Mine", b => { b.Explosion = Prefab("Bang"); b.gameObject.AddComponent<BoxCollider>().isTrigger = true; b.gameObject.AddComponent<Rigidbody>().isKinematic = true; });
             var marker = new GameObject("Marker") { tag = "Trigger" };
             marker.AddComponent<BoxCollider>();
             Host.Step();
             Assert.True(bomb.gameObject.activeSelf);
-            Object.DestroyImmediate(marker);
+            marker.SetActive(false);
             new GameObject("Wall").AddComponent<BoxCollider>();
             Host.Step();
             Assert.False(bomb.gameObject.activeSelf);
@@ -670,7 +670,7 @@ namespace Game.Tests
             wall.transform.position = at;
             Steps(2);
             Assert.False(ball.Anim.GetBool("Start"));
-            Object.DestroyImmediate(wall.gameObject);
+            wall.gameObject.SetActive(false);
             Host.Step();
             new GameObject("Wall3").AddComponent<BoxCollider>().transform.position = at;
             Host.Step();
@@ -681,7 +681,7 @@ namespace Game.Tests
         public void Homing_GhostBallChasesAndBurstsOnThePlayer_FlyTowardsLaunchesAtThePlayer()
         {
             Player(new Vector3(0, 0, 20)).gameObject.AddComponent<BoxCollider>();
-            var ghost = Make<GhostBallControl>("Ghost", g => { g.MoveSpeed = 20; g.RotationSpeed = 50; g.DestroyParticle = Prefab("Poof"); g.gameObject.AddComponent<AudioSource>(); g.gameObject.AddComponent<SphereCollider>().isTrigger = true; });
+            var ghost = Make<GhostBallControl>("Ghost", g => { g.MoveSpeed = 20; g.RotationSpeed = 50; g.DestroyParticle = Prefab("Poof"); g.gameObject.AddComponent<AudioSource>(); g.gameObject.AddComponent<BoxCollider>().isTrigger = true; });
             var go = new GameObject("Trail");
             var fly = Make<FlyTowardsParticleControl>("Fly", f => { f.gameObject.AddComponent<Rigidbody>().useGravity = false; f.GoObject = go; go.transform.SetParent(f.transform); go.SetActive(false); f.transform.position = new Vector3(0, 0, -10); f.Speed = 5; });
             Host.Run(0.5f);
