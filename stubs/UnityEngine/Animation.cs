@@ -14,9 +14,6 @@ namespace UnityEngine
         public string name { get; set; } = "";
         public int nameHash { get { return Animator.StringToHash(name); } }
         public AnimatorControllerParameterType type { get; set; }
-        public float defaultFloat { get; set; }
-        public int defaultInt { get; set; }
-        public bool defaultBool { get; set; }
         public override string ToString() { return name + " (" + type + ")"; }
     }
 
@@ -28,7 +25,6 @@ namespace UnityEngine
         // Stand-in: a clip of the given length in seconds.
         public AnimationClip(string name, float length) { this.name = name; this.length = length; }
         public float length { get; set; }
-        public bool isLooping { get; set; }
     }
 
     public struct AnimatorClipInfo
@@ -40,14 +36,13 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal int m_FullPath, m_Name, m_Loop;
+        internal int m_FullPath, m_Name;
         internal float m_NormalizedTime, m_Length, m_Speed, m_SpeedMultiplier;
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_FullPath || h == m_Name; }
         public int fullPathHash { get { return m_FullPath; } }
         public int shortNameHash { get { return m_Name; } }
         public float normalizedTime { get { return m_NormalizedTime; } }
         public float speed { get { return m_Speed; } }
-        public bool loop { get { return m_Loop != 0; } }
     }
 
     public class Avatar : Object
@@ -115,7 +110,7 @@ namespace UnityEngine
         [Serializable]
         sealed class StateDecl
         {
-            public string name; public int layer; public AnimationClip clip; public float speed = 1f; public bool loop;
+            public string name; public int layer; public AnimationClip clip; public float speed = 1f;
             public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
         }
         [Serializable]
@@ -171,7 +166,7 @@ namespace UnityEngine
                 for (int k = 0; k < a.Length; k++)
                 {
                     var s = order[k].p;
-                    a[k] = new AnimatorControllerParameter { name = s.name, type = s.type, defaultBool = s.defaultBool, defaultFloat = s.defaultFloat, defaultInt = s.defaultInt };
+                    a[k] = new AnimatorControllerParameter { name = s.name, type = s.type };
                 }
                 return a;
             }
@@ -252,16 +247,16 @@ namespace UnityEngine
         // ---- states ----
         // Stand-in: declares a state of a layer. A clip length > 0 gives it a clip (GetCurrentAnimatorClipInfo) and makes its
         // normalizedTime advance with Time.time x speed. The first state declared on a layer is its default state (entered at once).
-        public void DeclareState(string stateName, float clipLength = 0f, int layer = 0, float speed = 1f, bool loop = false)
+        public void DeclareState(string stateName, float clipLength = 0f, int layer = 0, float speed = 1f)
         {
-            DeclareState(stateName, clipLength > 0f ? new AnimationClip(stateName, clipLength) { isLooping = loop } : null, layer, speed, loop);
+            DeclareState(stateName, clipLength > 0f ? new AnimationClip(stateName, clipLength) : null, layer, speed);
         }
-        public void DeclareState(string stateName, AnimationClip clip, int layer = 0, float speed = 1f, bool loop = false)
+        public void DeclareState(string stateName, AnimationClip clip, int layer = 0, float speed = 1f)
         {
             int s = FindState(StringToHash(stateName), layer);
             if (s < 0) { states.Add(new StateDecl { name = ShortName(stateName, layer), layer = layer }); s = states.Count - 1; }
             var d = states[s];
-            d.clip = clip; d.speed = speed; d.loop = loop;
+            d.clip = clip; d.speed = speed;
             if (ValidLayer(layer) && layers[layer].defaultState < 0)
             {
                 layers[layer].defaultState = s;
@@ -367,7 +362,7 @@ namespace UnityEngine
             {
                 m_FullPath = l.fullHash, m_Name = l.shortHash, m_NormalizedTime = Norm(l),
                 m_Length = len > 0f ? (eff > 0f ? len / eff : float.PositiveInfinity) : 1f,
-                m_Speed = ss, m_SpeedMultiplier = 1f, m_Loop = states[l.state].loop ? 1 : 0
+                m_Speed = ss, m_SpeedMultiplier = 1f
             };
         }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return ValidLayer(layerIndex) ? Info(layers[layerIndex]) : new AnimatorStateInfo(); }
@@ -386,10 +381,10 @@ namespace UnityEngine
             set { foreach (var l in layers) { l.startNorm = Norm(l); l.startTime = Time.time; } speedValue = value; }
         }
 
-        // Back to the start: parameters to their defaults, layers to their default weights and default states.
+        // Back to the start: parameters to zero/false, layers to their default weights and default states.
         public void Rebind()
         {
-            foreach (var p in order) { p.f = p.p.defaultFloat; p.i = p.p.defaultInt; p.b = p.p.type == AnimatorControllerParameterType.Bool && p.p.defaultBool; }
+            foreach (var p in order) { p.f = 0f; p.i = 0; p.b = false; }
             for (int k = 0; k < layers.Count; k++)
             {
                 var l = layers[k];
@@ -397,11 +392,7 @@ namespace UnityEngine
                 l.state = -1; l.fullHash = l.shortHash = 0; l.startNorm = 0f; l.startTime = Time.time;
                 if (l.defaultState >= 0) Enter(k, l.defaultState, 0f, false);
             }
-            RebindCount++;
         }
-        // Stand-in: how many times Rebind was called.
-        public int RebindCount;
         public void StopPlayback() { }
-        public void Update(float deltaTime) { }
     }
 }
