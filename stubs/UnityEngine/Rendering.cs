@@ -25,7 +25,6 @@ namespace UnityEngine
         public float pitch = 1f;
         float volumeValue = 1f;
         public float volume { get { return volumeValue; } set { volumeValue = Mathf.Clamp01(value); } }
-        public bool mute;
 
         bool playing, paused;
         float startAt, offset, pausedPos;
@@ -63,14 +62,7 @@ namespace UnityEngine
         public void Stop() { playing = false; paused = false; offset = 0f; }
     }
 
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-    }
-
     // ---------------- particles ----------------
-    public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoConstants = 3 }
-    public enum ParticleSystemGradientMode { Color = 0 }
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
 
     // The ParticleSystem keeps every module value itself: main, emission... are small structs that read and write it,
@@ -79,25 +71,11 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         [Serializable]
-        public struct MinMaxCurve
-        {
-            public ParticleSystemCurveMode mode;
-            public float constantMin, constantMax, curveMultiplier;
-            public AnimationCurve curveMin, curveMax;
-            public MinMaxCurve(float constant) { mode = ParticleSystemCurveMode.Constant; constantMin = constantMax = constant; curveMultiplier = 1f; curveMin = curveMax = null; }
-            public float constant { get { return constantMax; } set { constantMax = value; } }
-            internal float Max { get { return mode == ParticleSystemCurveMode.Constant || mode == ParticleSystemCurveMode.TwoConstants ? Math.Max(constantMin, constantMax) : curveMultiplier; } }
-            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
-        }
-
-        [Serializable]
         public struct MinMaxGradient
         {
-            public ParticleSystemGradientMode mode;
-            public Color colorMin, colorMax;
-            public Gradient gradientMin, gradientMax;
-            public MinMaxGradient(Color color) { mode = ParticleSystemGradientMode.Color; colorMin = colorMax = color; gradientMin = gradientMax = null; }
-            public Color color { get { return colorMax; } set { colorMax = value; } }
+            Color m_Color;
+            public MinMaxGradient(Color color) { m_Color = color; }
+            public Color color { get { return m_Color; } set { m_Color = value; } }
             public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
         }
 
@@ -105,7 +83,6 @@ namespace UnityEngine
         public struct Particle
         {
             public Vector3 position;
-            public float remainingLifetime, startLifetime, startSize;
             public Color startColor;
             internal float birth;
         }
@@ -129,11 +106,11 @@ namespace UnityEngine
         // module values (kept on the system; the module structs read and write them)
         internal float m_Duration = 5f;
         internal bool m_Loop = true, m_EmissionEnabled = true;
-        internal MinMaxCurve m_StartDelay = 0f, m_StartLifetime = 5f, m_StartSize = 1f;
+        internal float m_StartDelay = 0f, m_StartLifetime = 5f;
         internal MinMaxGradient m_StartColor = Color.white;
         internal float m_SimulationSpeed = 1f;
         internal int m_MaxParticles = 1000;
-        internal MinMaxCurve m_RateOverTime = 10f;
+        internal float m_RateOverTime = 10f;
 
         // run state
         bool playing, paused;
@@ -147,19 +124,19 @@ namespace UnityEngine
         public EmissionModule emission { get { return new EmissionModule(this); } }
 
         // deprecated (pre-5.5) properties, kept in the same place as the modules'
-        public float emissionRate { get { return m_RateOverTime.constant; } set { m_RateOverTime = value; } }
+        public float emissionRate { get { return m_RateOverTime; } set { m_RateOverTime = value; } }
         public Color startColor { get { return m_StartColor.color; } set { m_StartColor = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 
         float Elapsed { get { return paused ? pausedElapsed : (Time.time - playStart) * m_SimulationSpeed; } }
-        bool RanOut { get { return !m_Loop && Elapsed >= m_Duration + m_StartDelay.Max + m_StartLifetime.Max; } }
+        bool RanOut { get { return !m_Loop && Elapsed >= m_Duration + m_StartDelay + m_StartLifetime; } }
         public float time { get { return playing ? (m_Loop && m_Duration > 0f ? Elapsed % m_Duration : Math.Min(Elapsed, m_Duration)) : 0f; } set { if (playing) { playStart = Time.time - value / Math.Max(m_SimulationSpeed, 1e-6f); pausedElapsed = value; } } }
         public bool isPlaying { get { return playing && !paused && !RanOut; } }
 
         void Prune()
         {
             float now = Time.time;
-            particles.RemoveAll(p => (now - p.birth) * m_SimulationSpeed >= p.startLifetime);
+            particles.RemoveAll(p => (now - p.birth) * m_SimulationSpeed >= m_StartLifetime);
         }
 
         IEnumerable<ParticleSystem> Systems(bool withChildren)
@@ -189,7 +166,7 @@ namespace UnityEngine
         public void Clear() { Clear(true); }
         public void Clear(bool withChildren) { foreach (var p in Systems(withChildren)) p.particles.Clear(); }
 
-        // Emit adds particles at the system's position that live for startLifetime (by Time.time x simulationSpeed).
+        // Emit adds particles at the system's position that live for m_StartLifetime (by Time.time x m_SimulationSpeed).
         public void Emit(int count)
         {
             if (count <= 0) return;
@@ -197,32 +174,21 @@ namespace UnityEngine
             Prune();
             var pos = transform != null ? transform.position : Vector3.zero;
             for (int k = 0; k < count && particles.Count < m_MaxParticles; k++)
-                particles.Add(new Particle
-                {
-                    position = pos, startLifetime = m_StartLifetime.Max, remainingLifetime = m_StartLifetime.Max,
-                    startSize = m_StartSize.Max, startColor = m_StartColor.color, birth = Time.time
-                });
+                particles.Add(new Particle { position = pos, startColor = m_StartColor.color, birth = Time.time });
         }
 
         public int GetParticles(Particle[] particles) { return GetParticles(particles, particles.Length, 0); }
         public int GetParticles(Particle[] particles, int size, int offset)
         {
             Prune();
-            float now = Time.time;
             int n = 0;
             for (int k = offset; k < this.particles.Count && n < size && n < particles.Length; k++, n++)
-            {
-                var p = this.particles[k];
-                p.remainingLifetime = p.startLifetime - (now - p.birth) * m_SimulationSpeed;
-                particles[n] = p;
-            }
+                particles[n] = this.particles[k];
             return n;
         }
     }
 
     // ---------------- lights / cameras / probes ----------------
-    public enum LightType { Spot = 0 }
-
     public class Light : Behaviour
     {
         public Color color = Color.white;
@@ -372,8 +338,6 @@ namespace UnityEngine
         public Vector2 GetTextureOffset(int id) { Vector2 v; return offsets.TryGetValue(id, out v) ? v : Vector2.zero; }
     }
 
-    public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
-
     public class Texture : Object
     {
         public virtual int width { get; set; }
@@ -381,10 +345,7 @@ namespace UnityEngine
     }
     public class RenderTexture : Texture
     {
-        public int depth;
-        public bool created;
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-        public void Release() { created = false; }
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
     public class Sprite : Object
@@ -440,22 +401,17 @@ namespace UnityEngine
 
     public enum LogType { Error = 0, Warning = 2, Log = 3 }
 
-    // Log/LogWarning/LogError/LogException write to the console; the Draw* methods do nothing.
+    // Log/LogWarning/LogError write to the console.
     public static class Debug
     {
-        // Stand-in: every message logged, with its type (tests may subscribe).
-        public static event Action<string, LogType> Logged;
-
         static void Write(LogType type, object message)
         {
             string text = message == null ? "Null" : message.ToString();
-            Logged?.Invoke(text, type);
             if (type == LogType.Log) Console.WriteLine(text);
             else Console.Error.WriteLine((type == LogType.Warning ? "Warning: " : "Error: ") + text);
         }
         public static void Log(object message) { Write(LogType.Log, message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void Break() { }
     }
 }
