@@ -11,9 +11,8 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f;
-        public bool useGravity = true, isKinematic, detectCollisions = true, freezeRotation;
-        public RigidbodyConstraints constraints;
+        public float mass = 1f, maxAngularVelocity = 7f;
+        public bool useGravity = true, isKinematic;
         internal Vector3 force, torque;
         internal bool sleeping;
 
@@ -47,13 +46,8 @@ namespace UnityEngine
             force = torque = Vector3.zero;
             if (sleeping) return;
             if (useGravity) velocity += Physics.gravity * dt;
-            velocity *= 1f / (1f + dt * drag);
-            angularVelocity *= 1f / (1f + dt * angularDrag);
+            angularVelocity *= 1f / (1f + dt * 0.05f); // Unity's default angular drag
             angularVelocity = Vector3.ClampMagnitude(angularVelocity, maxAngularVelocity);
-            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0f;
-            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0f;
-            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0f;
-            if (freezeRotation || (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation) angularVelocity = Vector3.zero;
             position += velocity * dt;
             if (angularVelocity.sqrMagnitude > 0f)
                 rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity.normalized) * rotation;
@@ -86,32 +80,15 @@ namespace UnityEngine
         public override Bounds bounds { get { return BoxBounds(center, size); } }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public override Bounds bounds
-        {
-            get
-            {
-                var s = transform.lossyScale;
-                float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-                return new Bounds(transform.TransformPoint(center), Vector3.one * (2f * r));
-            }
-        }
-    }
-
     public struct ContactPoint
     {
         public Vector3 point, normal;
-        public Collider thisCollider, otherCollider;
     }
 
     public class Collision
     {
         public Collider collider;
         public Rigidbody rigidbody;
-        public Vector3 relativeVelocity;
         public ContactPoint[] contacts = new ContactPoint[0];
         public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
         public Transform transform { get { return gameObject.transform; } }
@@ -129,10 +106,9 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~4;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-        public static bool queriesHitTriggers = true;
         static HashSet<(Collider, Collider, bool)> contacts = new HashSet<(Collider, Collider, bool)>();
 
-        internal static void ResetState() { gravity = new Vector3(0f, -9.81f, 0f); queriesHitTriggers = true; contacts.Clear(); }
+        internal static void ResetState() { gravity = new Vector3(0f, -9.81f, 0f); contacts.Clear(); }
 
         static Collider[] Live()
         {
@@ -151,7 +127,7 @@ namespace UnityEngine
                 {
                     Collider a = all[i], b = all[j];
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || (ra != null && ra == rb) || (ra != null && !ra.detectCollisions) || (rb != null && !rb.detectCollisions)) continue;
+                    if ((ra == null && rb == null) || (ra != null && ra == rb)) continue;
                     if (!a.bounds.Intersects(b.bounds)) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger) PushApart(a, ra, b, rb);
@@ -190,13 +166,11 @@ namespace UnityEngine
 
         static Collision Hit(Collider self, Collider other)
         {
-            Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
             var point = other.ClosestPoint(self.bounds.center);
             return new Collision
             {
-                collider = other, rigidbody = ro,
-                relativeVelocity = (ro != null ? ro.velocity : Vector3.zero) - (rs != null ? rs.velocity : Vector3.zero),
-                contacts = new[] { new ContactPoint { point = point, normal = (self.bounds.center - point).normalized, thisCollider = self, otherCollider = other } }
+                collider = other, rigidbody = other.attachedRigidbody,
+                contacts = new[] { new ContactPoint { point = point, normal = (self.bounds.center - point).normalized } }
             };
         }
 
@@ -236,7 +210,7 @@ namespace UnityEngine
         static bool Accept(Collider c, int layerMask, QueryTriggerInteraction q)
         {
             if ((layerMask & (1 << c.gameObject.layer)) == 0) return false;
-            return !c.isTrigger || q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
+            return !c.isTrigger || q != QueryTriggerInteraction.Ignore;
         }
 
         public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
@@ -249,14 +223,12 @@ namespace UnityEngine
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
         { return SphereCastAll(origin, 0f, direction, maxDistance, layerMask, q); }
 
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
         {
-            var hits = SphereCastAll(origin, radius, direction, maxDistance, layerMask, q);
+            var hits = RaycastAll(origin, direction, maxDistance, layerMask, q);
             hitInfo = hits.FirstOrDefault();
             return hits.Length > 0;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-        { return SphereCast(origin, 0f, direction, out hitInfo, maxDistance, layerMask, q); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
         { return Raycast(origin, direction, out _, maxDistance, layerMask, q); }
         public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
