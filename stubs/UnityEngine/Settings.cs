@@ -21,16 +21,8 @@ namespace UnityEngine
     }
     public enum Space { World = 0, Self = 1 }
     public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, Windowed = 3 }
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-    [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotation = 112
-    }
     public enum CursorLockMode { None = 0, Locked = 1 }
-    public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2 }
 
     // ---- attributes ----
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
@@ -56,8 +48,7 @@ namespace UnityEngine
     {
         public int width { get; set; }
         public int height { get; set; }
-        public int refreshRate { get; set; }
-        public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+        public override string ToString() { return width + " x " + height; }
     }
 
     public static class Screen
@@ -65,27 +56,19 @@ namespace UnityEngine
         static Screen() { StandIn.Host.OnReset += Reset; }
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        static bool full = true;
-        static FullScreenMode mode = FullScreenMode.FullScreenWindow;
-        public static bool fullScreen
-        {
-            get { return full; }
-            set { full = value; mode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; }
-        }
+        public static bool fullScreen { get; set; } = true;
         // Stand-in: the monitor's (desktop) resolution; SetResolution does not change it.
-        public static Resolution currentResolution { get; set; } = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
-        // Stand-in: how many times SetResolution was called.
-        public static int SetResolutionCount;
+        public static Resolution currentResolution { get; set; } = new Resolution { width = 1920, height = 1080 };
         public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen, 0); }
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
         {
-            Screen.width = width; Screen.height = height; fullScreen = fullscreen; SetResolutionCount++;
+            Screen.width = width; Screen.height = height; fullScreen = fullscreen;
         }
         // Stand-in: back to 1920x1080 fullscreen (also done by StandIn.Host.Reset).
         public static void Reset()
         {
-            width = 1920; height = 1080; fullScreen = true; SetResolutionCount = 0;
-            currentResolution = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
+            width = 1920; height = 1080; fullScreen = true;
+            currentResolution = new Resolution { width = 1920, height = 1080 };
         }
     }
 
@@ -104,23 +87,15 @@ namespace UnityEngine
         }
         public static AnisotropicFiltering anisotropicFiltering = AnisotropicFiltering.Enable;
         public static float lodBias = 1f;
-        public static int maximumLODLevel;
         public static int masterTextureLimit;
         public static ShadowResolution shadowResolution = ShadowResolution.Medium;
         public static ShadowQuality shadows = ShadowQuality.All;
-        public static float shadowDistance = 150f;
-        public static int shadowCascades = 4;
         public static int vSyncCount = 1;
-        public static int antiAliasing;
-        public static int pixelLightCount = 4;
-        public static bool softParticles = true;
-        public static bool realtimeReflectionProbes = true;
         // Stand-in: back to the defaults above (also done by StandIn.Host.Reset).
         public static void Reset()
         {
-            level = 0; anisotropicFiltering = AnisotropicFiltering.Enable; lodBias = 1f; maximumLODLevel = 0; masterTextureLimit = 0;
-            shadowResolution = ShadowResolution.Medium; shadows = ShadowQuality.All; shadowDistance = 150f; shadowCascades = 4;
-            vSyncCount = 1; antiAliasing = 0; pixelLightCount = 4; softParticles = true; realtimeReflectionProbes = true;
+            level = 0; anisotropicFiltering = AnisotropicFiltering.Enable; lodBias = 1f; masterTextureLimit = 0;
+            shadowResolution = ShadowResolution.Medium; shadows = ShadowQuality.All; vSyncCount = 1;
         }
     }
 
@@ -141,7 +116,7 @@ namespace UnityEngine
     // ---- Application ----
     public static class Application
     {
-        static Application() { StandIn.Host.OnReset += () => { QuitCalled = false; QuitCount = 0; LastOpenedURL = null; targetFrameRate = -1; }; }
+        static Application() { StandIn.Host.OnReset += () => { QuitCalled = false; targetFrameRate = -1; }; }
         // The folder named by STANDIN_DATA_PATH, else <temp>/standin-data; created on use.
         public static string persistentDataPath { get { string p = DataFolder(); Directory.CreateDirectory(p); return p; } }
         internal static string DataFolder()
@@ -150,13 +125,9 @@ namespace UnityEngine
             return string.IsNullOrEmpty(p) ? Path.Combine(Path.GetTempPath(), "standin-data") : p;
         }
         public static int targetFrameRate { get; set; } = -1;
-        public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
         // Stand-in: Quit only records that it was asked for.
         public static bool QuitCalled;
-        public static int QuitCount;
-        public static void Quit() { QuitCalled = true; QuitCount++; }
-        // Stand-in: OpenURL only records the last address.
-        public static string LastOpenedURL;
+        public static void Quit() { QuitCalled = true; }
     }
 
     // ---- PlayerPrefs ----
@@ -291,33 +262,18 @@ namespace UnityEngine
         F1 = 282, F3 = 284
     }
 
-    // Keys, buttons and axes are set by the host/tests through the stand-in setters (SetKey, SetButton, SetAxis).
+    // Keys are set by the host/tests through the stand-in setter SetKey.
     public static class Input
     {
-        sealed class State { public bool pressed; public int downFrame = int.MinValue; public int upFrame = int.MinValue; }
-        static readonly Dictionary<KeyCode, State> keys = new Dictionary<KeyCode, State>();
-        static readonly Dictionary<string, State> buttons = new Dictionary<string, State>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        static readonly Dictionary<KeyCode, bool> keys = new Dictionary<KeyCode, bool>();
 
         static Input() { StandIn.Host.OnReset += Reset; }
 
-        static int StepFrame() { return StandIn.Host.InStep ? Time.frameCount : Time.frameCount + 1; }
-        static void Press<TKey>(Dictionary<TKey, State> d, TKey k, bool down)
-        {
-            State s;
-            if (!d.TryGetValue(k, out s)) { s = new State(); d[k] = s; }
-            if (s.pressed == down) return;
-            s.pressed = down;
-            if (down) s.downFrame = StepFrame(); else s.upFrame = StepFrame();
-        }
-        static bool Held<TKey>(Dictionary<TKey, State> d, TKey k) { State s; return d.TryGetValue(k, out s) && s.pressed; }
-        static bool Down<TKey>(Dictionary<TKey, State> d, TKey k) { State s; return d.TryGetValue(k, out s) && s.pressed && s.downFrame == Time.frameCount; }
-
         // Stand-in setters.
-        public static void SetKey(KeyCode key, bool down) { Press(keys, key, down); }
-        public static void Reset() { keys.Clear(); buttons.Clear(); axes.Clear(); }
+        public static void SetKey(KeyCode key, bool down) { keys[key] = down; }
+        public static void Reset() { keys.Clear(); }
 
-        public static bool GetKey(KeyCode key) { return Held(keys, key); }
+        public static bool GetKey(KeyCode key) { bool down; return keys.TryGetValue(key, out down) && down; }
     }
 }
 
