@@ -271,7 +271,7 @@ namespace Game.Tests
             Make<TowerFog>("fog", x =>
             {
                 x.Fog = x.gameObject.AddComponent<MeshRenderer>(); x.Fog.sharedMaterial = mat;
-                x.AltitudeTransparency = AnimationCurve.Linear(0f, 1f, 100f, 0f);
+                x.AltitudeTransparency = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(100f, 0f));
             });
             Host.Step();
             Assert.Equal(new Color(1f, 1f, 1f, 0.75f), mat.GetColor("_TintColor"));
