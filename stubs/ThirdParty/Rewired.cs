@@ -12,7 +12,7 @@ namespace Rewired
             public Player GetPlayer(int playerId)
             {
                 Player p;
-                if (!byId.TryGetValue(playerId, out p)) { p = new Player(playerId); byId[playerId] = p; }
+                if (!byId.TryGetValue(playerId, out p)) { p = new Player(); byId[playerId] = p; }
                 return p;
             }
             internal void ResetAll() { foreach (var p in byId.Values) p.ResetState(); }
@@ -45,10 +45,6 @@ namespace Rewired
         private readonly Dictionary<int, float> vibration = new Dictionary<int, float>();
         private readonly ControllerHelper m_controllers = new ControllerHelper();
 
-        public Player(int id) { this.id = id; name = "Player" + id; }
-
-        public int id { get; private set; }
-        public string name { get; private set; }
         public ControllerHelper controllers { get { return m_controllers; } }
 
         private static int StepFrame()

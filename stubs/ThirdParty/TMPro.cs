@@ -7,8 +7,7 @@ namespace TMPro
     {
         protected string m_text = string.Empty;
         public virtual string text { get { return m_text; } set { m_text = value ?? string.Empty; } }
-        public int meshUpdateCount { get; private set; }
-        public void ForceMeshUpdate() { meshUpdateCount++; }
+        public void ForceMeshUpdate() { }
     }
 
     public class TextMeshPro : TMP_Text { }
