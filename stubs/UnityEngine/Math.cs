@@ -13,15 +13,11 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero => new Vector2(0f, 0f);
         public static Vector2 one => new Vector2(1f, 1f);
-        public static Vector2 left => new Vector2(-1f, 0f);
         public static Vector2 right => new Vector2(1f, 0f);
         public float magnitude => MathF.Sqrt(x * x + y * y);
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-        public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
-        public static Vector2 Reflect(Vector2 inDirection, Vector2 inNormal) => -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
         public bool Equals(Vector2 o) => x.Equals(o.x) && y.Equals(o.y);
@@ -47,7 +43,6 @@ namespace UnityEngine
         public static Vector3 one => new Vector3(1f, 1f, 1f);
         public static Vector3 up => new Vector3(0f, 1f, 0f);
         public static Vector3 down => new Vector3(0f, -1f, 0f);
-        public static Vector3 left => new Vector3(-1f, 0f, 0f);
         public static Vector3 right => new Vector3(1f, 0f, 0f);
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
         public static Vector3 back => new Vector3(0f, 0f, -1f);
@@ -129,7 +124,6 @@ namespace UnityEngine
             return onNormal * (Dot(v, onNormal) / sq);
         }
         public static Vector3 ProjectOnPlane(Vector3 v, Vector3 planeNormal) => v - Project(v, planeNormal);
-        public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal) => -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
         public static Vector3 ClampMagnitude(Vector3 v, float maxLength) => v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v;
         public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(MathF.Min(a.x, b.x), MathF.Min(a.y, b.y), MathF.Min(a.z, b.z));
         public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(MathF.Max(a.x, b.x), MathF.Max(a.y, b.y), MathF.Max(a.z, b.z));
@@ -435,7 +429,6 @@ namespace UnityEngine
         public static Color white => new Color(1f, 1f, 1f, 1f);
         public static Color black => new Color(0f, 0f, 0f, 1f);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
         public static Color Lerp(Color a, Color b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
         public static Color LerpUnclamped(Color a, Color b, float t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
         public static Color operator *(Color a, float d) => new Color(a.r * d, a.g * d, a.b * d, a.a * d);
@@ -508,14 +501,15 @@ namespace UnityEngine
     public struct LayerMask
     {
         int m_Mask;
+        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask m) => m.m_Mask;
+        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
     }
 
     public struct Keyframe
     {
-        public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+        public float time, value;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
     public class AnimationCurve
@@ -546,11 +540,6 @@ namespace UnityEngine
             }
             return m_Keys[n - 1].value;
         }
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float tangent = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
         public static AnimationCurve Constant(float timeStart, float timeEnd, float value) => new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
     }
 
@@ -569,42 +558,28 @@ namespace UnityEngine
 
     public class Gradient
     {
-        GradientColorKey[] m_Color = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
-        GradientAlphaKey[] m_Alpha = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
+        public GradientColorKey[] colorKeys { get; set; } = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
+        public GradientAlphaKey[] alphaKeys { get; set; } = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
+        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
         public Color Evaluate(float time)
         {
-            Color c = Color.white;
-            int n = m_Color.Length;
-            if (n > 0)
-            {
-                if (time <= m_Color[0].time) c = m_Color[0].color;
-                else if (time >= m_Color[n - 1].time) c = m_Color[n - 1].color;
-                else
-                    for (int i = 0; i < n - 1; i++)
-                    {
-                        if (time > m_Color[i + 1].time) continue;
-                        float span = m_Color[i + 1].time - m_Color[i].time;
-                        c = span > 0f ? Color.LerpUnclamped(m_Color[i].color, m_Color[i + 1].color, (time - m_Color[i].time) / span) : m_Color[i + 1].color;
-                        break;
-                    }
-            }
-            float alpha = 1f;
-            int m = m_Alpha.Length;
-            if (m > 0)
-            {
-                if (time <= m_Alpha[0].time) alpha = m_Alpha[0].alpha;
-                else if (time >= m_Alpha[m - 1].time) alpha = m_Alpha[m - 1].alpha;
-                else
-                    for (int i = 0; i < m - 1; i++)
-                    {
-                        if (time > m_Alpha[i + 1].time) continue;
-                        float span = m_Alpha[i + 1].time - m_Alpha[i].time;
-                        alpha = span > 0f ? Mathf.LerpUnclamped(m_Alpha[i].alpha, m_Alpha[i + 1].alpha, (time - m_Alpha[i].time) / span) : m_Alpha[i + 1].alpha;
-                        break;
-                    }
-            }
-            c.a = alpha;
+            Color c = Key(colorKeys, k => k.time, k => k.color, time);
+            c.a = Key(alphaKeys, k => k.time, k => new Vector4(k.alpha, 0f, 0f, 0f), time).x;
             return c;
+        }
+        // Linear between keys (in time order), held at the first/last key outside their range.
+        static Vector4 Key<T>(T[] keys, Func<T, float> at, Func<T, Vector4> value, float time)
+        {
+            int n = keys.Length;
+            if (n == 0) return Color.white;
+            if (time <= at(keys[0])) return value(keys[0]);
+            for (int i = 0; i < n - 1; i++)
+            {
+                if (time > at(keys[i + 1])) continue;
+                float span = at(keys[i + 1]) - at(keys[i]);
+                return span > 0f ? Color.LerpUnclamped(value(keys[i]), value(keys[i + 1]), (time - at(keys[i])) / span) : value(keys[i + 1]);
+            }
+            return value(keys[n - 1]);
         }
     }
 }
