@@ -294,6 +294,7 @@ public class SaveSlot : MonoBehaviour
         PlayerPrefs.DeleteKey("NewStageUnlocked" + Slot);
         PlayerPrefs.DeleteKey("LocalGameTime" + Slot);
         PlayerPrefs.DeleteKey("InStageTime" + Slot);
+        PlayerPrefs.DeleteKey("OverAllTimer" + Slot);
         PlayerPrefs.DeleteKey("MUSIC_VOL" + Slot);
         PlayerPrefs.DeleteKey("SFX_VOL" + Slot);
         PlayerPrefs.DeleteKey("X_SENS" + Slot);

@@ -185,7 +185,7 @@ namespace Rewired.Extensions
 
 namespace Rewired.Integration.UnityUI
 {
-    public abstract class RewiredPointerInputModule : UnityEngine.EventSystems.PointerInputModule { }
+    public abstract class RewiredPointerInputModule : UnityEngine.EventSystems.UIBehaviour { }
 
     public class RewiredStandaloneInputModule : RewiredPointerInputModule { }
 }

@@ -37,7 +37,7 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal int m_FullPath, m_Name;
-        internal float m_NormalizedTime, m_Length, m_Speed, m_SpeedMultiplier;
+        internal float m_NormalizedTime, m_Speed;
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_FullPath || h == m_Name; }
         public int fullPathHash { get { return m_FullPath; } }
         public int shortNameHash { get { return m_Name; } }
@@ -356,13 +356,12 @@ namespace UnityEngine
 
         AnimatorStateInfo Info(Layer l)
         {
-            if (l.state < 0) return new AnimatorStateInfo { m_Speed = 1f, m_SpeedMultiplier = 1f };
-            float len = Length(l), ss = StateSpeed(l), eff = Math.Abs(speedValue * ss);
+            if (l.state < 0) return new AnimatorStateInfo { m_Speed = 1f };
+            float ss = StateSpeed(l);
             return new AnimatorStateInfo
             {
                 m_FullPath = l.fullHash, m_Name = l.shortHash, m_NormalizedTime = Norm(l),
-                m_Length = len > 0f ? (eff > 0f ? len / eff : float.PositiveInfinity) : 1f,
-                m_Speed = ss, m_SpeedMultiplier = 1f
+                m_Speed = ss
             };
         }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return ValidLayer(layerIndex) ? Info(layers[layerIndex]) : new AnimatorStateInfo(); }

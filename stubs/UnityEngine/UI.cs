@@ -15,11 +15,8 @@ namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake() { }
         protected virtual void OnEnable() { }
-        protected virtual void Start() { }
         protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
     }
 
     // current is the most recently enabled EventSystem (the previous one again when that is disabled).
@@ -30,7 +27,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get; set; }
 
         GameObject selected;
-        public GameObject firstSelectedGameObject;
         public GameObject currentSelectedGameObject { get { return selected; } }
 
         protected override void OnEnable()
@@ -44,18 +40,9 @@ namespace UnityEngine.EventSystems
             systems.Remove(this);
             if (current == this) current = systems.Count > 0 ? systems[systems.Count - 1] : null;
         }
-        protected override void Start()
-        {
-            if (selected == null && firstSelectedGameObject != null) SetSelectedGameObject(firstSelectedGameObject);
-        }
 
         public void SetSelectedGameObject(GameObject selected) { this.selected = selected; }
     }
-
-    public abstract class BaseInputModule : UIBehaviour
-    {
-    }
-    public abstract class PointerInputModule : BaseInputModule { }
 }
 
 namespace UnityEngine.UI

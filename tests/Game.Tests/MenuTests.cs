@@ -88,6 +88,7 @@ public class MenuTests : HostTest, System.IDisposable
         PlayerPrefsX.SetBoolArray("SlotUsed", new[] { false, true, false });
         PlayerPrefs.SetFloat("LocalGameTime1", 3725); PlayerPrefsX.SetBool("GameBeat1", true); PlayerPrefs.SetInt("Dificulty1", 4);
         PlayerPrefs.SetInt("Bits1", 900); PlayerPrefs.SetInt("Bits0", 500); PlayerPrefs.SetFloat("InStageTime1", 500);
+        PlayerPrefs.SetFloat("OverAllTimer1", 900);
         TitleScreenMusic.EndFast = false;
         var ss = SlotScreen();
         Host.Step(); Assert.Equal(new[] { "PLAY TIME: 01h : 02m : 05s", "VERY HARD", "CLEAR!", "25%" }, new[] { "T", "D", "c", "p" }.Select(n => TextOf(ss.Slots[1], n).text));
@@ -105,6 +106,8 @@ public class MenuTests : HostTest, System.IDisposable
         Assert.True(TitleScreenMusic.EndFast);
         Host.Run(1.9f); Assert.Equal("", Scene);
         Host.Run(0.2f); Assert.Equal("TitleScreen", Scene);
+        Make<TimeControl>("new save's stage");
+        Host.Step(); Assert.True(TimeControl.OverAllGameTime < 1f);
     }
 
     [Fact]
