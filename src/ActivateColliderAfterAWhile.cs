@@ -15,9 +15,9 @@ public class ActivateColliderAfterAWhile : MonoBehaviour
         {
             for (int a = 0; a < Col.Length; a++)
             {
-                Col[a].enabled = true;
+                Col[a].enabled = Activate;
             }
-            // Turns itself off after one pass, so colliders are enabled only once.
+            // Turns itself off after one pass, so colliders are switched only once.
             enabled = false;
         }
     }

@@ -25,7 +25,9 @@ public class CustomJoint : MonoBehaviour
       else
       {
           // In non-parent mode it follows a new sibling created at this object's own pose.
-          GameObject ojb=Instantiate(new GameObject(),transform.position,transform.rotation,transform.parent);
+          GameObject tmp=new GameObject();
+          GameObject ojb=Instantiate(tmp,transform.position,transform.rotation,transform.parent);
+          Destroy(tmp);
           Target=ojb.transform;
       }
     }

@@ -200,7 +200,7 @@ public class GenericEnemy : MonoBehaviour {
 		}
 
 		// This is cleared every physics step, so OnTriggerEnter accepts at most one hitbox per
-		// step.
+		// step (a StaticObject, whose FixedUpdate never runs, accepts every hitbox).
 		OnCollisionCounter = 0;
 
 		BasicPhysics ();
@@ -299,7 +299,7 @@ public class GenericEnemy : MonoBehaviour {
 			Vector3 target = PlayerBhysics.GetPlayerTranform().position;
 
 			// While parrying, armour is held at 200 so hits cannot break it. Parry mode ends when
-			// the enemy returns to Action 0.
+			// the enemy returns to Action 0, and armour goes back to initArmour.
 			Hp.Armor = 200;
 			LookPlayer (LookAtPlayerSpeed, target);
 
@@ -307,6 +307,7 @@ public class GenericEnemy : MonoBehaviour {
 			{
 				parryAmmount = 0;
 				parryMode = false;
+				Hp.Armor = initArmour;
 			}
 		}
 
@@ -353,8 +354,7 @@ public class GenericEnemy : MonoBehaviour {
 			bool hitone = false;
 
 			// Only i values 0 to 8 run, so case 9 never happens. i = 0 casts from the centre. The
-			// first hit returns early, which skips the FallSpeed, Grounded and gravity updates
-			// below.
+			// first hit ends the search.
 			for (int i = 0; i < 9; i++) 
 			{
 
@@ -398,7 +398,7 @@ public class GenericEnemy : MonoBehaviour {
 					Grounded = true;
 					gv = Mathf.LerpUnclamped (gv, 0, 1);
 					hitone = true;
-					return;
+					break;
 				}
 
 			}
@@ -589,8 +589,8 @@ public class GenericEnemy : MonoBehaviour {
 
 		}
 
-		// Landing after 8 steps pushes c past 400 and ends the launch, unless
-		// HitLaunchResetOnlyIfIdle is set.
+		// Landing after 8 steps pushes c past 400 and ends the launch; with
+		// HitLaunchResetOnlyIfIdle set, only once the animator is also back in Grounded.
 		if (Grounded && c>= 8) 
 		{
 			c = c + 1000;
@@ -599,7 +599,7 @@ public class GenericEnemy : MonoBehaviour {
 		if (HitLaunchResetOnlyIfIdle) 
 		{
 			
-			if (Anim.GetCurrentAnimatorStateInfo (0).IsName ("Grounded")) 
+			if (c > 400 && Anim.GetCurrentAnimatorStateInfo (0).IsName ("Grounded")) 
 			{
 				SwitchActions (0);
 			} 
@@ -645,9 +645,7 @@ public class GenericEnemy : MonoBehaviour {
 			Vector3 dir = (target - this.transform.position) * reverseDir;
 			dir.y = 0;
 			var rotation = Quaternion.LookRotation (dir, this.transform.up);
-			// The offset is multiplied in after the lerp, so any RotationOffset other than zero is
-			// applied again every call.
-			Anim.transform.rotation = Quaternion.Lerp (Anim.transform.rotation, rotation, Time.deltaTime * speed) * Quaternion.Euler (RotationOffset);
+			Anim.transform.rotation = Quaternion.Lerp (Anim.transform.rotation, rotation * Quaternion.Euler (RotationOffset), Time.deltaTime * speed);
 		}
 
 		else 
@@ -665,7 +663,7 @@ public class GenericEnemy : MonoBehaviour {
 			dir = Vector3.Cross (dir, this.transform.up);
 			dir.y = 0;
 			var rotation = Quaternion.LookRotation (dir, this.transform.up);
-			Anim.transform.rotation = Quaternion.Lerp (Anim.transform.rotation, rotation, Time.deltaTime * speed) * Quaternion.Euler (RotationOffset);
+			Anim.transform.rotation = Quaternion.Lerp (Anim.transform.rotation, rotation * Quaternion.Euler (RotationOffset), Time.deltaTime * speed);
 
 		}
 	}
@@ -881,7 +879,7 @@ public class GenericEnemy : MonoBehaviour {
     public void OnTriggerEnter(Collider col)
     {
         // The hitbox can be on a parent or a child of the collider, so both are searched.
-        if (col.tag == "HitBox" && OnCollisionCounter == 0)
+        if (col.tag == "HitBox" && (OnCollisionCounter == 0 || StaticObject))
         {
             if (col.GetComponentInParent<HitBoxInfo>())
             {

@@ -215,6 +215,15 @@ namespace Game.Tests
             Assert.False(timer.gameObject.activeSelf);
         }
 
+        [Fact]
+        public void ActivateColliderAfterAWhile_WithActivateOffTurnsCollidersOff()
+        {
+            Host.FrameTime = 0.1f;
+            var late = Make<ActivateColliderAfterAWhile>("late", x => { x.Col = new Collider[] { Add<BoxCollider>(x) }; x.Activate = false; });
+            Host.Run(0.5f);
+            Assert.False(late.Col[0].enabled || late.enabled);
+        }
+
         // job 5: spawn, destroy and disable on events
         [Fact]
         public void EventHelpers_SpawnDestroyAndSwitchOffWhatTheAnimationAsks()
@@ -575,6 +584,17 @@ namespace Game.Tests
             Input.SetKey(KeyCode.UpArrow, true);
             Host.Run(0.2f);
             Assert.Equal(0.25f, wheel.motionVectorRenderer.material.GetFloat("_MotionAmount"));
+        }
+
+        [Fact]
+        public void CustomJoint_NonParentJointLeavesOnlyItsTargetBehind()
+        {
+            var parent = new GameObject("parent").transform;
+            var joint = Make<CustomJoint>("joint", x => { Add<Rigidbody>(x).useGravity = false; x.transform.position = V(2, 0, 0); }, parent.gameObject);
+            Host.Step();
+            Assert.Null(GameObject.Find("New Game Object"));
+            var target = GameObject.Find("New Game Object(Clone)").transform;
+            Assert.True(target.parent == parent && target.position == V(2, 0, 0));
         }
 
         // job 10: debug and test readouts

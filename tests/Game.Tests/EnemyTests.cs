@@ -259,6 +259,46 @@ namespace Game.Tests
             Assert.Equal(1000 - 15 - 10, hp.HP);
         }
 
+        [Fact]
+        public void GenericEnemy_ParryEndRestoresArmour_IdleOnlyLaunchHoldsPastFirstStep_StaticObjectTakesEveryHit()
+        {
+            Player(new Vector3(0, 0, 5));
+            Ground();
+            var g = Enemy<GenericEnemy>(Vector3.zero, e => e.HitLaunchResetOnlyIfIdle = true, false);
+            var hp = g.GetComponent<EnemyHealth>();
+            g.GetComponent<Animator>().DeclareState("Grounded");
+            Host.Step();
+            g.StartParryMode();
+            Host.Step();
+            Assert.Equal(10, hp.Armor);
+            hp.Armor = 0;
+            Strike(g.transform.position, 10, 1);
+            Host.Step();
+            Assert.Equal(3, g.Action);
+
+            var s = Enemy<GenericEnemy>(new Vector3(50, 0, 0), e => e.StaticObject = true, false);
+            var shp = s.GetComponent<EnemyHealth>();
+            Host.Step();
+            Strike(s.transform.position, 10);
+            Strike(s.transform.position, 10);
+            Assert.Equal(80, shp.HP);
+        }
+
+        [Fact]
+        public void GenericEnemy_SquareCastsSetGrounded_FacesPlayerWithFixedRotationOffset()
+        {
+            Player(new Vector3(0, 0, 5));
+            Ground();
+            var g = Enemy<GenericEnemy>(Vector3.zero, e =>
+            {
+                e.SquareCasts = true; e.CastDistance = 0.5f; e.SetGroundedAnimatorParameter = true;
+                e.IdleTimeBeforeNextAttack = 1000; e.RotationOffset = new Vector3(0, 30, 0);
+            }, false);
+            Steps(60);
+            Assert.True(g.GetComponent<Animator>().GetBool("Grounded"));
+            Assert.InRange(g.transform.eulerAngles.y, 29.5f, 30.5f);
+        }
+
         // ---- Job 4: the EnemyBhysics melee family ----
 
         [Fact]
