@@ -473,12 +473,12 @@ public class EjBossPattern : MonoBehaviour {
                 ApplyHit(col.transform.GetComponent<HitBoxInfo>());
                
             }
-            else if (col.transform.parent.parent.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo>())
             {
 
                 ApplyHit(col.transform.parent.parent.GetComponent<HitBoxInfo>());
             }
-            else if (col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
             {
 
                 ApplyHit(col.transform.parent.parent.parent.GetComponent<HitBoxInfo>());

@@ -165,8 +165,7 @@ public class GorilStateMachine : MonoBehaviour
         Counter = 0;
         StateStarted = false;
         Anim.ResetTrigger("Parry");
-        // Past the end of the list, Index resets but Action keeps its previous value, so the last
-        // action repeats once before the list restarts.
+        // Past the end of the list, it starts over with its first entry.
         if (Index < ActionList.Length)
         {
             Action = ActionList[Index];
@@ -174,7 +173,8 @@ public class GorilStateMachine : MonoBehaviour
         }
         else
         {
-            Index = 0;
+            Action = ActionList[0];
+            Index = 1;
         }
     }
 

@@ -150,6 +150,7 @@ public class GuardianStateMachine : MonoBehaviour {
 
         Shield_R.enabled = true;
         Shield_R.transform.GetChild(0).gameObject.SetActive(false);
+        Head.GetComponent<HitEn>().enabled = false;
 
         ForceAction(0, true);
 
@@ -446,8 +447,7 @@ public class GuardianStateMachine : MonoBehaviour {
         Counter = 0;
         TrigAction = false;
 
-        // When the list is used up, this call only wraps Index. The current action stays and runs
-        // again for the full time before the list starts over.
+        // When the list is used up, it starts over with its first entry.
         if(Index < ActionList.Length)
         {
             Action = ActionList[Index];
@@ -455,7 +455,8 @@ public class GuardianStateMachine : MonoBehaviour {
         }
         else
         {
-            Index = 0;
+            Action = ActionList[0];
+            Index = 1;
         }
     }
 

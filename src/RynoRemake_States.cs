@@ -537,24 +537,21 @@ public class RynoRemake_States : MonoBehaviour
         // The HitBoxInfo sits beside the collider, so it is searched from the collider's parent.
         if (col.tag == "HitBox"&&OnCollisionCounter<=0)
         {
-            if (col.transform.parent)
+            if (col.transform.parent && col.transform.parent.GetComponentInChildren<HitBoxInfo>())
             {
-                if (col.transform.parent.GetComponentInChildren<HitBoxInfo>())
-                {
-                    ApplyHitRyno(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
-                    OnCollisionCounter = 1;
-                }
+                ApplyHitRyno(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
+                OnCollisionCounter = 1;
             }
             else
             {
                 //Secound tier
-                if(col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
+                if(col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
                 {
                     ApplyHitRyno(col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>());
                     OnCollisionCounter = 1;
                 }
                 //third tier
-                else if(col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
+                else if(col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
                 {
                     ApplyHitRyno(col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>());
                     OnCollisionCounter = 1;

@@ -129,7 +129,7 @@ public class BossTests : HostTest, IDisposable
         Steps(121);
         Assert.True(Fired(g.Anim, "HA_Swipe02"));
         Steps(61);
-        Assert.True(g.Action == 2 && Fired(g.Anim, "HA_Swipe02"));
+        Assert.True(g.Action == 1 && Fired(g.Anim, "HA_Swipe01"));
 
         g.LeftHand.HP = 0;
         Host.Step();
@@ -189,6 +189,44 @@ public class BossTests : HostTest, IDisposable
     }
 
     [Fact]
+    public void Guardian_PlayerDeath_ShieldsTheHeadAgain()
+    {
+        Player(new Vector3(0, 0, 30));
+        Cam();
+        Make<TimeControl>("Time");
+        var g = Guardian(Prefab("Boom"), Make<Animator>("Door"), 1);
+        Host.Step();
+        g.LeftHand.HP = g.RightHand.HP = 0;
+        Host.Run(0.1f);
+        Assert.True(g.Head.GetComponent<HitEn>().enabled);
+        PlayerHealthAndStats.PlayerHP = 0;
+        Host.Step();
+        PlayerHealthAndStats.PlayerHP = 100;
+        Hit(g.Head, 30);
+        Assert.Equal(100, g.Head.HP);
+    }
+
+    // A HitBox-tagged collider without HitBoxInfo, at the scene root and then under a root parent.
+    [Fact]
+    public void EjAndRyno_HitBoxWithoutAncestors_IsIgnored()
+    {
+        Player(new Vector3(0, 0, 30));
+        Cam();
+        Ej("EJ", x => x.gameObject.AddComponent<BoxCollider>());
+        Body(Make<RynoRemake_States>("Ryno", x => { x.Health = Health(1000, x.gameObject); x.Anim = Anim(x); }).gameObject);
+        Host.Step();
+        foreach (var parent in new[] { null, T("Attack") })
+        {
+            var box = T("Box", default, parent);
+            box.tag = "HitBox";
+            box.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            Steps(2);
+            Object.Destroy(box.gameObject);
+        }
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void Job2_Goril_ListedAttacksAfterIdles_DeathEndsTheStage()
     {
         var g = Make<GorilStateMachine>("Goril", x =>
@@ -206,7 +244,7 @@ public class BossTests : HostTest, IDisposable
         g.Anim.SetBool("IsIdle", true);
         Host.Step();
         Assert.True(Fired(g.Anim, "HA_PunchF"));
-        foreach (var attack in new[] { "HA_PunchF", "HA_LazerSide", "HA_PunchHard", "HA_PunchHard", "HA_PunchF" })
+        foreach (var attack in new[] { "HA_PunchF", "HA_LazerSide", "HA_PunchHard", "HA_PunchF", "HA_LazerSide" })
         {
             Steps(126);
             Assert.True(g.Anim.GetBool("IsIdle"));
