@@ -34,9 +34,10 @@ public class AtmoLocalSet : MonoBehaviour
                 SimpleFog = Atmo.GetComponent<SF_FogEditor>();
             }
             Atmo.enabled = DefAtmoEnabled;
-            // Def is used without a check, so Atmo's object needs an
-            // AtmosphericScatteringDeferred.
-            Def.enabled = DefAtmoEnabled;
+            if (Def != null)
+            {
+                Def.enabled = DefAtmoEnabled;
+            }
             Atmo.worldRayleighColorRamp = FogGradient;
             // Called by hand so the new ramp is handled the same way as an inspector edit.
             Atmo.OnValidate();

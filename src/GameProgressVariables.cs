@@ -92,18 +92,18 @@ public class GameProgressVariables : MonoBehaviour {
         if (!IsCutscene && !IsWorldMap)
         {
             PlayerPrefs.SetInt("StageJustPlayed" + SaveSlot.Slot, LevelIndex);
-            Debug.Log("GOT SCENE INDEX: " + PlayerPrefs.GetInt("StageJustPlayed"));
+            Debug.Log("GOT SCENE INDEX: " + PlayerPrefs.GetInt("StageJustPlayed" + SaveSlot.Slot));
         }
 
         if (ThisSceneIsABoss)
         {
             PlayerPrefs.SetInt("StageJustPlayed" + SaveSlot.Slot, LevelIndex);
-            Debug.Log("GOT SCENE INDEX: " + PlayerPrefs.GetInt("StageJustPlayed"));
+            Debug.Log("GOT SCENE INDEX: " + PlayerPrefs.GetInt("StageJustPlayed" + SaveSlot.Slot));
         }
         if (NoScore)
         {
             PlayerPrefs.SetInt("StageJustPlayed" + SaveSlot.Slot, LevelIndex);
-            Debug.Log("GOT SCENE INDEX: " + PlayerPrefs.GetInt("StageJustPlayed"));
+            Debug.Log("GOT SCENE INDEX: " + PlayerPrefs.GetInt("StageJustPlayed" + SaveSlot.Slot));
         }
 
     }
@@ -114,7 +114,7 @@ public class GameProgressVariables : MonoBehaviour {
         if (!IsCutscene && isInLevel)
         {
             PlayerPrefs.SetInt("StageJustPlayed" + SaveSlot.Slot, LevelIndex);
-            Debug.Log("GOT SCENE INDEX: " + PlayerPrefs.GetInt("StageJustPlayed"));
+            Debug.Log("GOT SCENE INDEX: " + PlayerPrefs.GetInt("StageJustPlayed" + SaveSlot.Slot));
         }
     }
 

@@ -294,8 +294,7 @@ public class GraphicsMenu : MonoBehaviour {
 			if(MoveRight == true || MoveLeft == true)
 			{
 				// Touching any individual setting turns the preset label to CUSTOM. Nothing is
-				// applied or saved here; that happens in ApplyGraphics, for example when the menu
-				// is re-enabled.
+				// applied or saved here; that happens in ApplyGraphics when the menu is left.
 				QualityLevelTier = 4;
 				QualityLevel.text = QualityLevelText[4];
 			}
@@ -568,10 +567,10 @@ public class GraphicsMenu : MonoBehaviour {
 		// which overrides any earlier SetDescriptionForced text.
 		SetDescription (MenuOption);
 
-		// Either button leaves for the options menu. Changes made here are not applied on exit by
-		// this code.
+		// Either button applies and saves the changes made here, then leaves for the options menu.
 		if(Rewinp.GetButtonDown ("JesterDash") || Rewinp.GetButtonDown ("Start"))
 		{
+			ApplyGraphics ();
 			GoToOtions ();
 		}
 	}

@@ -14,11 +14,10 @@ public class PerlinVolumeChange : MonoBehaviour
 
 	private void Update()
 	{
-		// The noise coordinate follows this frame's deltaTime and is clamped to ClampPitch before
-		// sampling.
-		float num = Time.deltaTime * this.PerlinScale + this.PerlinOffset;
-		num = Mathf.Clamp(num, this.ClampPitch.x, this.ClampPitch.y);
-		this.s.pitch = Mathf.PerlinNoise(num, 0f);
+		// The noise coordinate moves with the running time, and the sampled pitch is clamped to
+		// ClampPitch.
+		float num = Time.time * this.PerlinScale + this.PerlinOffset;
+		this.s.pitch = Mathf.Clamp(Mathf.PerlinNoise(num, 0f), this.ClampPitch.x, this.ClampPitch.y);
 	}
 
 	private AudioSource s;

@@ -36,7 +36,9 @@ public class PlayTime : MonoBehaviour
     {
         if (PlayerPrefs.HasKey("TotalGameTime"))
         {
-            TotalGameTime = PlayerPrefs.GetFloat("TotalGameTime");
+            // The stored total is only written from the running one, so the larger is current;
+            // a later scene's PlayTime keeps the time not saved yet.
+            TotalGameTime = Mathf.Max(TotalGameTime, PlayerPrefs.GetFloat("TotalGameTime"));
         }
 
         else

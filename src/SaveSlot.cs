@@ -567,7 +567,7 @@ public class SaveSlot : MonoBehaviour
     {
         int m = Mathf.FloorToInt(time / 60);
         int s = Mathf.FloorToInt((time) - (m * 60));
-        float ms = ((time * 100) % 100);
+        float ms = Mathf.Floor((time * 100) % 100);
         string res = string.Format("{0:00} : {1:00} : {2:00}", m, s, ms);
         return res;
     }

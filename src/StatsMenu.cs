@@ -210,7 +210,7 @@ public class StatsMenu : MonoBehaviour {
         // The third field is hundredths of a second: 75.5 gives "01 : 15 : 50".
         int minutes = Mathf.FloorToInt(time / 60);
         int seconds = Mathf.FloorToInt(time - minutes * 60);
-        float milliseconds = time * 100 % 100;
+        float milliseconds = Mathf.Floor(time * 100 % 100);
         string result = string.Format("{0:00} : {1:00} : {2:00}", minutes, seconds, milliseconds);
 
         return result;

@@ -770,7 +770,7 @@ public class WorldMapControl : MonoBehaviour
         X = Rewinp.GetButton("AttackLight");
         Y = Rewinp.GetButton("AttackHeavy");
 
-        R1 = Rewinp.GetButtonDown("LockOn");
+        R1 = Rewinp.GetButton("LockOn");
         L1 = Rewinp.GetButton("Parry");
 
         // One-frame trigger tap. The first held frame adds deltaTime (about 0.017 at 60 fps),
@@ -822,7 +822,7 @@ public class WorldMapControl : MonoBehaviour
         X_Tap = Rewinp.GetButtonDown("AttackLight");
         Y_Tap = Rewinp.GetButtonDown("AttackHeavy");
 
-        R1 = Rewinp.GetButtonDown("LockOn");
+        R1_Tap = Rewinp.GetButtonDown("LockOn");
         L1_Tap = Rewinp.GetButtonDown("Parry");
     }
 

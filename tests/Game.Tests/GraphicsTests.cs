@@ -77,8 +77,9 @@ namespace Game.Tests
             p.SetButton("JesterDash", true);
             Host.Step();
             Assert.False(g.gameObject.activeSelf); Assert.True(options.gameObject.activeSelf);
+            Assert.Equal(1, Pref("AA", 1));
             options.GoToGraphics();
-            Assert.Equal("< [OFF] >", g.AA.text);
+            Assert.Equal("< [LOW FXAA] >", g.AA.text);
             Assert.Empty(Host.Errors);
         }
 
@@ -325,12 +326,17 @@ namespace Game.Tests
             Make<AddCameraEffect>("fx", x => { x.Cam = fog.gameObject; x.AddDepth = false; });
             var atmo = Make<AtmosphericScattering>("sky", a => a.gameObject.AddComponent<AtmosphericScatteringDeferred>());
             Make<AtmoLocalSet>("area", x => { x.Atmo = atmo; x.DefAtmoEnabled = true; x.Mat = new Material(Shader.Find("Fog")); });
+            var bare = Make<AtmosphericScattering>("bareSky", a => { On<Camera>(a.gameObject); a.gameObject.AddComponent<SF_FogEditor>(); });
+            var g = new Gradient(); var m = new Material(Shader.Find("Fog"));
+            Make<AtmoLocalSet>("bareArea", x => { x.Atmo = bare; x.FogGradient = g; x.Mat = m; x.DefAtmoEnabled = false; });
             Host.Step();
             Host.Send(fog, "OnRenderImage", new RenderTexture(4, 4, 0), new RenderTexture(4, 4, 0));
             Assert.Null(Graphics.LastBlitMaterial);
             Assert.Equal(DepthTextureMode.DepthNormals, depth.GetComponent<Camera>().depthTextureMode);
             Assert.Empty(fog.GetComponents<DepthOfField>());
             Assert.True(atmo.enabled);
+            Assert.False(bare.enabled); Assert.Same(g, bare.worldRayleighColorRamp);
+            Assert.Same(m, bare.GetComponent<SF_FogEditor>().FogMaterial);
             Assert.Empty(Host.Errors);
         }
 

@@ -213,6 +213,12 @@ public class MenuTests : HostTest, System.IDisposable
     }
 
     [Fact]
+    public void Stats_TimeHundredthsAreCutNotRoundedTo100()
+    {
+        Assert.Equal("01 : 15 : 99", StatsMenu.GetTime(75.996f));
+    }
+
+    [Fact]
     public void Stats_MissingMedalsCountAsNoneAndMissingToursAreStoredFalse()
     {
         SaveSlot.Slot = 3;
@@ -401,6 +407,10 @@ public class MenuTests : HostTest, System.IDisposable
         Host.Step(); Assert.False(Tour.InTour);
         Assert.False(map.Points[3].gameObject.activeSelf);
         Assert.Equal("Stage A", map.StageNameObject.text);
+        P.SetButton("LockOn", true);
+        Host.Step(); Assert.True(map.R1_Tap && map.R1);
+        Host.Step(); Assert.True(map.R1 && !map.R1_Tap);
+        P.SetButton("LockOn", false);
         Push("LeftAnalogX", 1); Assert.Equal("Stage B", map.StageNameObject.text);
         Assert.False(clouds.GetComponent<Animator>().GetBool("Away"));
         Push("LeftAnalogX", 1); Assert.Equal(2, map.Index);
@@ -545,6 +555,19 @@ public class MenuTests : HostTest, System.IDisposable
         PlayTime.SaveTime();
         Assert.Equal(60f, PlayerPrefs.GetFloat("LocalGameTime0"), 0);
         Assert.Equal(20f, PlayerPrefs.GetFloat("InStageTime0"));
+    }
+
+    [Fact]
+    public void PlayTime_ANewScenesPlayTimeKeepsTheUnsavedTotal()
+    {
+        Host.FrameTime = 0.25f;
+        Make<PlayTime>("playtime");
+        Host.Run(10f);
+        Host.UnloadScene();
+        Make<PlayTime>("next scene's playtime");
+        Host.Step();
+        PlayTime.SaveTime();
+        Assert.Equal(10.25f, PlayerPrefs.GetFloat("TotalGameTime"));
     }
 
     [Fact]
@@ -814,12 +837,14 @@ public class MenuTests : HostTest, System.IDisposable
         var logo = Make<LoagindScreenColor>("logo", x => { x.Logo = x.gameObject.AddComponent<Image>(); x.BossMode = Color.red; });
         Host.Step(); Assert.Equal(Color.red, logo.Logo.color);
 
+        var log = new StringWriter(); var stdout = System.Console.Out; System.Console.SetOut(log);
         var game = Make<GameProgressVariables>("progress", x => { x.LevelIndex = 4; x.StageToGoNextName = "[S5]"; x.NextLevelNameLeft_A = "Next"; x.NextStageOnMap = 5; });
         Make<CheckIfLoaded>("loaded");
         var once = Make<DestroyIfNotFirstTime>("firstTimeOnly");
         Make<InitialSet>("initial");
         Make<BeatGame>("beat");
         Host.Step(); Assert.True(LoadingScreenControl.StageLoaded);
+        System.Console.SetOut(stdout); Assert.Contains("GOT SCENE INDEX: 4", log.ToString());
         Assert.Equal(4, GameProgressVariables.LvlIndex);
         Assert.Equal("[S5]", SceneController.LevelToLoad);
         Assert.Equal("Next", LoadingScreenControl.StageName1);
@@ -854,11 +879,14 @@ public class MenuTests : HostTest, System.IDisposable
         var vol = Make<SetVolume>("volume", x => { x.Music = new AudioMixer(); x.Sfx = new AudioMixer(); });
         var sounds = Make<MenuSounds>("sounds", x => { x.Select = Audio(); x.DeSelect = Audio(); x.Move = Audio(); });
         var perlin = Make<PerlinVolumeChange>("perlin", x => { x.gameObject.AddComponent<AudioSource>(); x.ClampPitch = new Vector2(0.3f, 0.3f); });
+        var wobble = Make<PerlinVolumeChange>("wobble", x => { x.gameObject.AddComponent<AudioSource>(); x.ClampPitch = new Vector2(0f, 1f); });
         MenuSounds.IsOnButton = true;
+        Host.Step(); var pitch = wobble.GetComponent<AudioSource>().pitch;
         Press("Jump");
+        Assert.NotEqual(pitch, wobble.GetComponent<AudioSource>().pitch);
         vol.Music.GetFloat("Volume", out var mv); vol.Sfx.GetFloat("Volume", out var sv);
         Assert.Equal(new[] { -20f, -100f }, new[] { mv, sv });
-        Assert.Equal(Mathf.PerlinNoise(0.3f, 0f), perlin.GetComponent<AudioSource>().pitch);
+        Assert.Equal(0.3f, perlin.GetComponent<AudioSource>().pitch);
         Assert.Equal(0, sounds.Select.PlayCount);
         Time.timeScale = 0;
         Press("Jump"); Assert.Equal(1, sounds.Select.PlayCount);
