@@ -323,10 +323,8 @@ public class FloatBattleBehaviour : MonoBehaviour {
 
     public void MoveTo(Vector3 pos, float speed)
     {
-        // Distance is measured from the player, not from the boss. Slash targets sit 3.5 from the
-        // player, so with the default threshold 5 only the return to InitialPostion can trigger
-        // MoveFast and reset count.
-        if(Vector3.Distance(pos,PlayerBhysics.PlayerTransform.position) > MoveDistanceAnimThreshold)
+        // Only moves longer than MoveDistanceAnimThreshold play MoveFast and reset count.
+        if(Vector3.Distance(pos,transform.position) > MoveDistanceAnimThreshold)
         {
             count = 0;
             Anim.SetTrigger("MoveFast");
@@ -457,7 +455,8 @@ public class FloatBattleBehaviour : MonoBehaviour {
     }
 
     /// <summary>
-    /// Searches for HitBoxInfo in the same order as EnemySimpleLookAt.
+    /// Searches for HitBoxInfo on the collider, its parent, grandparent and great-grandparent, then
+    /// its children.
     /// </summary>
     public void OnTriggerEnter(Collider col)
     {
@@ -467,15 +466,15 @@ public class FloatBattleBehaviour : MonoBehaviour {
             {
                 ApplyHit(col.transform.GetComponent<HitBoxInfo>());
             }
-            else if (col.transform.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.GetComponent<HitBoxInfo>())
             {
-                ApplyHit(col.transform.GetComponent<HitBoxInfo>());
+                ApplyHit(col.transform.parent.GetComponent<HitBoxInfo>());
             }
-            else if (col.transform.parent.parent.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo>())
             {
                 ApplyHit(col.transform.parent.parent.GetComponent<HitBoxInfo>());
             }
-            else if (col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
             {
                 ApplyHit(col.transform.parent.parent.parent.GetComponent<HitBoxInfo>());
             }

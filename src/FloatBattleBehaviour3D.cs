@@ -320,7 +320,7 @@ public class FloatBattleBehaviour3D : MonoBehaviour
 
 		// Only far targets play the fast-move animation, and they reset count so the calling
 		// action restarts its timing from 0.
-		if (Vector3.Distance(pos, PlayerBhysics.PlayerTransform.position) > MoveDistanceAnimThreshold)
+		if (Vector3.Distance(pos, transform.position) > MoveDistanceAnimThreshold)
 		{
 			count = 0;
 			Anim.SetTrigger("MoveFast");
@@ -410,23 +410,23 @@ public class FloatBattleBehaviour3D : MonoBehaviour
 
 	public void OnTriggerEnter(Collider col)
 	{
-		// Searches the collider, its grandparent and great-grandparent, then its children for a
-		// HitBoxInfo; every child with one applies a hit.
+		// Searches the collider, its parent, grandparent and great-grandparent, then its children
+		// for a HitBoxInfo; every child with one applies a hit.
 		if (col.tag == "HitBox")
 		{
 			if (col.transform.GetComponent<HitBoxInfo>())
 			{
 				ApplyHit(col.transform.GetComponent<HitBoxInfo>());
 			}
-			else if (col.transform.GetComponent<HitBoxInfo>())
+			else if (col.transform.parent && col.transform.parent.GetComponent<HitBoxInfo>())
 			{
-				ApplyHit(col.transform.GetComponent<HitBoxInfo>());
+				ApplyHit(col.transform.parent.GetComponent<HitBoxInfo>());
 			}
-			else if (col.transform.parent.parent.GetComponent<HitBoxInfo>())
+			else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo>())
 			{
 				ApplyHit(col.transform.parent.parent.GetComponent<HitBoxInfo>());
 			}
-			else if (col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
+			else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
 			{
 				ApplyHit(col.transform.parent.parent.parent.GetComponent<HitBoxInfo>());
 			}

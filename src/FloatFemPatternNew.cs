@@ -235,7 +235,7 @@ public class FloatFemPatternNew : MonoBehaviour
         TargetDiff.y = 0;
         Quaternion IdealRotation = Quaternion.LookRotation(TargetDiff, transform.up) * Quaternion.Euler(0, 0, 0);
 
-        Anim.transform.rotation = Quaternion.Lerp(Anim.transform.rotation, IdealRotation, Time.deltaTime * speed);
+        Anim.transform.rotation = Quaternion.Lerp(Anim.transform.rotation, IdealRotation, speed);
     }
 
     public void LookPlayerForce()
@@ -281,15 +281,15 @@ public class FloatFemPatternNew : MonoBehaviour
             {
                 ApplyHit(col.transform.GetComponent<HitBoxInfo>());
             }
-            else if (col.transform.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.GetComponent<HitBoxInfo>())
             {
-                ApplyHit(col.transform.GetComponent<HitBoxInfo>());
+                ApplyHit(col.transform.parent.GetComponent<HitBoxInfo>());
             }
-            else if (col.transform.parent.parent.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo>())
             {
                 ApplyHit(col.transform.parent.parent.GetComponent<HitBoxInfo>());
             }
-            else if (col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
             {
                 ApplyHit(col.transform.parent.parent.parent.GetComponent<HitBoxInfo>());
             }

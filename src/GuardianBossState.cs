@@ -207,19 +207,16 @@ public class GuardianBossState : MonoBehaviour
         if (col.tag == "HitBox")
             if (OnCollisionCounter <= 0)
             {
-                if (col.transform.parent)
+                //get script in children        
+                if (col.transform.parent && col.transform.parent.GetComponentInChildren<HitBoxInfo>())
                 {
-                    //get script in children        
-                    if (col.transform.parent.GetComponentInChildren<HitBoxInfo>())
-                    {
-                        ApplyHitRyno(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
-                        OnCollisionCounter = 1;
-                    }
+                    ApplyHitRyno(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
+                    OnCollisionCounter = 1;
                 }
                 else
                 {
                     //try get in parent parent
-                    if (col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
+                    if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
                     {
                         ApplyHitRyno(col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>());
                         OnCollisionCounter = 1;
@@ -228,7 +225,7 @@ public class GuardianBossState : MonoBehaviour
                     {
                         //parent parent parent
 
-                        if (col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
+                        if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
                         {
                             ApplyHitRyno(col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>());
                             OnCollisionCounter = 1;

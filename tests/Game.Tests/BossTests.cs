@@ -431,6 +431,41 @@ public class BossTests : HostTest, IDisposable
         Assert.False(zone.GroundCircle.activeSelf);
     }
 
+    [Fact]
+    public void FloatAndGuardian_HitBoxInfoOnParentOrChild_FarSlashMovesFast_FemTurnsToPlayer()
+    {
+        Player(new Vector3(10, 0, 0));
+        var b2 = Make<FloatBattleBehaviour>("Float2D", x => { x.Anim = Anim(x); x.Health = Health(1000, x.gameObject); x.ActionList = new[] { 1 }; });
+        var b3 = Make<FloatBattleBehaviour3D>("Float3D", x => { x.Anim = Anim(x); x.Health = Health(1000, x.gameObject); x.ActionList = new[] { 1 }; });
+        var fem = Make<FloatFemPatternNew>("Fem", x => { Anim(x); x.Hp = Health(1000, x.gameObject); });
+        var g = Make<GuardianBossState>("GuardianBoss", x => { x.Anim = Anim(x); x.Health = Health(1000, x.gameObject); });
+        var hps = new[] { b2.Health, b3.Health, fem.Hp, g.Health };
+        foreach (var h in hps) { h.Armor = 1000; Body(h.gameObject); }
+        void Send(Transform box, Transform info)
+        {
+            box.tag = "HitBox";
+            box.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            info.gameObject.AddComponent<HitBoxInfo>().Damage = 10;
+            Host.Step();
+            Object.Destroy(box.root.gameObject);
+            Host.Step();
+        }
+
+        // A parentless box with its HitBoxInfo on a child: the Floats find the child, the guardian (which reads from the parent) ignores it.
+        var lone = T("Box");
+        Send(lone, T("Info", default, lone));
+        Assert.Equal(new[] { 990f, 990f, 990f, 1000f }, hps.Select(h => h.HP));
+        // A box whose HitBoxInfo sits on its top-level parent.
+        var holder = T("Holder");
+        Send(T("Box", default, holder), holder);
+        Assert.Equal(new[] { 980f, 980f, 980f, 990f }, hps.Select(h => h.HP));
+
+        // The slash target beside the player is over 10 from the Floats, so the move plays MoveFast; the female Float has turned to the player.
+        Steps(110);
+        Assert.True(b2.Anim.GetBool("MoveFast") && b3.Anim.GetBool("MoveFast"));
+        Assert.InRange(Vector3.Angle(fem.transform.forward, Vector3.right), 0f, 5f);
+    }
+
     static EjBossPattern Ej(string name, Action<EjBossPattern> wire = null) => Make<EjBossPattern>(name, x =>
     {
         Anim(x);
