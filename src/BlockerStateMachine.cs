@@ -255,6 +255,7 @@ public class BlockerStateMachine : MonoBehaviour
 
 	public void ChangeAction(int action)
 	{
+		c2 = 0;
 		count = 0;
 		Action = action;
 		random01 = Mathf.RoundToInt(Random.Range(EndActionRange.x, EndActionRange.y));
@@ -311,8 +312,8 @@ public class BlockerStateMachine : MonoBehaviour
 
 
 	/// <summary>
-	/// Each successful knock wipes armour and the stun count and deals a flat 5 damage on top of
-	/// the hit.
+	/// Each successful knock wipes armour and deals a flat 5 damage on top of the hit; launches and
+	/// stuns in the air also wipe the stun count, stuns on the ground do not.
 	/// </summary>
 	public void ManageKnockBack(int Knock, Vector3 dir, float ArmourDamage)
 	{
@@ -329,11 +330,11 @@ public class BlockerStateMachine : MonoBehaviour
 
 				Anim.SetTrigger("Damage");
 				ChangeAction(-1);
-				dmgcount = 0;
 				Health.Armor = 0f;
 				Health.HP -= 5;
 				if (!Physics.Grounded)
 				{
+					dmgcount = 0;
 					dir.y = 27f;
 					Physics.AddVelocity(dir);
 				}

@@ -12,6 +12,7 @@ public class CubeBomb : MonoBehaviour
     public int RandomInit;
     public float ConeSize = 0.5f;
     public float Gravity = 6;
+    bool exploded;
     // Use this for initialization
     void Awake()
     {
@@ -39,10 +40,12 @@ public class CubeBomb : MonoBehaviour
         rigid.AddForce(Vector3.up * -Gravity, ForceMode.Acceleration);
     }
     /// <summary>
-    /// Any contact with the collider enabled explodes the bomb.
+    /// Any contact with the collider enabled explodes the bomb, once.
     /// </summary>
     void OnCollisionStay(Collision col)
     {
+        if (exploded) return;
+        exploded = true;
         GameObject explosion = Instantiate(ExplosionObject, transform.position, transform.rotation, null);
         Destroy(gameObject);
     }

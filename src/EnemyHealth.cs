@@ -20,6 +20,7 @@ public class EnemyHealth : MonoBehaviour {
 	public float ScoreOnKill = 100; 
 	public CombatZoneControl CombatReference { get; set; } 
 	bool DoneZone;
+	bool DeadAnimDone;
 	public Animator Anim;
 	public float ExplosionScaleOnNonAnim = .3f; 
 	public bool IgnoreFX;
@@ -139,6 +140,9 @@ public class EnemyHealth : MonoBehaviour {
 			}
 				if (!IgnoreDeathAnim) {
 					if (Anim) {
+					// Started once; the object stays while Dead plays, so later frames leave it be.
+					if (DeadAnimDone) return;
+					DeadAnimDone = true;
 
 					if (SpawnReference != null) {
 						SpawnReference.ResartSpawner (); 

@@ -103,8 +103,8 @@ public class EnemySimpleLookAt : MonoBehaviour
 
     /// <summary>
     /// Looks for HitBoxInfo on the collider, then its grandparent, then its great-grandparent, and
-    /// takes the first match. Failing those, every direct child that has one applies its own hit. A
-    /// collider without HitBoxInfo needs a parent and a grandparent for the lookups to reach.
+    /// takes the first match; missing ancestors are skipped. Failing those, every direct child that
+    /// has one applies its own hit.
     /// </summary>
     public void OnTriggerEnter(Collider col)
     {
@@ -118,11 +118,11 @@ public class EnemySimpleLookAt : MonoBehaviour
             {
                 ApplyHit(col.transform.GetComponent<HitBoxInfo>());
             }
-            else if (col.transform.parent.parent.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo>())
             {
                 ApplyHit(col.transform.parent.parent.GetComponent<HitBoxInfo>());
             }
-            else if (col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
             {
                 ApplyHit(col.transform.parent.parent.parent.GetComponent<HitBoxInfo>());
             }

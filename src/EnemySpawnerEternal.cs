@@ -16,7 +16,7 @@ public class EnemySpawnerEternal : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Called by the spawned enemy's EnemyHealth when it dies, each frame of its death animation; the first call lets
+	/// Called by the spawned enemy's EnemyHealth when it dies, each frame of a multiple-explosion death; the first call lets
 	/// go of it, so only one respawn is queued.
 	/// </summary>
 	public void ResartSpawner () {

@@ -251,7 +251,10 @@ public class PhyCat_States : MonoBehaviour {
                     EnemyCry.pitch = PlayerHealthAndStats.Pitch * 0.9f;
                 }
 
-                ChangeAction(3, true);
+                // A parry break keeps its flag for FixedUpdate's parry action instead.
+                if (!perfectParryied) {
+                    ChangeAction(3, true);
+                }
 
                 //--------Movement 
                 if (h.KnockBack <= 0) {

@@ -159,9 +159,8 @@ public class PikerStateMachine : MonoBehaviour {
         Anim.SetInteger("AttackNumber", AttackType);
         if (count > 60) {
             ChangeAction(0);
-            // The int overload of Random.Range excludes its upper bound and here gets 0 and 1, so
-            // this is always 0.
-            AttackType = Mathf.RoundToInt(Random.Range(0, 1));
+            // A float between 0 and 1, rounded, so attack type 0 or 1.
+            AttackType = Mathf.RoundToInt(Random.Range(0f, 1f));
             Physics.AddVelocity(-transform.forward * Physics.MoveAccell);
         }
 
@@ -204,8 +203,8 @@ public class PikerStateMachine : MonoBehaviour {
     public void ChangeActionForced() {
         count = 0;
         random01 = Random.Range(EndActionRange.x, EndActionRange.y);
-        // Gives 1 or 2; action 2 is an idle state in FixedUpdate.
-        Action = Random.Range(1, 3);
+        // Always 1, the attack; action 2 is an idle state in FixedUpdate.
+        Action = Random.Range(1, 2);
         Anim.SetTrigger("DoAttack");
     }
 

@@ -362,22 +362,19 @@ public class Ryno_StateMachine : MonoBehaviour
         //If Player hurt me-----------------------------------------------
         if (col.tag == "HitBox" && OnCollisionCounter == 0)
         {
-            // Only entered with a parent; the else branches then dereference a null parent.
-            if (col.transform.parent)
+            // Tries the parent, grandparent and great-grandparent in turn, skipping missing ones.
+            if (col.transform.parent && col.transform.parent.GetComponentInChildren<HitBoxInfo>())
             {
-                if (col.transform.parent.GetComponentInChildren<HitBoxInfo>())
-                {
-                    ApplyHit(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
-                    OnCollisionCounter++;
-                }
+                ApplyHit(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
+                OnCollisionCounter++;
             }
-            else if (col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
             {
                 ApplyHit(col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>());
                 OnCollisionCounter++;
             }
 
-            else if (col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
             {
                 ApplyHit(col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>());
                 OnCollisionCounter++;

@@ -257,10 +257,10 @@ public class Samu_StateMachine : MonoBehaviour
 		{
 			Anim.SetTrigger("BackToMoving");
 			ChangeAction(0);
-		}
-		if (!IsEX)
-		{
-			NextAction();
+			if (!IsEX)
+			{
+				NextAction();
+			}
 		}
 	}
 
@@ -432,20 +432,17 @@ public class Samu_StateMachine : MonoBehaviour
 		{
 			return;
 		}
-		if (col.transform.parent != null)
+		if (col.transform.parent != null && col.transform.parent.GetComponentInChildren<HitBoxInfo>())
 		{
-			if (col.transform.parent.GetComponentInChildren<HitBoxInfo>())
-			{
-				ApplyHit(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
-				OnCollisionCounter += 1f;
-			}
+			ApplyHit(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
+			OnCollisionCounter += 1f;
 		}
-		else if (col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
+		else if (col.transform.parent != null && col.transform.parent.parent != null && col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
 		{
 			ApplyHit(col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>());
 			OnCollisionCounter += 1f;
 		}
-		else if (col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
+		else if (col.transform.parent != null && col.transform.parent.parent != null && col.transform.parent.parent.parent != null && col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
 		{
 			ApplyHit(col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>());
 			OnCollisionCounter += 1f;

@@ -541,6 +541,135 @@ namespace Game.Tests
             Assert.True(gor.Action == 2 && gor.Anim.GetBool("Parryed"));
         }
 
+        // ---- Stuns, launches, forced attacks, parries, hit box chains, death animation, cube bomb ----
+
+        [Fact]
+        public void Blocker_FifteenGroundStunsGiveArmourBack_EachLaunchCountsItsOwnTicks()
+        {
+            Player(new Vector3(0, 0, 60));
+            Ground();
+            var b = Enemy<BlockerStateMachine>(Vector3.zero, x => { x.GetComponent<EnemyHealth>().MaxHealth = 1000; x.GetComponent<Rigidbody>().isKinematic = true; });
+            var hp = b.GetComponent<EnemyHealth>();
+            hp.Armor = 0;
+            Host.Step();
+            for (int i = 0; i < 15; i++) { Strike(b.transform.position, 1); Host.Step(); }
+            Assert.Equal((15f, -1), (hp.Armor, b.Action));
+            // Held on the ground, each launch ends after 16 grounded ticks, well inside its own 120-tick cap.
+            for (int i = 0; i < 9; i++)
+            {
+                hp.Armor = 0;
+                Strike(b.transform.position, 1, 1);
+                Host.Step();
+                Assert.Equal(-2, b.Action);
+                Steps(20);
+            }
+        }
+
+        [Fact]
+        public void Piker_ForcedChangeAlwaysAttacksAndEnds_AttacksDrawBothTypes()
+        {
+            UnityEngine.Random.InitState(7);
+            Player(new Vector3(0, 0, 60));
+            Ground();
+            var p = Enemy<PikerStateMachine>(Vector3.zero, x => x.EndActionRange = new Vector2(900, 900));
+            var types = new HashSet<int>();
+            for (int i = 0; i < 8; i++)
+            {
+                p.ChangeActionForced();
+                Host.Step();
+                types.Add(p.Anim.GetInteger("AttackNumber"));
+                Steps(61);
+                Assert.Equal(0, p.Action);
+            }
+            Assert.Equal(new HashSet<int> { 0, 1 }, types);
+        }
+
+        [Fact]
+        public void Samu_NonEXAttack3Triggers_ThenChainsIntoTheNextListedAction()
+        {
+            Player(new Vector3(0, 0, 4));
+            Ground();
+            var s = Enemy<Samu_StateMachine>(Vector3.zero, x => { x.ActionList = new[] { 3, 1 }; x.DoAttackRange = new Vector2(5, 5); });
+            for (int i = 0; i < 400 && s.Action != 3; i++) Host.Step();
+            Steps(2);
+            Assert.True(s.Action == 3 && s.Anim.GetBool("DoAttack03"));
+            Steps(201);
+            Assert.Equal(1, s.Action);
+        }
+
+        [Fact]
+        public void PhyCat_ParryBreakPlaysParryThenDestroysIt()
+        {
+            Player(new Vector3(0, 0, 10));
+            var cat = Enemy<PhyCat_States>(Vector3.zero, c => c.AllowAttack = false, false);
+            Host.Step();
+            Strike(cat.transform.position, 1, parry: true);
+            Host.Step();
+            Assert.True(cat.Anim.GetBool("Parry"));
+            Host.Step();
+            Assert.False(cat);
+        }
+
+        // A parentless hit box throws in no enemy; a box under Root/Mid finds HitBoxInfo on the root's other child (Ryno,
+        // Samu) or on its own child (the simple look-at enemy).
+        [Fact]
+        public void HitBoxes_ParentlessThrowsNowhere_DeeperAncestorsAndChildrenAreSearched()
+        {
+            Player(new Vector3(0, 0, 300));
+            Ground();
+            var ryno = Enemy<Ryno_StateMachine>(new Vector3(-20, 0, 0));
+            var samu = Enemy<Samu_StateMachine>(new Vector3(20, 0, 0), x => x.ActionList = new[] { 1 });
+            var look = Enemy<EnemySimpleLookAt>(new Vector3(0, 0, -20), null, false);
+            GameObject Box(MonoBehaviour e, GameObject parent)
+            {
+                var c = Make<BoxCollider>("Box", x => { x.gameObject.tag = "HitBox"; x.isTrigger = true; }, parent);
+                c.transform.position = e.transform.position;
+                return c.gameObject;
+            }
+            GameObject Rooted(MonoBehaviour e, bool infoOnBox)
+            {
+                var root = new GameObject("Root");
+                var mid = new GameObject("Mid");
+                mid.transform.SetParent(root.transform);
+                Make<HitBoxInfo>("Info", h => h.Damage = 10, infoOnBox ? Box(e, mid) : root);
+                if (!infoOnBox) Box(e, mid);
+                return root;
+            }
+            Host.Step();
+            var hits = new[] { Box(ryno, null), Box(samu, null), Rooted(look, true) };
+            Host.Step();
+            Assert.Empty(Host.Errors);
+            Assert.False(look);
+            foreach (var h in hits) h.SetActive(false);
+            Rooted(ryno, false);
+            Rooted(samu, false);
+            Host.Step();
+            Assert.Equal((90f, 90f), (ryno.GetComponent<EnemyHealth>().HP, samu.GetComponent<EnemyHealth>().HP));
+        }
+
+        [Fact]
+        public void EnemyHealth_DeadIsFiredOnceWhileTheDeathAnimationPlays()
+        {
+            var e = Make<EnemyHealth>("Enemy", h => { h.Anim = h.gameObject.AddComponent<Animator>(); h.Anim.DeclareParameter("Dead", AnimatorControllerParameterType.Trigger); });
+            Host.Step();
+            e.HP = 0;
+            Host.Step();
+            Assert.True(e.Anim.GetBool("Dead"));
+            e.Anim.ResetTrigger("Dead"); // taken by the transition into the death state
+            Steps(3);
+            Assert.True(e && !e.Anim.GetBool("Dead"));
+        }
+
+        [Fact]
+        public void CubeBomb_TouchingTwoCollidersExplodesOnce()
+        {
+            var cube = Make<CubeBomb>("Cube", c => { c.rigid = c.gameObject.AddComponent<Rigidbody>(); c.rigid.isKinematic = true; c.collid = c.gameObject.AddComponent<BoxCollider>(); c.ExplosionObject = Prefab("Kaboom"); });
+            Ground().transform.position = Vector3.zero;
+            Ground().transform.position = Vector3.zero;
+            Steps(2);
+            Assert.Equal((false, 1), ((bool)cube, Count("Kaboom(Clone)")));
+        }
+
         // ---- Job 6: turrets, shooters, one-hit enemies ----
 
         [Fact]
