@@ -388,6 +388,8 @@ public class Action00_Regular : MonoBehaviour
 		else if (!Actions.Action01.OnWall)
 		{
 			Vector3 vel = new Vector3(Player.rigid.velocity.x, 0, Player.rigid.velocity.z);
+			if (vel.magnitude < 0.1f)
+				vel = CharacterAnimator.transform.forward;
 			Quaternion wantedRot = Quaternion.LookRotation(vel, -Player.Gravity.normalized);
 			CharacterAnimator.transform.rotation = Quaternion.Lerp(CharacterAnimator.transform.rotation, wantedRot, Time.deltaTime * skinRotationSpeed);
 		}
@@ -476,7 +478,7 @@ public class Action00_Regular : MonoBehaviour
 		}
 
 		if (!isRunAttacking)
-			CharacterAnimator.SetLayerWeight(3, 0);
+			CharacterAnimator.SetLayerWeight(4, 0);
 	}
 
 	public void ManageRunAttack()
@@ -786,13 +788,13 @@ public class Action00_Regular : MonoBehaviour
 	{
 		if (ParryCounter > 0f && ParryCounter <= PerfectThreshold)
 		{
-			pc = ParryCoolDownOnHit;
+			pc = -ParryCoolDownOnHit;
 			ParryType(PerfectColor, 0);
 			return 1;
 		}
 		else if (ParryCounter > PerfectThreshold && ParryCounter <= NormalThreshold)
 		{
-			pc = ParryCoolDownOnHit;
+			pc = -ParryCoolDownOnHit;
 			ParryType(NormalColor, 1);
 			return 2;
 		}

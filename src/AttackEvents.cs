@@ -767,7 +767,5 @@ public class AttackEvents : MonoBehaviour {
 		Attack.UseDefaults = false;
 
 		Attack.BufferStartTime = Attack.BufferStartTime + a;
-		Attack.NextAttackTime = Attack.NextAttackTime + a;
-		Attack.EndAttackTime = Attack.EndAttackTime + a;
 	}
 }

@@ -169,6 +169,7 @@ public class CharcterAnimatorChange : MonoBehaviour {
 		case 0:
 			Anim.SetLayerWeight (1, 0);
 			Anim.SetLayerWeight (2, 0);
+			Anim.SetLayerWeight (6, 0);
 			Anim.SetLayerWeight (7, 0);
 			Anim.SetLayerWeight (8, 0);
 			Anim.SetLayerWeight (9, 0);
@@ -177,6 +178,7 @@ public class CharcterAnimatorChange : MonoBehaviour {
 		case 1:
 			Anim.SetLayerWeight (1, 1);
 			Anim.SetLayerWeight (2, 0);
+			Anim.SetLayerWeight (6, 0);
 			Anim.SetLayerWeight (7, 0);
 			Anim.SetLayerWeight (8, 0);
 			Anim.SetLayerWeight (9, 0);
@@ -185,6 +187,7 @@ public class CharcterAnimatorChange : MonoBehaviour {
 		case 2:
 			Anim.SetLayerWeight (1, 0);
 			Anim.SetLayerWeight (2, 1);
+			Anim.SetLayerWeight (6, 0);
 			Anim.SetLayerWeight (7, 0);
 			Anim.SetLayerWeight (8, 0);
 			Anim.SetLayerWeight (9, 0);
@@ -232,6 +235,7 @@ public class CharcterAnimatorChange : MonoBehaviour {
 		{
 			Anim.SetLayerWeight (1, 0);
 			Anim.SetLayerWeight (2, 0);
+			Anim.SetLayerWeight (6, 0);
 			Anim.SetLayerWeight (7, 0);
 			Anim.SetLayerWeight (8, 1);
 			Anim.SetLayerWeight (9, 0);
@@ -252,8 +256,11 @@ public class CharcterAnimatorChange : MonoBehaviour {
 		{
 			Anim.SetLayerWeight (1, 0);
 			Anim.SetLayerWeight (2, 0);
+			Anim.SetLayerWeight (6, 0);
 			Anim.SetLayerWeight (7, 0);
 			Anim.SetLayerWeight (8, 0);
+			Anim.SetLayerWeight (9, 0);
+			Anim.SetLayerWeight (10, 0);
 
 			if ((BikeObjects [0].activeSelf)) 
 			{

@@ -42,23 +42,20 @@ public class HitChecker : MonoBehaviour
     {
         if (col.tag == "HitBox"&&OnCollisionCounter==0)
         {
-            if (col.transform.parent)
+            // Finds the hit info among the parent's children, so it may sit on a sibling of
+            // the collider.
+            if (col.transform.parent && col.transform.parent.GetComponentInChildren<HitBoxInfo>())
             {
-                // Finds the hit info among the parent's children, so it may sit on a sibling of
-                // the collider.
-                if (col.transform.parent.GetComponentInChildren<HitBoxInfo>())
-                {
-                    ApplyHit(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
-                    OnCollisionCounter++;
-                }
+                ApplyHit(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
+                OnCollisionCounter++;
             }
-            else if (col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
             {
                 ApplyHit(col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>());
                 OnCollisionCounter++;
             }
             else
-            if (col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
+            if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
             {
                 ApplyHit(col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>());
                 OnCollisionCounter++;

@@ -29,7 +29,10 @@ public class HitPlayerRay : MonoBehaviour
 
     private void Update()
     {
-        HitParticle.transform.position = Player.position;
+        if(HitParticle != null)
+        {
+            HitParticle.transform.position = Player.position;
+        }
     }
 
     /// <summary>

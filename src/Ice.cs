@@ -19,13 +19,13 @@ public class Ice : MonoBehaviour
 
       Vel = Vector3.Lerp(Vel, Player.rigid.velocity.normalized * IceSliperiness, IcePushForce);
 
-      Player.transform.Translate((Vel - Player.rigid.velocity.normalized * IceSliperiness) * Player.MoveInput.sqrMagnitude);
+      Player.transform.Translate((Vel - Player.rigid.velocity.normalized * IceSliperiness) * Player.MoveInput.sqrMagnitude, Space.World);
 
     }
 
     else
     {
-      Player.transform.Translate(Vel);
+      Player.transform.Translate(Vel, Space.World);
     }
 
     // A dampening of 0.01 shrinks the stored slide by 1% on each contact step, with or without

@@ -22,7 +22,7 @@ public class PushPlayerAway : MonoBehaviour
 
         // Moves the player Force units per contact callback with no deltaTime scaling, so the
         // distance grows with how often contacts are reported.
-        Player.Translate(Dir * Force);
+        Player.Translate(Dir * Force, Space.World);
     }
 
     public void OnCollisionStay(Collision col)

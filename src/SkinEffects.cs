@@ -17,10 +17,10 @@ public class SkinEffects : MonoBehaviour {
 
 	void Update ()
 	{
+		Color c = EffectColor;
+		c = Color.Lerp (c, Color.black, Time.deltaTime * Speed);
+		EffectColor = c;
 		for (int i = 0; i < Meshes.Length; i++) {
-			Color c = EffectColor;
-			c = Color.Lerp (c, Color.black, Time.deltaTime * Speed);
-			EffectColor = c;
 			Meshes[i].material.SetColor ("_EmissionColor", EffectColor);
 		}
 	}

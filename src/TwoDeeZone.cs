@@ -28,11 +28,11 @@ public class TwoDeeZone : MonoBehaviour
         }
         if (MagnetY == true)
         {
-            Player.position = Vector3.Lerp(Player.position, vectorY, Force);
+            Player.position += Vector3.Lerp(backup, vectorY, Force) - backup;
         }
         if (MagnetZ == true)
         {
-            Player.position = Vector3.Lerp(Player.position, vectorZ, Force);
+            Player.position += Vector3.Lerp(backup, vectorZ, Force) - backup;
         }
         
     }//Magnet Player
@@ -52,11 +52,11 @@ public class TwoDeeZone : MonoBehaviour
         }
         if (MagnetY == true)
         {
-            obj.position = Vector3.Lerp(obj.position, vectorY, Force);
+            obj.position += Vector3.Lerp(backup, vectorY, Force) - backup;
         }
         if (MagnetZ == true)
         {
-            obj.position = Vector3.Lerp(obj.position, vectorZ, Force);
+            obj.position += Vector3.Lerp(backup, vectorZ, Force) - backup;
         }
 
     }//Magnet

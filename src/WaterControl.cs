@@ -122,7 +122,7 @@ public class WaterControl : MonoBehaviour
                 : region.min[i] - obj.min[i];
             metric *= Mathf.Clamp01(1 - distance / obj.size[i]);
         }
-        return metric;
+        return 1.0f - metric;
     }//def
 
 }//end class

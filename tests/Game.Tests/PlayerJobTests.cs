@@ -475,4 +475,49 @@ public class PlayerJobTests : PlayerScene
         Lava(V(0, 1, 0), V(3, 3, 3), true); PlayerHP = 1.05f; Step(3);
         Assert.True(PlayerHP == -1 && Hurt.isDead && ray.DeathBox.activeSelf);
     }
+
+    [Fact]
+    public void ParentlessHitBox_BeamWithoutHitParticle_NoErrors()
+    {
+        Arena();
+        var loose = Go("Loose", null, Eh.transform.position);
+        Box(loose, V(3, 2, 3), true, "HitBox");
+        loose.AddComponent<HitBoxInfo>().ID = 1;
+        Make<HitPlayerRay>("Beam", r => { r.DeathBox = Go("Death"); r.ZoneParticle = new ParticleSystem[0]; });
+        Step(2);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void ParryHit_CooldownDelaysNextParry()
+    {
+        Build();
+        var shot = Put<HurtType>("Shot", V(50, 1, 0), Vector3.one).transform;
+        Step(10); Press("Parry"); Step(2); shot.position = P.transform.position; Step();
+        Press("Parry"); Assert.False(A0.Parry);
+        Step(40); Assert.True(A0.Parry);
+    }
+
+    [Fact]
+    public void Skin_KeepsHeadingFallingStraightDownOrStandingStill_RunAttackLayerCleared()
+    {
+        Build(10);
+        A0.skinRotationSpeed = 50; Anim.transform.rotation = Quaternion.Euler(0, 90, 0);
+        Step(5); Assert.True(!Ph.Grounded && (V(1, 0, 0) - Anim.transform.forward).magnitude < 1e-3f);
+        var skin = Make<PlayerSkin>("Statue", k => { k.CharacterAnimator = Go("Rig", k.gameObject).AddComponent<Animator>(); k.skinRotationSpeed = 1000; k.gameObject.AddComponent<Rigidbody>().useGravity = false; });
+        skin.GetComponent<Rigidbody>().velocity = V(3, 0, 4); Step();
+        skin.GetComponent<Rigidbody>().velocity = Vector3.zero; Step();
+        Assert.True((V(0.6f, 0, 0.8f) - skin.CharacterAnimator.transform.forward).magnitude < 1e-4f);
+        Step(30); A0.ManageRunAttack(); Assert.Equal(1f, Anim.GetLayerWeight(4));
+        Step(); Assert.Equal(0f, Anim.GetLayerWeight(4));
+    }
+
+    [Fact]
+    public void SetBufferEvent_ShiftsOnlyTheBuffer()
+    {
+        Arena();
+        int buffer = A7.BufferStartTime, next = A7.NextAttackTime, end = A7.EndAttackTime;
+        Ev.NAS_SetBufferInt(3);
+        Assert.Equal((buffer + 3, next, end), (A7.BufferStartTime, A7.NextAttackTime, A7.EndAttackTime));
+    }
 }

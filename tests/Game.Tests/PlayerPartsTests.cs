@@ -394,4 +394,69 @@ public class PlayerPartsTests : PlayerScene
         Assert.True(skin.CharacterAnimator.GetInteger("Action") == 0 && skin.CharacterAnimator.GetFloat("GroundSpeed") == 5);
         Assert.True((V(0.6f, 0, 0.8f) - skin.CharacterAnimator.transform.forward).magnitude < 1e-4f);
     }
+
+    [Fact]
+    public void SwitchFromBlade_ClearsBladeLayer()
+    {
+        Switcher();
+        foreach (var c in new[] { 0, 1, 2, 4 })
+        {
+            Cac.Switch(3); Step(); Assert.Equal(1f, Anim.GetLayerWeight(6));
+            Cac.Switch(c); Step(); Assert.Equal(0f, Anim.GetLayerWeight(6));
+        }
+    }
+
+    [Fact]
+    public void TurnedPlayer_IceSlidesAndPushMoveInWorldSpace()
+    {
+        Build();
+        var ice = Put<Ice>("Ice", V(25, -0.5f, 0), V(40, 1, 10), false);
+        ice.Player = Ph; ice.Inp = Inp;
+        Pad.SetAxis("LeftAnalogX", 1); Step(20); Pad.SetAxis("LeftAnalogX", 0); Step(30);
+        var at = P.transform.position; Step();
+        var slide = P.transform.position - at;
+        P.transform.rotation = Quaternion.Euler(0, 90, 0);
+        at = P.transform.position; Step();
+        Assert.True(slide.magnitude > 0.2f && (slide * 0.99f - (P.transform.position - at)).magnitude < 1e-4f);
+        Object.Destroy(ice.gameObject);
+        P.transform.position = V(3, 1, 4); Ph.rigid.velocity = Vector3.zero;
+        Put<PushPlayerAway>("Push", V(0, 1, 0), Vector3.one * 10);
+        Step(2); Assert.Equal(V(9, 1, 12), P.transform.position);
+    }
+
+    [Fact]
+    public void TwoDee_SeveralAxesAtFullForce_LockPlayerAndEnemy()
+    {
+        Build();
+        var td = Put<TwoDeeZone>("TwoDee", P.transform.position, Vector3.one * 4);
+        td.MagnetX = td.MagnetZ = true; td.Force = 1; td.Player = P.transform; td.pos = Go("Plane", null, V(1, 0, -1)).transform;
+        var enemy = Go("Enemy", null, V(-1, 1, 1));
+        Box(Go("Body", enemy), Vector3.one, false, "Enemy");
+        enemy.AddComponent<Rigidbody>().isKinematic = true;
+        Step(2);
+        Assert.Equal((1f, -1f), (P.transform.position.x, P.transform.position.z));
+        Assert.Equal(V(1, 1, -1), enemy.transform.position);
+    }
+
+    [Fact]
+    public void Water_FastWhollyUnderWater_Bubbles()
+    {
+        Build(10, V(40, 0, 0), () =>
+        {
+            var w = P.AddComponent<WaterControl>();
+            w.MainCollider = P.GetComponent<BoxCollider>();
+            Fill(w);
+        });
+        Put<BoxCollider>("Water", V(0, 10, 0), Vector3.one * 50, true, "Water");
+        Step(3); Assert.True(P.GetComponent<WaterControl>().WaterBubblesPlayerParticle[0].EmittedCount > 0);
+    }
+
+    [Fact]
+    public void SkinEffects_FadeOncePerFrameWhateverTheMeshCount()
+    {
+        var fx = Make<SkinEffects>("SkinFx", Fill);
+        Step(); SkinEffects.EffectColor = Color.white; SkinEffects.Speed = 10; Step();
+        Assert.Equal(0.8f, SkinEffects.EffectColor.r, 4);
+        Assert.DoesNotContain(fx.Meshes, m => m.material.GetColor("_EmissionColor") != SkinEffects.EffectColor);
+    }
 }
