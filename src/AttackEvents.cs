@@ -682,7 +682,7 @@ public class AttackEvents : MonoBehaviour {
 	}
 
 	public void AT_ChangeReleasePos(Transform t) {
-		ReleaseTransform = DefaultTransform;
+		ReleaseTransform = t;
 	}
 	public void A_AddSpeedForward(float Speed) {
 		if (!Objects_Interaction.OnBigBox) {

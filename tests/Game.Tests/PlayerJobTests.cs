@@ -270,8 +270,8 @@ public class PlayerJobTests : PlayerScene
         Assert.Equal(20f, first.GetComponentInChildren<HitBoxInfo>().Damage);
         Ev.AT_CreateKick(0);
         Assert.Equal(11f, Ev.DefaultKickTransform.GetChild(0).GetComponentInChildren<HitBoxInfo>().Damage, 4);
-        Ev.AT_CreateSlash(1);
-        Assert.Equal(10f, Ev.DefaultTransform.GetChild(Ev.DefaultTransform.childCount - 1).GetComponentInChildren<HitBoxInfo>().Damage);
+        Ev.AT_ChangeReleasePos(Ev.RightLeg); Ev.AT_CreateSlash(1);
+        Assert.Equal(10f, Ev.RightLeg.GetChild(0).GetComponentInChildren<HitBoxInfo>().Damage);
         PlayerHP = 50; Ev.Heal();
         Assert.Equal(75f, PlayerHP);
         Assert.Equal(0.2f, Time.timeScale);
