@@ -410,25 +410,22 @@ public class BlasterWheeler_StateMachine : MonoBehaviour
 		// The counter stops overlapping hitboxes from hitting more than once in the same tick.
 		if (col.tag == "HitBox" && OnCollisionCounter == 0)
 		{
-			if (col.transform.parent)
+			// Looks through the parent's whole subtree, so a sibling's HitBoxInfo can be
+			// picked up.
+			if (col.transform.parent && col.transform.parent.GetComponentInChildren<HitBoxInfo>())
 			{
-				// Looks through the parent's whole subtree, so a sibling's HitBoxInfo can be
-				// picked up.
-				if (col.transform.parent.GetComponentInChildren<HitBoxInfo>())
-				{
-					ApplyHit(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
-					OnCollisionCounter++;
-				}
+				ApplyHit(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
+				OnCollisionCounter++;
 			}
 				else
 			{
-				if (col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
+				if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
 				{
 					ApplyHit(col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>());
 					OnCollisionCounter++;
 				}
 					else
-				if (col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
+				if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
 				{
 					ApplyHit(col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>());
 					OnCollisionCounter++;

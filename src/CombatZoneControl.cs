@@ -100,6 +100,10 @@ public class CombatZoneControl : MonoBehaviour {
 			{
 				state++;
 				counter = 0;
+				if (Enemies03.Length == 0) 
+				{
+					End ();
+				}
 			}
 
 			if (!CheckIfSectionOver (Enemies02) && counter > 15) 

@@ -362,17 +362,14 @@ public class CopterStateMachine : MonoBehaviour
 	public void OnTriggerEnter(Collider col)
 	{
 		if (col.tag == "HitBox" && OnCollisionCounter == 0) {
-			if (col.transform.parent) 
-			{
-				if (col.transform.parent.GetComponentInChildren<HitBoxInfo> ()) {
-					ApplyHit (col.transform.parent.GetComponentInChildren<HitBoxInfo> ());
-					OnCollisionCounter++;
-				}
-			} else if (col.transform.parent.parent.GetComponentInChildren<HitBoxInfo> ()) {
+			if (col.transform.parent && col.transform.parent.GetComponentInChildren<HitBoxInfo> ()) {
+				ApplyHit (col.transform.parent.GetComponentInChildren<HitBoxInfo> ());
+				OnCollisionCounter++;
+			} else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponentInChildren<HitBoxInfo> ()) {
 				ApplyHit (col.transform.parent.parent.GetComponentInChildren<HitBoxInfo> ());
 				OnCollisionCounter++;
 			} 
-			else if (col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo> ()) {
+			else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo> ()) {
 				ApplyHit (col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo> ());
 				OnCollisionCounter++;
 			}

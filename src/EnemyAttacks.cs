@@ -30,8 +30,8 @@ public class EnemyAttacks : MonoBehaviour {
 	}
 
 	public void Shake(float force) {
-		// This adds to the shared shake, so calls within one frame stack.
-		HedgeCamera.Shakeforce += force; 
+		// This adds to the shared shake, so calls within one frame stack, up to MaxShake.
+		HedgeCamera.Shakeforce = Mathf.Min(HedgeCamera.Shakeforce + force * ShakeForceMultiplier, MaxShake); 
 	}
 
 	public void CreateWarningFront(int i) {

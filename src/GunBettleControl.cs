@@ -49,12 +49,12 @@ public class GunBettleControl : MonoBehaviour {
                 ApplyHit(col.transform.GetComponent<HitBoxInfo>());
             }
             else
-            if (col.transform.parent.parent.GetComponent<HitBoxInfo>())
+            if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo>())
             {
                 ApplyHit(col.transform.parent.parent.GetComponent<HitBoxInfo>());
             }
             else
-            if (col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
+            if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
             {
                 ApplyHit(col.transform.parent.parent.parent.GetComponent<HitBoxInfo>());
             }

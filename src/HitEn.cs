@@ -107,37 +107,37 @@ public class HitEn : MonoBehaviour
                     ApplyHit(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
                     OnCollisionCounter++;
                 }
-                else if (col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
+                else if (col.transform.parent.parent && col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
                 {
 
                     ApplyHit(col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>());
                     OnCollisionCounter++;
                 }
-                else if (col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
+                else if (col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
                 {
 
                     ApplyHit(col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>());
                     OnCollisionCounter++;
                 }
-                else if (col.transform.parent.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
+                else if (col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.parent && col.transform.parent.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
                 {
 
                     ApplyHit(col.transform.parent.parent.parent.parent.GetComponentInChildren<HitBoxInfo>());
                     OnCollisionCounter++;
                 }
-                else if (col.transform.parent.parent.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
+                else if (col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.parent && col.transform.parent.parent.parent.parent.parent && col.transform.parent.parent.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
                 {
 
                     ApplyHit(col.transform.parent.parent.parent.parent.parent.GetComponentInChildren<HitBoxInfo>());
                     OnCollisionCounter++;
                 }
-                else if (col.transform.parent.parent.parent.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
+                else if (col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.parent && col.transform.parent.parent.parent.parent.parent && col.transform.parent.parent.parent.parent.parent.parent && col.transform.parent.parent.parent.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
                 {
 
                     ApplyHit(col.transform.parent.parent.parent.parent.parent.parent.GetComponentInChildren<HitBoxInfo>());
                     OnCollisionCounter++;
                 }
-                else if (col.transform.parent.parent.parent.parent.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
+                else if (col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.parent && col.transform.parent.parent.parent.parent.parent && col.transform.parent.parent.parent.parent.parent.parent && col.transform.parent.parent.parent.parent.parent.parent.parent && col.transform.parent.parent.parent.parent.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
                 {
 
                     ApplyHit(col.transform.parent.parent.parent.parent.parent.parent.parent.GetComponentInChildren<HitBoxInfo>());

@@ -207,6 +207,7 @@ public class RW_StateMachine : MonoBehaviour
         if (PlayerDist > DistanceItelfAmm)
         {
             GroundSpeed -= 0.1f;
+            NullSpeed(true, false, true);
         }
 
         //after all this time boss CD will be over and will try to attack again
@@ -407,12 +408,12 @@ public class RW_StateMachine : MonoBehaviour
                 ApplyHit(col.transform.GetComponent<HitBoxInfo>());
             }
 
-            else if (col.transform.parent.parent.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo>())
             {
                 ApplyHit(col.transform.parent.parent.GetComponent<HitBoxInfo>());
             }
 
-            else if (col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
             {
                 ApplyHit(col.transform.parent.parent.parent.GetComponent<HitBoxInfo>());
             }

@@ -102,11 +102,11 @@ public class RatexSimpleMachine : MonoBehaviour
 			{
 				this.ApplyHit(col.transform.GetComponent<HitBoxInfo>());
 			}
-			else if (col.transform.parent.parent.GetComponent<HitBoxInfo>())
+			else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo>())
 			{
 				this.ApplyHit(col.transform.parent.parent.GetComponent<HitBoxInfo>());
 			}
-			else if (col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
+			else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
 			{
 				this.ApplyHit(col.transform.parent.parent.parent.GetComponent<HitBoxInfo>());
 			}

@@ -343,20 +343,17 @@ public class Ratex_StateMachine : MonoBehaviour
 		{
 			if (this.OnCollisionCounter == 0f)
 			{
-				if (col.transform.parent)
+				if (col.transform.parent && col.transform.parent.GetComponentInChildren<HitBoxInfo>())
 				{
-					if (col.transform.parent.GetComponentInChildren<HitBoxInfo>())
-					{
-						this.ApplyHit(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
-						this.OnCollisionCounter += 1f;
-					}
+					this.ApplyHit(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
+					this.OnCollisionCounter += 1f;
 				}
-				else if (col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
+				else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
 				{
 					this.ApplyHit(col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>());
 					this.OnCollisionCounter += 1f;
 				}
-				else if (col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
+				else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
 				{
 					this.ApplyHit(col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>());
 					this.OnCollisionCounter += 1f;

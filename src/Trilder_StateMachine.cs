@@ -563,24 +563,19 @@ public class Trilder_StateMachine : MonoBehaviour {
         //Damage
         if (col.tag == "HitBox")
         {
-            // Assumes the hitbox has a parent; the chained lookups further down only run when the
-            // parent is missing.
             if (OnCollisionCounter == 0)
             {
-                if (col.transform.parent)
+                if (col.transform.parent && col.transform.parent.GetComponentInChildren<HitBoxInfo>())
                 {
-                    if (col.transform.parent.GetComponentInChildren<HitBoxInfo>())
-                    {
-                        ApplyHit(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
-                        OnCollisionCounter++;
-                    }
+                    ApplyHit(col.transform.parent.GetComponentInChildren<HitBoxInfo>());
+                    OnCollisionCounter++;
                 }
-                else if (col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
+                else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>())
                 {
                     ApplyHit(col.transform.parent.parent.GetComponentInChildren<HitBoxInfo>());
                     OnCollisionCounter++;
                 }
-                else if (col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
+                else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>())
                 {
                     ApplyHit(col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo>());
                     OnCollisionCounter++;

@@ -197,6 +197,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EnemyAttacks_ShakeIsScaledByTheMultiplierAndCappedAtMaxShake()
+        {
+            var attacks = Make<EnemyAttacks>("Boss", a => a.ShakeForceMultiplier = 0.5f);
+            attacks.Shake(1);
+            Assert.Equal(0.5f, HedgeCamera.Shakeforce, 4);
+            attacks.Shake(4);
+            Assert.Equal(2f, HedgeCamera.Shakeforce, 4);
+        }
+
+        [Fact]
         public void IntegratedBox_FlickersEveryFlickerSpeedStepsUntilDisableAt()
         {
             var col = new GameObject("BoxCol").AddComponent<BoxCollider>();
@@ -387,14 +397,14 @@ namespace Game.Tests
         {
             var player = Player(new Vector3(0, 0, 5));
             Ground();
-            var rw = Enemy<RW_StateMachine>(Vector3.zero, r => { r.AttackTime = 10; r.NumbOfAttacks = 2; });
+            var rw = Enemy<RW_StateMachine>(Vector3.zero, r => { r.AttackTime = 10; r.NumbOfAttacks = 2; r.DistanceItelfAmm = 12; });
             Steps(10);
             Assert.Equal((true, false), (rw.Anim.GetBool("DoAttack01"), rw.Anim.GetBool("DoAttack02")));
             Steps(30);
             Assert.Equal((true, 1), (rw.Anim.GetBool("DoAttack02"), rw.Action));
             var before = Vector3.Distance(rw.transform.position, player.position);
             Steps(201);
-            Assert.True(Vector3.Distance(rw.transform.position, player.position) > before + 5);
+            Assert.InRange(Vector3.Distance(rw.transform.position, player.position), before + 5, rw.DistanceItelfAmm + 1);
             Assert.Equal(0, rw.Action);
         }
 
@@ -468,6 +478,44 @@ namespace Game.Tests
             Host.Step();
             Assert.Equal(0, c.Action);
             Assert.InRange(c.transform.position.y, 1, 5);
+        }
+
+        // A player hitbox with no parent: its HitBoxInfo on itself, or (onChild) only on a child.
+        static void LooseStrike(Vector3 at, bool onChild)
+        {
+            var box = new GameObject("Loose") { tag = "HitBox" };
+            box.transform.position = at;
+            box.AddComponent<BoxCollider>().isTrigger = true;
+            (onChild ? new GameObject("Info") : box).AddComponent<HitBoxInfo>().transform.SetParent(onChild ? box.transform : null, false);
+            Host.Step();
+            box.SetActive(false);
+        }
+
+        [Fact]
+        public void LooseHitBoxes_NoMissingAncestorIsRead_ChildSearchStillHits()
+        {
+            Player(new Vector3(0, 0, 200));
+            Ground();
+            foreach (var e in new MonoBehaviour[]
+            {
+                Enemy<BlasterWheeler_StateMachine>(new Vector3(-40, 0, 0), b => b.EndActionRange = new Vector2(900, 900)),
+                Enemy<CopterStateMachine>(new Vector3(-20, 0, 0), c => c.EndActionRange = new Vector2(900, 900)),
+                Enemy<Ratex_StateMachine>(Vector3.zero, r => r.EndActionRange = new Vector2(900, 900)),
+                Enemy<Trilder_StateMachine>(new Vector3(20, 0, 0), t => { t.EndActionRange = new Vector2(900, 900); Shield(t); }),
+            }) LooseStrike(e.transform.position, false);
+            var hps = new[] { Enemy<GunBettleControl>(new Vector3(0, 0, -20), null, false), Enemy<RatexSimpleMachine>(new Vector3(20, 0, -20), null, false), (MonoBehaviour)Enemy<RW_StateMachine>(new Vector3(40, 0, -20)) }
+                .Select(e => e.GetComponent<EnemyHealth>()).ToArray();
+            Host.Step();
+            foreach (var hp in hps) LooseStrike(hp.transform.position, true);
+            Assert.All(hps, hp => Assert.True(hp.HP < 100));
+
+            // HitEn under a hitbox whose only ancestor, the root, holds no HitBoxInfo.
+            Make<HitEn>("Head", h => { h.Health = h.gameObject.AddComponent<EnemyHealth>(); h.gameObject.AddComponent<BoxCollider>(); h.gameObject.AddComponent<Rigidbody>().isKinematic = true; h.transform.position = new Vector3(0, 0, 40); });
+            var arm = new GameObject("Arm");
+            arm.transform.position = new Vector3(0, 0, 40);
+            Make<BoxCollider>("Hand", c => { c.isTrigger = true; c.gameObject.tag = "HitBox"; }, arm);
+            Host.Step();
+            Assert.Empty(Host.Errors);
         }
 
         // ---- Job 5: Rigidbody grunts ----
@@ -753,7 +801,7 @@ namespace Game.Tests
             zone.StartSpawner();
             Assert.True(zone.enabled);
             for (int wave = 0; wave < 3; wave++) { Steps(20); KillAll(); }
-            Steps(40);
+            Steps(2);
             Assert.Equal(10000, ScoreManager.CurrentScore);
             Assert.False(zone.enabled);
         }
