@@ -340,6 +340,7 @@ public class CopterStateMachine : MonoBehaviour
 
 			if (h.ForcedKnockback) {
 				// KnockBack
+				Health.Armor = 0;
 				ManageKnockBack (2, h.Direction * KockBackDistance, h.KnockBackPower);
 				TimeControl.HitLag (0.05f);
 			} else {

@@ -369,8 +369,9 @@ public class RW_StateMachine : MonoBehaviour
             //Knockbacks
             if(h.ForcedKnockback)
             {
-                // A forced knockback always uses type 2 regardless of the hitbox's own knockback
-                // type.
+                // A forced knockback clears the armor and always uses type 2 regardless of the
+                // hitbox's own knockback type.
+                Health.Armor = 0;
                 ManageKnockBack(2, h.Direction * KockBackDistance, h.KnockBackPower);
                 TimeControl.HitLag(0.03f);
                 Debug.Log("RwForcedKnockBack");

@@ -103,8 +103,8 @@ public class Ratex_StateMachine : MonoBehaviour
 
 	private void Action_05_Strafe()
 	{
-		// Armor stays at 909 while strafing or seeking. Only a parry break sets it to 0, and
-		// ManageKnockBack acts only at 0 or below.
+		// Armor stays at 909 while strafing or seeking. Only a parry break or a forced knockback
+		// sets it to 0, and ManageKnockBack acts only at 0 or below.
 		this.Health.Armor = 909f;
 		this.Target = this.Player.transform.position;
 		this.LookPlayer(17f);
@@ -315,7 +315,8 @@ public class Ratex_StateMachine : MonoBehaviour
 			}
 			if (h.ForcedKnockback)
 			{
-				// A forced knockback always uses knock type 1 and adds a 0.03 hit lag.
+				// A forced knockback clears the armor, always uses knock type 1 and adds a 0.03 hit lag.
+				this.Health.Armor = 0f;
 				this.ManageKnockBack(1, h.Direction * this.KockBackDistance, h.KnockBackPower);
 				TimeControl.HitLag(0.03f);
 			}

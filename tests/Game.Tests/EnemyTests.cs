@@ -82,14 +82,14 @@ namespace Game.Tests
 
         // A player attack: a trigger tagged "HitBox" with its HitBoxInfo, under a parent as the player's attacks are.
         // It touches for one step and is gone.
-        static void Strike(Vector3 at, float damage, int knock = 0, float power = 0, bool parry = false, bool step = true)
+        static void Strike(Vector3 at, float damage, int knock = 0, float power = 0, bool parry = false, bool step = true, bool forced = false)
         {
             var root = new GameObject("Attack");
             root.transform.position = at;
             Make<HitBoxInfo>("Box", x =>
             {
                 x.gameObject.tag = "HitBox";
-                x.Damage = damage; x.KnockBack = knock; x.KnockBackPower = power; x.isParryBreak = parry;
+                x.Damage = damage; x.KnockBack = knock; x.KnockBackPower = power; x.isParryBreak = parry; x.ForcedKnockback = forced;
                 x.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             }, root);
             if (step) { Host.Step(); root.SetActive(false); }
@@ -422,6 +422,28 @@ namespace Game.Tests
             Assert.InRange(r.Action, 0, 5);
             Strike(r.transform.position, 10, 0, 0, parry: true);
             Assert.Equal(-1, r.Action);
+        }
+
+        [Fact]
+        public void ForcedKnockback_LaunchesArmouredWheelerRatexCopterAndRW()
+        {
+            Player(new Vector3(0, 0, 60));
+            Ground();
+            var enemies = new MonoBehaviour[]
+            {
+                Enemy<BlasterWheeler_StateMachine>(new Vector3(-20, 0, 0), b => b.EndActionRange = new Vector2(900, 900)),
+                Enemy<Ratex_StateMachine>(Vector3.zero, r => r.EndActionRange = new Vector2(900, 900)),
+                Enemy<CopterStateMachine>(new Vector3(20, 0, 0), c => c.EndActionRange = new Vector2(900, 900)),
+                Enemy<RW_StateMachine>(new Vector3(40, 0, 0)),
+            };
+            Host.Step();
+            foreach (var e in enemies)
+            {
+                Assert.True(e.GetComponent<EnemyHealth>().Armor > 0);
+                Strike(e.transform.position, 10, forced: true);
+                Assert.Equal(-2, ActionOf(e));
+                Time.timeScale = 1; // undo the hit lag
+            }
         }
 
         [Fact]
