@@ -340,6 +340,7 @@ public class CopterStateMachine : MonoBehaviour
 
 			if (h.ForcedKnockback) {
 				// KnockBack
+				Health.Armor = 0;
 				ManageKnockBack (2, h.Direction * KockBackDistance, h.KnockBackPower);
 				TimeControl.HitLag (0.05f);
 			} else {
@@ -362,17 +363,14 @@ public class CopterStateMachine : MonoBehaviour
 	public void OnTriggerEnter(Collider col)
 	{
 		if (col.tag == "HitBox" && OnCollisionCounter == 0) {
-			if (col.transform.parent) 
-			{
-				if (col.transform.parent.GetComponentInChildren<HitBoxInfo> ()) {
-					ApplyHit (col.transform.parent.GetComponentInChildren<HitBoxInfo> ());
-					OnCollisionCounter++;
-				}
-			} else if (col.transform.parent.parent.GetComponentInChildren<HitBoxInfo> ()) {
+			if (col.transform.parent && col.transform.parent.GetComponentInChildren<HitBoxInfo> ()) {
+				ApplyHit (col.transform.parent.GetComponentInChildren<HitBoxInfo> ());
+				OnCollisionCounter++;
+			} else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponentInChildren<HitBoxInfo> ()) {
 				ApplyHit (col.transform.parent.parent.GetComponentInChildren<HitBoxInfo> ());
 				OnCollisionCounter++;
 			} 
-			else if (col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo> ()) {
+			else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo> ()) {
 				ApplyHit (col.transform.parent.parent.parent.GetComponentInChildren<HitBoxInfo> ());
 				OnCollisionCounter++;
 			}

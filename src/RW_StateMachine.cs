@@ -207,6 +207,7 @@ public class RW_StateMachine : MonoBehaviour
         if (PlayerDist > DistanceItelfAmm)
         {
             GroundSpeed -= 0.1f;
+            NullSpeed(true, false, true);
         }
 
         //after all this time boss CD will be over and will try to attack again
@@ -368,8 +369,9 @@ public class RW_StateMachine : MonoBehaviour
             //Knockbacks
             if(h.ForcedKnockback)
             {
-                // A forced knockback always uses type 2 regardless of the hitbox's own knockback
-                // type.
+                // A forced knockback clears the armor and always uses type 2 regardless of the
+                // hitbox's own knockback type.
+                Health.Armor = 0;
                 ManageKnockBack(2, h.Direction * KockBackDistance, h.KnockBackPower);
                 TimeControl.HitLag(0.03f);
                 Debug.Log("RwForcedKnockBack");
@@ -407,12 +409,12 @@ public class RW_StateMachine : MonoBehaviour
                 ApplyHit(col.transform.GetComponent<HitBoxInfo>());
             }
 
-            else if (col.transform.parent.parent.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo>())
             {
                 ApplyHit(col.transform.parent.parent.GetComponent<HitBoxInfo>());
             }
 
-            else if (col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
             {
                 ApplyHit(col.transform.parent.parent.parent.GetComponent<HitBoxInfo>());
             }
