@@ -383,9 +383,7 @@ public class BlasterWheeler_StateMachine : MonoBehaviour
 			
 			if (h.ForcedKnockback)
 			{
-				// Forced knockback clears the armor and always uses the backward launch, with a short
-				// hit-lag pause.
-				Health.Armor = 0;
+				// Forced knockback always uses the backward launch, with a short hit-lag pause.
 				ManageKnockBack(1, h.Direction * KockBackDistance, h.KnockBackPower);
 				TimeControl.HitLag(0.05f);
 			}

@@ -340,7 +340,6 @@ public class CopterStateMachine : MonoBehaviour
 
 			if (h.ForcedKnockback) {
 				// KnockBack
-				Health.Armor = 0;
 				ManageKnockBack (2, h.Direction * KockBackDistance, h.KnockBackPower);
 				TimeControl.HitLag (0.05f);
 			} else {

@@ -369,9 +369,8 @@ public class RW_StateMachine : MonoBehaviour
             //Knockbacks
             if(h.ForcedKnockback)
             {
-                // A forced knockback clears the armor and always uses type 2 regardless of the
-                // hitbox's own knockback type.
-                Health.Armor = 0;
+                // A forced knockback always uses type 2 regardless of the hitbox's own knockback
+                // type.
                 ManageKnockBack(2, h.Direction * KockBackDistance, h.KnockBackPower);
                 TimeControl.HitLag(0.03f);
                 Debug.Log("RwForcedKnockBack");

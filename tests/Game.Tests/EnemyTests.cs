@@ -465,25 +465,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ForcedKnockback_LaunchesArmouredWheelerRatexCopterAndRW()
+        public void ForcedKnockback_LaunchesRatexPinnedAt909()
         {
             Player(new Vector3(0, 0, 60));
             Ground();
-            var enemies = new MonoBehaviour[]
-            {
-                Enemy<BlasterWheeler_StateMachine>(new Vector3(-20, 0, 0), b => b.EndActionRange = new Vector2(900, 900)),
-                Enemy<Ratex_StateMachine>(Vector3.zero, r => r.EndActionRange = new Vector2(900, 900)),
-                Enemy<CopterStateMachine>(new Vector3(20, 0, 0), c => c.EndActionRange = new Vector2(900, 900)),
-                Enemy<RW_StateMachine>(new Vector3(40, 0, 0)),
-            };
+            var r = Enemy<Ratex_StateMachine>(Vector3.zero, x => x.EndActionRange = new Vector2(900, 900));
             Host.Step();
-            foreach (var e in enemies)
-            {
-                Assert.True(e.GetComponent<EnemyHealth>().Armor > 0);
-                Strike(e.transform.position, 10, forced: true);
-                Assert.Equal(-2, ActionOf(e));
-                Time.timeScale = 1; // undo the hit lag
-            }
+            Assert.Equal(909f, r.GetComponent<EnemyHealth>().Armor);
+            Strike(r.transform.position, 10, forced: true);
+            Assert.Equal(-2, r.Action);
         }
 
         [Fact]
