@@ -461,16 +461,16 @@ public class EjBossPattern : MonoBehaviour {
         if (col.tag == "HitBox")
         {
 
-            // Looks for HitBoxInfo on the collider, then on its grandparent and great-grandparent,
-            // then on its direct children. Every child that has one is applied, so the same hit
-            // can land more than once.
+            // Looks for HitBoxInfo on the collider, then on its parent, grandparent and
+            // great-grandparent, then on its direct children. Every child that has one is applied, so
+            // the same hit can land more than once.
             if (col.transform.GetComponent<HitBoxInfo>())
             {
                 ApplyHit(col.transform.GetComponent<HitBoxInfo>());
             }
-            else if (col.transform.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.GetComponent<HitBoxInfo>())
             {
-                ApplyHit(col.transform.GetComponent<HitBoxInfo>());
+                ApplyHit(col.transform.parent.GetComponent<HitBoxInfo>());
                
             }
             else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo>())

@@ -102,7 +102,7 @@ public class EnemySimpleLookAt : MonoBehaviour
     }
 
     /// <summary>
-    /// Looks for HitBoxInfo on the collider, then its grandparent, then its great-grandparent, and
+    /// Looks for HitBoxInfo on the collider, then its parent, grandparent and great-grandparent, and
     /// takes the first match; missing ancestors are skipped. Failing those, every direct child that
     /// has one applies its own hit.
     /// </summary>
@@ -114,9 +114,9 @@ public class EnemySimpleLookAt : MonoBehaviour
             {
                 ApplyHit(col.transform.GetComponent<HitBoxInfo>());
             }
-            else if (col.transform.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.GetComponent<HitBoxInfo>())
             {
-                ApplyHit(col.transform.GetComponent<HitBoxInfo>());
+                ApplyHit(col.transform.parent.GetComponent<HitBoxInfo>());
             }
             else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo>())
             {

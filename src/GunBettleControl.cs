@@ -35,7 +35,7 @@ public class GunBettleControl : MonoBehaviour {
 
     public void OnTriggerEnter(Collider col)
     {
-        // The hit info is searched for on the collider, then on its grandparent and
+        // The hit info is searched for on the collider, then on its parent, grandparent and
         // great-grandparent, then on its children. Every match on a child applies a hit.
         if (col.tag == "HitBox")
         {
@@ -44,9 +44,9 @@ public class GunBettleControl : MonoBehaviour {
                 ApplyHit(col.transform.GetComponent<HitBoxInfo>());
             }
             else
-            if (col.transform.GetComponent<HitBoxInfo>())
+            if (col.transform.parent && col.transform.parent.GetComponent<HitBoxInfo>())
             {
-                ApplyHit(col.transform.GetComponent<HitBoxInfo>());
+                ApplyHit(col.transform.parent.GetComponent<HitBoxInfo>());
             }
             else
             if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo>())

@@ -403,9 +403,9 @@ public class RW_StateMachine : MonoBehaviour
                 ApplyHit(col.transform.GetComponent<HitBoxInfo>());
             }
 
-            else if (col.transform.GetComponent<HitBoxInfo>())
+            else if (col.transform.parent && col.transform.parent.GetComponent<HitBoxInfo>())
             {
-                ApplyHit(col.transform.GetComponent<HitBoxInfo>());
+                ApplyHit(col.transform.parent.GetComponent<HitBoxInfo>());
             }
 
             else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo>())

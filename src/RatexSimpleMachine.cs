@@ -98,9 +98,9 @@ public class RatexSimpleMachine : MonoBehaviour
 			{
 				this.ApplyHit(col.transform.GetComponent<HitBoxInfo>());
 			}
-			else if (col.transform.GetComponent<HitBoxInfo>())
+			else if (col.transform.parent && col.transform.parent.GetComponent<HitBoxInfo>())
 			{
-				this.ApplyHit(col.transform.GetComponent<HitBoxInfo>());
+				this.ApplyHit(col.transform.parent.GetComponent<HitBoxInfo>());
 			}
 			else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo>())
 			{

@@ -208,11 +208,11 @@ public class BossTests : HostTest, IDisposable
 
     // A HitBox-tagged collider without HitBoxInfo, at the scene root and then under a root parent.
     [Fact]
-    public void EjAndRyno_HitBoxWithoutAncestors_IsIgnored()
+    public void EjAndRyno_HitBoxWithoutAncestorsIsIgnored_InfoOnTheParentHitsEj()
     {
         Player(new Vector3(0, 0, 30));
         Cam();
-        Ej("EJ", x => x.gameObject.AddComponent<BoxCollider>());
+        var ej = Ej("EJ", x => x.gameObject.AddComponent<BoxCollider>());
         Body(Make<RynoRemake_States>("Ryno", x => { x.Health = Health(1000, x.gameObject); x.Anim = Anim(x); }).gameObject);
         Host.Step();
         foreach (var parent in new[] { null, T("Attack") })
@@ -224,6 +224,12 @@ public class BossTests : HostTest, IDisposable
             Object.Destroy(box.gameObject);
         }
         Assert.Empty(Host.Errors);
+        var hit = T("Box", default, T("Attack"));
+        hit.parent.gameObject.AddComponent<HitBoxInfo>().Damage = 10;
+        hit.tag = "HitBox";
+        hit.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        Steps(2);
+        Assert.True(ej.GetComponent<EnemyHealth>().HP < 2000);
     }
 
     [Fact]

@@ -544,7 +544,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LooseHitBoxes_NoMissingAncestorIsRead_ChildSearchStillHits()
+        public void LooseHitBoxes_NoMissingAncestorIsRead_ChildSearchAndParentInfoHit()
         {
             Player(new Vector3(0, 0, 200));
             Ground();
@@ -560,6 +560,19 @@ namespace Game.Tests
             Host.Step();
             foreach (var hp in hps) LooseStrike(hp.transform.position, true);
             Assert.All(hps, hp => Assert.True(hp.HP < 100));
+
+            // Hit info on the hitbox's direct parent.
+            var fresh = new MonoBehaviour[] { Enemy<GunBettleControl>(new Vector3(0, 0, -60), null, false), Enemy<RatexSimpleMachine>(new Vector3(20, 0, -60), null, false), Enemy<RW_StateMachine>(new Vector3(40, 0, -60)), Enemy<EnemySimpleLookAt>(new Vector3(60, 0, -60), null, false) };
+            Host.Step();
+            foreach (var e in fresh)
+            {
+                var info = new GameObject("Info").AddComponent<HitBoxInfo>();
+                info.transform.position = e.transform.position;
+                Make<BoxCollider>("Box", c => { c.isTrigger = true; c.gameObject.tag = "HitBox"; }, info.gameObject);
+                Host.Step();
+                info.gameObject.SetActive(false);
+            }
+            Assert.All(fresh, e => Assert.True(!e || e.GetComponent<EnemyHealth>().HP < 100));
 
             // HitEn under a hitbox whose only ancestor, the root, holds no HitBoxInfo.
             Make<HitEn>("Head", h => { h.Health = h.gameObject.AddComponent<EnemyHealth>(); h.gameObject.AddComponent<BoxCollider>(); h.gameObject.AddComponent<Rigidbody>().isKinematic = true; h.transform.position = new Vector3(0, 0, 40); });
