@@ -12,8 +12,8 @@ public class BasicStaticEnemy : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Searches the collider, then its grandparent and great-grandparent, then its direct children
-	/// for a HitBoxInfo; the parent lookups assume at least that many ancestors exist.
+	/// Searches the collider, then its grandparent and great-grandparent where they exist, then its
+	/// direct children for a HitBoxInfo.
 	/// </summary>
 	public void OnTriggerEnter(Collider col)
 	{
@@ -32,13 +32,13 @@ public class BasicStaticEnemy : MonoBehaviour
 					else
 				{
 				
-					if (col.transform.parent.parent.GetComponent<HitBoxInfo>())
+					if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo>())
 					{
 						ApplyHit(col.transform.parent.parent.GetComponent<HitBoxInfo>());
 					}
 						else
 					{
-						if (col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
+						if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
 						{
 							ApplyHit(col.transform.parent.parent.parent.GetComponent<HitBoxInfo>());
 						}

@@ -137,13 +137,13 @@ public class BlasterStateMachine : MonoBehaviour
 					else
 				{
 				
-					if (col.transform.parent.parent.GetComponent<HitBoxInfo>())
+					if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo>())
 					{
 						ApplyHit(col.transform.parent.parent.GetComponent<HitBoxInfo>());
 					}
 						else
 					{
-						if (col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
+						if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponent<HitBoxInfo>())
 						{
 							ApplyHit(col.transform.parent.parent.parent.GetComponent<HitBoxInfo>());
 						}

@@ -200,13 +200,13 @@ public class CopterSimpleMachine : MonoBehaviour {
 			if (col.transform.GetComponent<HitBoxInfo> ()) {
 				ApplyHit (col.transform.GetComponent<HitBoxInfo> ());
 			}
-			else if (col.transform.GetComponent<HitBoxInfo> ()) {
-				ApplyHit (col.transform.GetComponent<HitBoxInfo> ());
+			else if (col.transform.parent && col.transform.parent.GetComponent<HitBoxInfo> ()) {
+				ApplyHit (col.transform.parent.GetComponent<HitBoxInfo> ());
 			} 
-			else if (col.transform.parent.parent.GetComponent<HitBoxInfo> ()) {
+			else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.GetComponent<HitBoxInfo> ()) {
 				ApplyHit (col.transform.parent.parent.GetComponent<HitBoxInfo> ());
 			}
-			else if (col.transform.parent.parent.parent.GetComponent<HitBoxInfo> ()) {
+			else if (col.transform.parent && col.transform.parent.parent && col.transform.parent.parent.parent && col.transform.parent.parent.parent.GetComponent<HitBoxInfo> ()) {
 				ApplyHit (col.transform.parent.parent.parent.GetComponent<HitBoxInfo> ());
 			}
 			else if (!col.transform.GetComponent<HitBoxInfo> ()) 

@@ -555,14 +555,17 @@ namespace Game.Tests
                 Enemy<Ratex_StateMachine>(Vector3.zero, r => r.EndActionRange = new Vector2(900, 900)),
                 Enemy<Trilder_StateMachine>(new Vector3(20, 0, 0), t => { t.EndActionRange = new Vector2(900, 900); Shield(t); }),
             }) LooseStrike(e.transform.position, false);
-            var hps = new[] { Enemy<GunBettleControl>(new Vector3(0, 0, -20), null, false), Enemy<RatexSimpleMachine>(new Vector3(20, 0, -20), null, false), (MonoBehaviour)Enemy<RW_StateMachine>(new Vector3(40, 0, -20)) }
+            var hps = new[] { Enemy<GunBettleControl>(new Vector3(0, 0, -20), null, false), Enemy<RatexSimpleMachine>(new Vector3(20, 0, -20), null, false), (MonoBehaviour)Enemy<RW_StateMachine>(new Vector3(40, 0, -20)),
+                Enemy<BasicStaticEnemy>(new Vector3(60, 0, -20), null, false), Enemy<BlasterStateMachine>(new Vector3(80, 0, -20), b => { b.Muzzle = b.transform; b.Projectile = Prefab("Bolt"); }, false),
+                Enemy<CopterSimpleMachine>(new Vector3(100, 0, -20), c => { c.Blast = Prefab("Volley"); c.BlastPos = c.transform; }, false) }
                 .Select(e => e.GetComponent<EnemyHealth>()).ToArray();
             Host.Step();
             foreach (var hp in hps) LooseStrike(hp.transform.position, true);
             Assert.All(hps, hp => Assert.True(hp.HP < 100));
 
             // Hit info on the hitbox's direct parent.
-            var fresh = new MonoBehaviour[] { Enemy<GunBettleControl>(new Vector3(0, 0, -60), null, false), Enemy<RatexSimpleMachine>(new Vector3(20, 0, -60), null, false), Enemy<RW_StateMachine>(new Vector3(40, 0, -60)), Enemy<EnemySimpleLookAt>(new Vector3(60, 0, -60), null, false) };
+            var fresh = new MonoBehaviour[] { Enemy<GunBettleControl>(new Vector3(0, 0, -60), null, false), Enemy<RatexSimpleMachine>(new Vector3(20, 0, -60), null, false), Enemy<RW_StateMachine>(new Vector3(40, 0, -60)), Enemy<EnemySimpleLookAt>(new Vector3(60, 0, -60), null, false),
+                Enemy<CopterSimpleMachine>(new Vector3(80, 0, -60), c => { c.Blast = Prefab("Volley"); c.BlastPos = c.transform; }, false) };
             Host.Step();
             foreach (var e in fresh)
             {
