@@ -532,13 +532,15 @@ namespace Game.Tests
             Assert.InRange(c.transform.position.y, 1, 5);
         }
 
-        // A player hitbox with no parent: its HitBoxInfo on itself, or (onChild) only on a child.
-        static void LooseStrike(Vector3 at, bool onChild)
+        // A player hitbox with no parent: its HitBoxInfo on itself, or (onChild) only on a child; or (onParent) under a
+        // root parent that holds its HitBoxInfo.
+        static void LooseStrike(Vector3 at, bool onChild, bool onParent = false)
         {
             var box = new GameObject("Loose") { tag = "HitBox" };
             box.transform.position = at;
             box.AddComponent<BoxCollider>().isTrigger = true;
-            (onChild ? new GameObject("Info") : box).AddComponent<HitBoxInfo>().transform.SetParent(onChild ? box.transform : null, false);
+            if (onParent) box.transform.SetParent(new GameObject("Info", typeof(HitBoxInfo)).transform, true);
+            else (onChild ? new GameObject("Info") : box).AddComponent<HitBoxInfo>().transform.SetParent(onChild ? box.transform : null, false);
             Host.Step();
             box.SetActive(false);
         }
@@ -567,14 +569,7 @@ namespace Game.Tests
             var fresh = new MonoBehaviour[] { Enemy<GunBettleControl>(new Vector3(0, 0, -60), null, false), Enemy<RatexSimpleMachine>(new Vector3(20, 0, -60), null, false), Enemy<RW_StateMachine>(new Vector3(40, 0, -60)), Enemy<EnemySimpleLookAt>(new Vector3(60, 0, -60), null, false),
                 Enemy<CopterSimpleMachine>(new Vector3(80, 0, -60), c => { c.Blast = Prefab("Volley"); c.BlastPos = c.transform; }, false) };
             Host.Step();
-            foreach (var e in fresh)
-            {
-                var info = new GameObject("Info").AddComponent<HitBoxInfo>();
-                info.transform.position = e.transform.position;
-                Make<BoxCollider>("Box", c => { c.isTrigger = true; c.gameObject.tag = "HitBox"; }, info.gameObject);
-                Host.Step();
-                info.gameObject.SetActive(false);
-            }
+            foreach (var e in fresh) LooseStrike(e.transform.position, false, true);
             Assert.All(fresh, e => Assert.True(!e || e.GetComponent<EnemyHealth>().HP < 100));
 
             // HitEn under a hitbox whose only ancestor, the root, holds no HitBoxInfo.

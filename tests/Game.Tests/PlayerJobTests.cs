@@ -499,15 +499,11 @@ public class PlayerJobTests : PlayerScene
     }
 
     [Fact]
-    public void Skin_KeepsHeadingFallingStraightDownOrStandingStill_RunAttackLayerCleared()
+    public void Skin_KeepsHeadingFallingStraightDown_RunAttackLayerCleared()
     {
         Build(10);
         A0.skinRotationSpeed = 50; Anim.transform.rotation = Quaternion.Euler(0, 90, 0);
         Step(5); Assert.True(!Ph.Grounded && (V(1, 0, 0) - Anim.transform.forward).magnitude < 1e-3f);
-        var skin = Make<PlayerSkin>("Statue", k => { k.CharacterAnimator = Go("Rig", k.gameObject).AddComponent<Animator>(); k.skinRotationSpeed = 1000; k.gameObject.AddComponent<Rigidbody>().useGravity = false; });
-        skin.GetComponent<Rigidbody>().velocity = V(3, 0, 4); Step();
-        skin.GetComponent<Rigidbody>().velocity = Vector3.zero; Step();
-        Assert.True((V(0.6f, 0, 0.8f) - skin.CharacterAnimator.transform.forward).magnitude < 1e-4f);
         Step(30); A0.ManageRunAttack(); Assert.Equal(1f, Anim.GetLayerWeight(4));
         Step(); Assert.Equal(0f, Anim.GetLayerWeight(4));
     }

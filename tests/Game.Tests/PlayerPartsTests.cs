@@ -254,9 +254,10 @@ public class PlayerPartsTests : PlayerScene
         Assert.True(anim.GetBool("Hit") && sound.isPlaying && Am.Action == 0);
         Assert.True(A1.DoubleJumpAvailable && A0.DoubleJumpEnabledAction0);
         Object.Destroy(tramp.gameObject);
-        P.transform.position = V(3, 1, 4); Ph.rigid.velocity = Vector3.zero;
+        P.transform.position = V(3, 1, 4); Ph.rigid.velocity = Vector3.zero; P.transform.rotation = Quaternion.Euler(0, 90, 0);
         Put<PushPlayerAway>("Push", V(0, 1, 0), Vector3.one * 10);
         Step(2); Assert.Equal(V(9, 1, 12), P.transform.position);
+        P.transform.rotation = Quaternion.identity;
         Put<MovePlayerOutOfTheWay>("Mover", V(9, 1, 12), Vector3.one * 4);
         Step(2); Assert.Equal(9f, P.transform.position.x, 3);
         Hurt.GetHurt(0); P.transform.position = V(9, 1, 12); Ph.rigid.velocity = Vector3.zero;
@@ -299,6 +300,9 @@ public class PlayerPartsTests : PlayerScene
         var dx = P.transform.position.x - x;
         Assert.InRange(dx, 0.2f, 0.4f);
         Step(); Assert.Equal(dx * 0.99f, P.transform.position.x - x - dx, 4);
+        P.transform.rotation = Quaternion.Euler(0, 90, 0); // turned, the slide stays along world x
+        x = P.transform.position.x; Step(); Assert.Equal(dx * 0.99f * 0.99f, P.transform.position.x - x, 4);
+        P.transform.rotation = Quaternion.identity;
         var belt = Make<ConveyorBelt>("Belt", b => { b.Belt = Go("Mesh").AddComponent<MeshRenderer>(); b.Belt.materials = new[] { new Material((Shader)null) }; });
         Step(); Assert.Equal(-2f, belt.Belt.materials[0].GetFloat("_YMovespeed"));
     }
@@ -393,6 +397,8 @@ public class PlayerPartsTests : PlayerScene
         skin.CharacterAnimator.SetInteger("Action", 7); Step();
         Assert.True(skin.CharacterAnimator.GetInteger("Action") == 0 && skin.CharacterAnimator.GetFloat("GroundSpeed") == 5);
         Assert.True((V(0.6f, 0, 0.8f) - skin.CharacterAnimator.transform.forward).magnitude < 1e-4f);
+        skin.GetComponent<Rigidbody>().velocity = Vector3.zero; Step();
+        Assert.True((V(0.6f, 0, 0.8f) - skin.CharacterAnimator.transform.forward).magnitude < 1e-4f);
     }
 
     [Fact]
@@ -404,24 +410,6 @@ public class PlayerPartsTests : PlayerScene
             Cac.Switch(3); Step(); Assert.Equal(1f, Anim.GetLayerWeight(6));
             Cac.Switch(c); Step(); Assert.Equal(0f, Anim.GetLayerWeight(6));
         }
-    }
-
-    [Fact]
-    public void TurnedPlayer_IceSlidesAndPushMoveInWorldSpace()
-    {
-        Build();
-        var ice = Put<Ice>("Ice", V(25, -0.5f, 0), V(40, 1, 10), false);
-        ice.Player = Ph; ice.Inp = Inp;
-        Pad.SetAxis("LeftAnalogX", 1); Step(20); Pad.SetAxis("LeftAnalogX", 0); Step(30);
-        var at = P.transform.position; Step();
-        var slide = P.transform.position - at;
-        P.transform.rotation = Quaternion.Euler(0, 90, 0);
-        at = P.transform.position; Step();
-        Assert.True(slide.magnitude > 0.2f && (slide * 0.99f - (P.transform.position - at)).magnitude < 1e-4f);
-        Object.Destroy(ice.gameObject);
-        P.transform.position = V(3, 1, 4); Ph.rigid.velocity = Vector3.zero;
-        Put<PushPlayerAway>("Push", V(0, 1, 0), Vector3.one * 10);
-        Step(2); Assert.Equal(V(9, 1, 12), P.transform.position);
     }
 
     [Fact]
