@@ -171,7 +171,7 @@ public class GenericEnemy : MonoBehaviour {
     /// Every state counter is cleared here, so each state starts again at c == 1 and runs its
     /// one-time setup.
     /// </summary>
-    public void SwitchActions(int a)
+    public void SwitchActions(int action)
     {
 
         if (UseRange)
@@ -180,12 +180,12 @@ public class GenericEnemy : MonoBehaviour {
         }
 
         c = 0;
-        c1 = 0;
+        idleWait = 0;
         c2 = 0;
         c3 = 0;
         c4 = 0;
 
-        Action = a;
+        Action = action;
     }
 
     void FixedUpdate () 
@@ -314,7 +314,7 @@ public class GenericEnemy : MonoBehaviour {
 	}
 
 	 float c;
-	 float c1;
+	 float idleWait;
 	 float c2;
 	 float c3;
 	 float c4;
@@ -322,7 +322,7 @@ public class GenericEnemy : MonoBehaviour {
 	public bool Grounded { get; set; }
 	public float Speed { get; set; }
 
-	float gv ;
+	float fallSpeed ;
 
 	float OnCollisionCounter;
 
@@ -339,12 +339,12 @@ public class GenericEnemy : MonoBehaviour {
 				rigid.AddForce (Gravity, ForceMode.VelocityChange);
 				rigid.velocity /= GroundDrag;
 				Grounded = true;
-				// With t = 1 the lerp sets gv straight to 0. In the air it eases towards -1 by 5%
+				// With t = 1 the lerp sets fallSpeed straight to 0. In the air it eases towards -1 by 5%
 				// per step.
-				gv = Mathf.LerpUnclamped (gv, 0, 1);
+				fallSpeed = Mathf.LerpUnclamped (fallSpeed, 0, 1);
 			} else 
 			{
-				gv = Mathf.LerpUnclamped (gv, -1, 0.05f);
+				fallSpeed = Mathf.LerpUnclamped (fallSpeed, -1, 0.05f);
 				Grounded = false;
 			}
 
@@ -396,7 +396,7 @@ public class GenericEnemy : MonoBehaviour {
 					rigid.AddForce (Gravity, ForceMode.VelocityChange);
 					rigid.velocity /= GroundDrag;
 					Grounded = true;
-					gv = Mathf.LerpUnclamped (gv, 0, 1);
+					fallSpeed = Mathf.LerpUnclamped (fallSpeed, 0, 1);
 					hitone = true;
 					break;
 				}
@@ -405,14 +405,14 @@ public class GenericEnemy : MonoBehaviour {
 
 			if (!hitone) 
 			{
-				gv = Mathf.LerpUnclamped (gv, -1, 0.05f);
+				fallSpeed = Mathf.LerpUnclamped (fallSpeed, -1, 0.05f);
 				Grounded = false;
 			}
 
 
 		}
 
-		Anim.SetFloat ("FallSpeed",gv);
+		Anim.SetFloat ("FallSpeed",fallSpeed);
 
 		if (SetGroundedAnimatorParameter)
 		{
@@ -486,10 +486,10 @@ public class GenericEnemy : MonoBehaviour {
 			{
 				// With several enemies around, the wait fills more slowly. For example, 4 enemies
 				// and an effect of 1 add 0.25 per step.
-				c1 = c1 + (1 / (HedgeCamera.EnemiesAround * AmmountOfEnemiesEffect));
+				idleWait = idleWait + (1 / (HedgeCamera.EnemiesAround * AmmountOfEnemiesEffect));
             } else 
 			{	
-               c1++;
+               idleWait++;
             }
 
 			LookPlayer (LookAtPlayerSpeed,target);
@@ -507,7 +507,7 @@ public class GenericEnemy : MonoBehaviour {
 		Anim.SetFloat ("GroundSpeed", Speed );
 
 
-		if (c1 > IdleTimeBeforeNextAttack && Grounded) 
+		if (idleWait > IdleTimeBeforeNextAttack && Grounded) 
 		{
 			SwitchActions (1);
 		}
@@ -797,17 +797,17 @@ public class GenericEnemy : MonoBehaviour {
     }
 
 
-	void ApplyHit(HitBoxInfo h)
+	void ApplyHit(HitBoxInfo hitBox)
 	{
 
 		// Only hitboxes with ID 1 do anything. During a parry, damage is cut to 5%. After
 		// AmmountOfParriesToRetaliate blocked hits, the enemy counter-attacks instead.
-		if (h.ID == 1 && !parryMode) 
+		if (hitBox.ID == 1 && !parryMode) 
 		{
 
 			PlayerHealthAndStats.AddEnergy (PlayerHealthAndStats.EnergyOnHit);
 
-			Hp.HP -= AttackEvents.GetDamageToDeal (h.Damage, h.ID);
+			Hp.HP -= AttackEvents.GetDamageToDeal (hitBox.Damage, hitBox.ID);
 
 			if (HasShakeLayer) 
 			{
@@ -824,7 +824,7 @@ public class GenericEnemy : MonoBehaviour {
             if(GetComponent<FlatColorShine>() != null)
             GetComponent<FlatColorShine>().Shine(true);
 
-            if (h.isParryBreak)
+            if (hitBox.isParryBreak)
             {
                 if (!InfiniteArmour)
                 {
@@ -834,19 +834,19 @@ public class GenericEnemy : MonoBehaviour {
               
             }
 
-            if (h.ForcedKnockback)
+            if (hitBox.ForcedKnockback)
             {
-                ManageKnockBack(2, h.Direction, h.KnockBackPower);
+                ManageKnockBack(2, hitBox.Direction, hitBox.KnockBackPower);
                 TimeControl.HitLag(0.05f);
 
             }
             else
             {
-                ManageKnockBack(h.KnockBack, h.Direction, h.KnockBackPower);
+                ManageKnockBack(hitBox.KnockBack, hitBox.Direction, hitBox.KnockBackPower);
             }
 
 
-		} else if (h.ID == 1) 
+		} else if (hitBox.ID == 1) 
 		{
 			if (parryAmmount >= AmmountOfParriesToRetaliate) 
 			{
@@ -855,7 +855,7 @@ public class GenericEnemy : MonoBehaviour {
 			} else if (Anim.GetCurrentAnimatorStateInfo (0).IsName ("ParryStart") || Anim.GetCurrentAnimatorStateInfo (0).IsName ("ParryDo")) 
 			{
 				PlayerHealthAndStats.AddEnergy (PlayerHealthAndStats.EnergyOnHit);
-				Hp.HP -= AttackEvents.GetDamageToDeal (h.Damage, h.ID)*0.05f;
+				Hp.HP -= AttackEvents.GetDamageToDeal (hitBox.Damage, hitBox.ID)*0.05f;
 				parryAmmount++;
 				Anim.SetTrigger ("ParryPlayer");
 			}
