@@ -25,10 +25,10 @@ public class CustomJoint : MonoBehaviour
       else
       {
           // In non-parent mode it follows a new sibling created at this object's own pose.
-          GameObject tmp=new GameObject();
-          GameObject ojb=Instantiate(tmp,transform.position,transform.rotation,transform.parent);
-          Destroy(tmp);
-          Target=ojb.transform;
+          GameObject template=new GameObject();
+          GameObject targetObject=Instantiate(template,transform.position,transform.rotation,transform.parent);
+          Destroy(template);
+          Target=targetObject.transform;
       }
     }
 
