@@ -23,13 +23,13 @@ public class ActivateAnimatorOnCollision : MonoBehaviour
             }
         }
     }
-    public void ToggleAnimators(bool type)
+    public void ToggleAnimators(bool enable)
     {
         // With DestroyOnHit off this runs on every physics step the player stays inside, so the
         // trigger and reset repeat each step.
         for (int a = 0; a < Animators.Length; a++)
         {
-            Animators[a].enabled = type;
+            Animators[a].enabled = enable;
             if (MoveToNextState)
             {
                 Animators[a].SetTrigger(NextStateString);

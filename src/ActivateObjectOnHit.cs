@@ -16,15 +16,15 @@ public class ActivateObjectOnHit : MonoBehaviour
     /// Sets every object in the given array to one active state. A null or empty Objects array does
     /// nothing.
     /// </summary>
-    void ActivateObjects(GameObject[] obj, bool state)
+    void ActivateObjects(GameObject[] targets, bool state)
     {
         if (Objects != null)
         {
             if (Objects.Length != 0)
             {
-                for (int a = 0; a < obj.Length; a++)
+                for (int a = 0; a < targets.Length; a++)
                 {
-                    obj[a].SetActive(state);
+                    targets[a].SetActive(state);
                 }
             }
             else

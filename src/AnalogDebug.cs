@@ -8,7 +8,7 @@ public class AnalogDebug : MonoBehaviour
     void Update()
     {
         // Swaps y and z so the ground-plane input shows as a flat 2D stick position.
-        Vector3 a = new Vector3(Inp.UtopiaInput.x,Inp.UtopiaInput.z,Inp.UtopiaInput.y);
-        AnalogStickPos.localPosition = a * Size;
+        Vector3 stick = new Vector3(Inp.UtopiaInput.x,Inp.UtopiaInput.z,Inp.UtopiaInput.y);
+        AnalogStickPos.localPosition = stick * Size;
     }
 }

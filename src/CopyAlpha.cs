@@ -9,10 +9,10 @@ public class CopyAlpha : MonoBehaviour
 
 	public string Propriety = "_Color";
 	
-	Color a;
+	Color color;
 	void Start ()
 	{
-		a = UiImage.color;
+		color = UiImage.color;
 		// Calling Update here makes the image match before the first frame.
 		Update();
 	}
@@ -20,7 +20,7 @@ public class CopyAlpha : MonoBehaviour
 	void Update ()
 	{
 		// Only alpha is copied. RGB stays as it was at Start.
-		a.a = CopyObject.materials[Index].GetColor(Propriety).a;
-		UiImage.color = a;
+		color.a = CopyObject.materials[Index].GetColor(Propriety).a;
+		UiImage.color = color;
 	}
 }

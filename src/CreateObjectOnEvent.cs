@@ -12,10 +12,10 @@ public class CreateObjectOnEvent : MonoBehaviour
     /// </summary>
     public void CreateObject()
     {
-        GameObject x = Instantiate(Obj, transform.position, Quaternion.identity, null);
+        GameObject created = Instantiate(Obj, transform.position, Quaternion.identity, null);
 
         if(UserEulerRotation)
-        x.transform.rotation=Quaternion.Euler(EulerRotation);
+        created.transform.rotation=Quaternion.Euler(EulerRotation);
     }
 
     public void DestroySelf()

@@ -16,11 +16,11 @@ public class DeactivateCollidersOnCollision : MonoBehaviour
     public string CollisionTag="Default";
     public bool CheckSolid=true;
 
-    public void DeactivateColliders(bool activate, Collider[] c)
+    public void DeactivateColliders(bool activate, Collider[] colliders)
     {
-        for (int i = 0; i < c.Length; i++)
+        for (int i = 0; i < colliders.Length; i++)
         {
-            c[i].enabled = activate;
+            colliders[i].enabled = activate;
         }
     }
 

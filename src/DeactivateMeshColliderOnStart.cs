@@ -14,11 +14,11 @@ public class DeactivateMeshColliderOnStart : MonoBehaviour
         enabled=false;
     }
 
-    public void DeactivateMeshRenderers(bool what)
+    public void DeactivateMeshRenderers(bool show)
     {
         for (int i = 0; i < Meshes.Length; i++)
         {
-            Meshes[i].enabled=what;
+            Meshes[i].enabled=show;
         }
     }
 }
