@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ActivateClothAfterAWhile : MonoBehaviour
 { 
-    private float c;
+    private float frames;
     public Cloth cloth;
     void OnDisable()
     {
@@ -12,8 +12,8 @@ public class ActivateClothAfterAWhile : MonoBehaviour
     {
         // Counts frames, not seconds. The cloth turns on from the fifth frame and is forced off
         // whenever this component is disabled.
-        c++;
-        if (c > 4)
+        frames++;
+        if (frames > 4)
         {
             cloth.enabled = true;
         }

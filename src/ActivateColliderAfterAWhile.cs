@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ActivateColliderAfterAWhile : MonoBehaviour
 {
-    private float c;
+    private float timer;
   
     public Collider[] Col;
     public bool Activate = true;
@@ -10,8 +10,8 @@ public class ActivateColliderAfterAWhile : MonoBehaviour
     void Update()
     {
         // Scaled time, so pausing through timeScale also holds the colliders off.
-        c += Time.deltaTime;
-        if (c >= When)
+        timer += Time.deltaTime;
+        if (timer >= When)
         {
             for (int a = 0; a < Col.Length; a++)
             {

@@ -7,7 +7,7 @@ public class FlatColorShine : MonoBehaviour {
     public float ShineTime = 0.1f;
     public float ShineAmmount = 1;
 
-    float c = 0;
+    float timeLeft = 0;
 
 	// Use this for initialization
 	private void Start () {
@@ -18,10 +18,10 @@ public class FlatColorShine : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         
-        c -= Time.deltaTime;
+        timeLeft -= Time.deltaTime;
 
         // When the timer runs out, the property is cleared and the component turns itself off.
-        if(c < 0.001)
+        if(timeLeft < 0.001)
         {
             Shine(false);
         }
@@ -31,7 +31,7 @@ public class FlatColorShine : MonoBehaviour {
     {
         SetMeshes(shine);
         // Calling Shine(true) during a shine restarts the full ShineTime.
-        c = ShineTime;
+        timeLeft = ShineTime;
         enabled = shine;
     }
 

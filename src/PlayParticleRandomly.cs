@@ -4,13 +4,13 @@ public class PlayParticleRandomly : MonoBehaviour
 {
     public ParticleSystem[] Parti;
     public Vector2 Rand;
-    float t;
+    float period;
     void Start()
     {
         // The period is drawn once between Rand.x and Rand.y. All systems then play together at
         // that fixed interval, starting immediately.
-        t = Random.Range(Rand.x, Rand.y);
-        InvokeRepeating("PlayParticles", 0, t);
+        period = Random.Range(Rand.x, Rand.y);
+        InvokeRepeating("PlayParticles", 0, period);
     }
 
     void PlayParticles()
