@@ -14,11 +14,11 @@ public class ParticleCollision : MonoBehaviour
 
 	private void Update()
 	{
-		int alive = this.particle.GetParticles(this.p);
+		int alive = this.particle.GetParticles(this.buffer);
 		for (int i = 0; i < alive; i++)
 		{
 			this.Col.SetActive(true);
-			this.Col.transform.position = this.p[i].position;
+			this.Col.transform.position = this.buffer[i].position;
 		}
 		// Runs after the loop, so a stopped system leaves Col hidden.
 		if (!this.particle.isPlaying)
@@ -36,9 +36,9 @@ public class ParticleCollision : MonoBehaviour
 		{
 			this.particle = base.GetComponent<ParticleSystem>();
 		}
-		if (this.p == null || this.p.Length < this.particle.main.maxParticles)
+		if (this.buffer == null || this.buffer.Length < this.particle.main.maxParticles)
 		{
-			this.p = new ParticleSystem.Particle[this.particle.main.maxParticles];
+			this.buffer = new ParticleSystem.Particle[this.particle.main.maxParticles];
 		}
 		// Unparenting Col lets it keep world positions independently of this transform.
 		this.Col.transform.parent = null;
@@ -48,5 +48,5 @@ public class ParticleCollision : MonoBehaviour
 
 	public GameObject Col;
 
-	private ParticleSystem.Particle[] p;
+	private ParticleSystem.Particle[] buffer;
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PlayParticleOnlyIfClose : MonoBehaviour
 {
-    ParticleSystem p;
+    ParticleSystem particle;
     Transform Player;
     public float PlayerDistance = 150;
     public float RepeatRate = 0.4f;
@@ -11,7 +11,7 @@ public class PlayParticleOnlyIfClose : MonoBehaviour
     void Start()
     {
         Player = PlayerBhysics.GetPlayerTranform();
-        p = GetComponent<ParticleSystem>();
+        particle = GetComponent<ParticleSystem>();
         // The random extra is drawn once, so each instance keeps its own fixed period. The first
         // check comes after 0.4 s.
         InvokeRepeating("FakeUpdate", 0.4f, RepeatRate + Random.Range(0,RandomRate));
@@ -19,17 +19,17 @@ public class PlayParticleOnlyIfClose : MonoBehaviour
 
    private void FakeUpdate()
     {
-        ParticleSystem.EmissionModule mPart = p.emission;
+        ParticleSystem.EmissionModule emission = particle.emission;
         // Squared distance times 0.002 is compared, so the default 150 means about 274 units (the
         // square root of 75000).
         float Dist = Vector3.SqrMagnitude(Player.position - transform.position) * 0.002f;
         if (Dist < PlayerDistance)
         {
-            mPart.enabled = true;
+            emission.enabled = true;
         }
         else
         {
-            mPart.enabled = false;
+            emission.enabled = false;
         }
     }
 }
