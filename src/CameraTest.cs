@@ -27,7 +27,7 @@ public class CameraTest : MonoBehaviour {
 	Vector3 pos;
 	Vector3 rot;
 
-	Quaternion r;
+	Quaternion targetRotation;
 
 	void Start () {
 		pos = transform.position;
@@ -61,8 +61,8 @@ public class CameraTest : MonoBehaviour {
 		
 		Cam.position = pos;
 
-		r = Quaternion.LookRotation(lookAt, Vector3.up) ;
+		targetRotation = Quaternion.LookRotation(lookAt, Vector3.up) ;
 
-		transform.rotation = Quaternion.Lerp(transform.rotation, r, Time.deltaTime * RotationSpeed);
+		transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, Time.deltaTime * RotationSpeed);
 	}
 }

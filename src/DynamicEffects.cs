@@ -24,17 +24,17 @@ public class DynamicEffects : MonoBehaviour {
 
     void SetChromatic()
     {
-        var motionBlur = Post.profile.chromaticAberration;
+        var chromatic = Post.profile.chromaticAberration;
 
         // Squared speed divided by MaxSpeed twice gives a 0..1 ratio at or below max speed, e.g.
         // speed 50 with MaxSpeed 100 gives 0.25.
-        float SetAmm = SpeedBlurAmm.Evaluate(Player.rigid.velocity.sqrMagnitude / Player.MaxSpeed / Player.MaxSpeed);
+        float targetIntensity = SpeedBlurAmm.Evaluate(Player.rigid.velocity.sqrMagnitude / Player.MaxSpeed / Player.MaxSpeed);
 
-        var setting = motionBlur.settings;
+        var setting = chromatic.settings;
         // Eases intensity toward the target instead of snapping, so speed changes do not flicker
         // the effect.
-        setting.intensity = Mathf.Lerp(setting.intensity, SetAmm, Time.deltaTime * BlurLerpingSpeed);
-        motionBlur.settings = setting;
+        setting.intensity = Mathf.Lerp(setting.intensity, targetIntensity, Time.deltaTime * BlurLerpingSpeed);
+        chromatic.settings = setting;
     }
 
     
