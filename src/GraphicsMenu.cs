@@ -87,7 +87,7 @@ public class GraphicsMenu : MonoBehaviour {
 	/// Counts consecutive frames the stick has been held past the threshold. It is zero only when
 	/// the stick is near centre.
 	/// </summary>
-	int Move;
+	int stickHeldFrames;
 	bool MoveLeft;
 	bool MoveRight;
 	
@@ -1224,32 +1224,32 @@ public class GraphicsMenu : MonoBehaviour {
 	{
 		MoveRight = false;
 		MoveLeft = false;
-		float Move2 = Rewinp.GetAxis ("LeftAnalogX");
+		float stickX = Rewinp.GetAxis ("LeftAnalogX");
 
 		// 0.7 acts as a dead zone, so a slight drift or a diagonal does not cycle settings.
-		if(Move2 > 0.7f)
+		if(stickX > 0.7f)
 		{
-			if(Move == 0)
+			if(stickHeldFrames == 0)
 			{
 				MoveRight = true;
 			}
 			// Any nonzero count blocks further steps until the stick returns inside the threshold.
 			// Swinging from right to left without centring does not fire either.
-			Move++;
+			stickHeldFrames++;
 		}
 
-		else if(Move2 < -0.7f)
+		else if(stickX < -0.7f)
 		{
-			if(Move == 0)
+			if(stickHeldFrames == 0)
 			{
 				MoveLeft = true;
 			}
-			Move++;
+			stickHeldFrames++;
 		}
 		else
 		{ 
 			// Centring the stick re-arms the next step.
-			Move = 0;
+			stickHeldFrames = 0;
 		}
 		
 	}
