@@ -756,51 +756,51 @@ public class GraphicsMenu : MonoBehaviour {
 		}
 		// AA tier follows the Profile. Disabled means 0, FXAA presets map to 1 to 4, and TAA maps
 		// to 5 whatever the FXAA preset is.
-		AntialiasingModel.Settings FXAA = Profile.antialiasing.settings;
+		AntialiasingModel.Settings aaSettings = Profile.antialiasing.settings;
 		AntialiasingModel Anti = Profile.antialiasing;
 		if(Anti.enabled == false)
 		{
 			AATier = 0;
 		}
-		else if(FXAA.method == AntialiasingModel.Method.Fxaa && FXAA.fxaaSettings.preset == AntialiasingModel.FxaaPreset.Performance)
+		else if(aaSettings.method == AntialiasingModel.Method.Fxaa && aaSettings.fxaaSettings.preset == AntialiasingModel.FxaaPreset.Performance)
 		{
 			AATier = 1;
 		}
-		else if(FXAA.method == AntialiasingModel.Method.Fxaa && FXAA.fxaaSettings.preset == AntialiasingModel.FxaaPreset.Default)
+		else if(aaSettings.method == AntialiasingModel.Method.Fxaa && aaSettings.fxaaSettings.preset == AntialiasingModel.FxaaPreset.Default)
 		{
 			AATier = 2;
 		}
-		else if(FXAA.method == AntialiasingModel.Method.Fxaa && FXAA.fxaaSettings.preset == AntialiasingModel.FxaaPreset.Quality)
+		else if(aaSettings.method == AntialiasingModel.Method.Fxaa && aaSettings.fxaaSettings.preset == AntialiasingModel.FxaaPreset.Quality)
 		{
 			AATier = 3;
 		}
-		else if(FXAA.method == AntialiasingModel.Method.Fxaa && FXAA.fxaaSettings.preset == AntialiasingModel.FxaaPreset.ExtremeQuality)
+		else if(aaSettings.method == AntialiasingModel.Method.Fxaa && aaSettings.fxaaSettings.preset == AntialiasingModel.FxaaPreset.ExtremeQuality)
 		{
 			AATier = 4;
 		}
-		else if(FXAA.method == AntialiasingModel.Method.Taa)
+		else if(aaSettings.method == AntialiasingModel.Method.Taa)
 		{
 			AATier = 5;
 		}
-		AmbientOcclusionModel.Settings AO = Profile.ambientOcclusion.settings;
+		AmbientOcclusionModel.Settings aoSettings = Profile.ambientOcclusion.settings;
 		AmbientOcclusionModel ambient = Profile.ambientOcclusion;
 		if(ambient.enabled == false)
 		{
 			AOTier = 0;
 		}
-		else if(AO.sampleCount == AmbientOcclusionModel.SampleCount.Low)
+		else if(aoSettings.sampleCount == AmbientOcclusionModel.SampleCount.Low)
 		{
 			AOTier = 1;
 		}
-		else if(AO.sampleCount == AmbientOcclusionModel.SampleCount.Medium)
+		else if(aoSettings.sampleCount == AmbientOcclusionModel.SampleCount.Medium)
 		{
 			AOTier = 2;
 		}
-		else if(AO.sampleCount == AmbientOcclusionModel.SampleCount.High && AO.downsampling == true)
+		else if(aoSettings.sampleCount == AmbientOcclusionModel.SampleCount.High && aoSettings.downsampling == true)
 		{
 			AOTier = 3;
 		}
-		else if(AO.sampleCount == AmbientOcclusionModel.SampleCount.High && AO.downsampling == false)
+		else if(aoSettings.sampleCount == AmbientOcclusionModel.SampleCount.High && aoSettings.downsampling == false)
 		{
 			AOTier = 4;
 		}
@@ -1018,7 +1018,7 @@ public class GraphicsMenu : MonoBehaviour {
 		
 		// The settings value is edited in a local and then written back into the model and the
 		// Profile. Editing the local alone would not reach the renderer.
-		AntialiasingModel.Settings FXAA = Profile.antialiasing.settings;
+		AntialiasingModel.Settings aaSettings = Profile.antialiasing.settings;
 		AntialiasingModel Anti = Profile.antialiasing;
 		
 		switch (AATier)
@@ -1032,37 +1032,37 @@ public class GraphicsMenu : MonoBehaviour {
 		break;
 
 		case 1:
-			FXAA.fxaaSettings.preset = AntialiasingModel.FxaaPreset.Performance;
-			FXAA.method = AntialiasingModel.Method.Fxaa;
-			Profile.antialiasing.settings = FXAA;
-			Anti.settings = FXAA;
+			aaSettings.fxaaSettings.preset = AntialiasingModel.FxaaPreset.Performance;
+			aaSettings.method = AntialiasingModel.Method.Fxaa;
+			Profile.antialiasing.settings = aaSettings;
+			Anti.settings = aaSettings;
 			Anti.enabled = true;
 			Profile.antialiasing = Anti;
 		break;
 
 		case 2:
-			FXAA.fxaaSettings.preset = AntialiasingModel.FxaaPreset.Default;
-			FXAA.method = AntialiasingModel.Method.Fxaa;
-			Profile.antialiasing.settings = FXAA;
-			Anti.settings = FXAA;
+			aaSettings.fxaaSettings.preset = AntialiasingModel.FxaaPreset.Default;
+			aaSettings.method = AntialiasingModel.Method.Fxaa;
+			Profile.antialiasing.settings = aaSettings;
+			Anti.settings = aaSettings;
 			Anti.enabled = true;
 			Profile.antialiasing = Anti;
 		break;
 
 		case 3:
-			FXAA.fxaaSettings.preset = AntialiasingModel.FxaaPreset.Quality;
-			FXAA.method = AntialiasingModel.Method.Fxaa;
-			Profile.antialiasing.settings = FXAA;
-			Anti.settings = FXAA;
+			aaSettings.fxaaSettings.preset = AntialiasingModel.FxaaPreset.Quality;
+			aaSettings.method = AntialiasingModel.Method.Fxaa;
+			Profile.antialiasing.settings = aaSettings;
+			Anti.settings = aaSettings;
 			Anti.enabled = true;
 			Profile.antialiasing = Anti;
 		break;
 
 		case 4:
-			FXAA.fxaaSettings.preset = AntialiasingModel.FxaaPreset.ExtremeQuality;
-			FXAA.method = AntialiasingModel.Method.Fxaa;
-			Profile.antialiasing.settings = FXAA;
-			Anti.settings = FXAA;
+			aaSettings.fxaaSettings.preset = AntialiasingModel.FxaaPreset.ExtremeQuality;
+			aaSettings.method = AntialiasingModel.Method.Fxaa;
+			Profile.antialiasing.settings = aaSettings;
+			Anti.settings = aaSettings;
 			Anti.enabled = true;
 			Profile.antialiasing = Anti;
 		break;
@@ -1070,15 +1070,15 @@ public class GraphicsMenu : MonoBehaviour {
 		// TAA keeps whatever FXAA preset was last stored. GetGraphics ignores the preset when the
 		// method is TAA.
 		case 5:
-			FXAA.method = AntialiasingModel.Method.Taa;
-			Profile.antialiasing.settings = FXAA;
-			Anti.settings = FXAA;
+			aaSettings.method = AntialiasingModel.Method.Taa;
+			Profile.antialiasing.settings = aaSettings;
+			Anti.settings = aaSettings;
 			Anti.enabled = true;
 			Profile.antialiasing = Anti;
 		break;
 		}
 
-		AmbientOcclusionModel.Settings AO = Profile.ambientOcclusion.settings;
+		AmbientOcclusionModel.Settings aoSettings = Profile.ambientOcclusion.settings;
 		AmbientOcclusionModel ambient = Profile.ambientOcclusion;
 		
 		switch (AOTier)
@@ -1092,33 +1092,33 @@ public class GraphicsMenu : MonoBehaviour {
 
 		case 1:
 			ambient.enabled = true;
-			AO.sampleCount = AmbientOcclusionModel.SampleCount.Low;
-			AO.downsampling = true;
-			ambient.settings = AO;
+			aoSettings.sampleCount = AmbientOcclusionModel.SampleCount.Low;
+			aoSettings.downsampling = true;
+			ambient.settings = aoSettings;
 			Profile.ambientOcclusion = ambient;
 		break;
 
 		case 2:
 			ambient.enabled = true;
-			AO.sampleCount = AmbientOcclusionModel.SampleCount.Medium;
-			AO.downsampling = true;
-			ambient.settings = AO;
+			aoSettings.sampleCount = AmbientOcclusionModel.SampleCount.Medium;
+			aoSettings.downsampling = true;
+			ambient.settings = aoSettings;
 			Profile.ambientOcclusion = ambient;
 		break;
 
 		case 3:
 			ambient.enabled = true;
-			AO.sampleCount = AmbientOcclusionModel.SampleCount.High;
-			AO.downsampling = true;
-			ambient.settings = AO;
+			aoSettings.sampleCount = AmbientOcclusionModel.SampleCount.High;
+			aoSettings.downsampling = true;
+			ambient.settings = aoSettings;
 			Profile.ambientOcclusion = ambient;
 		break;
 
 		case 4:
 			ambient.enabled = true;
-			AO.sampleCount = AmbientOcclusionModel.SampleCount.High;
-			AO.downsampling = false;
-			ambient.settings = AO;
+			aoSettings.sampleCount = AmbientOcclusionModel.SampleCount.High;
+			aoSettings.downsampling = false;
+			ambient.settings = aoSettings;
 			Profile.ambientOcclusion = ambient;
 		break;
 		}
