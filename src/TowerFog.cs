@@ -7,13 +7,13 @@ public class TowerFog : MonoBehaviour
     public AnimationCurve AltitudeTransparency;
     public MeshRenderer Fog;
 
-    Color c;
+    Color tint;
     // Use this for initialization
     void Start ()
     {
         Player = PlayerBhysics.GetPlayerTranform();
         // The tint's RGB is cached once, and only alpha is driven afterwards.
-        c = Fog.sharedMaterial.GetColor("_TintColor");
+        tint = Fog.sharedMaterial.GetColor("_TintColor");
 
     }
 	
@@ -22,7 +22,7 @@ public class TowerFog : MonoBehaviour
     {
         // Alpha follows the curve keyed on player height. The shared material changes for every
         // renderer that uses it.
-        c.a = AltitudeTransparency.Evaluate(Player.position.y);
-        Fog.sharedMaterial.SetColor("_TintColor", c);
+        tint.a = AltitudeTransparency.Evaluate(Player.position.y);
+        Fog.sharedMaterial.SetColor("_TintColor", tint);
 	}
 }
