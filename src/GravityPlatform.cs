@@ -15,7 +15,7 @@ public class GravityPlatform : MonoBehaviour {
 
     public Transform PosToLerp;
 
-    private float count;
+    private float cycleTime;
 
     public ParticleSystem[] Particles;
   
@@ -28,7 +28,7 @@ public class GravityPlatform : MonoBehaviour {
     private int updateProbes;
 
     /// <summary>
-    /// Imediate skips the lerp phase: count jumps to 99, so the rotation fires on the first active
+    /// Imediate skips the lerp phase: cycleTime jumps to 99, so the rotation fires on the first active
     /// step.
     /// </summary>
     [Header("MoreDir")]
@@ -66,20 +66,20 @@ public class GravityPlatform : MonoBehaviour {
         {
             if(Imediate)
             {
-                // Setting count to 99 also passes the reset check in the same step, so an
+                // Setting cycleTime to 99 also passes the reset check in the same step, so an
                 // immediate platform re-arms right after rotating.
-                count = 99;
+                cycleTime = 99;
                 if (Particles[0].isPlaying == false)
                     Particles[0].Play();
             }
 
-            if(count < 1)
+            if(cycleTime < 1)
             {
                 if (Particles[0].isPlaying == false)
                     Particles[0].Play();
 
                 // Particles[1] starts only in the second half of the pull, after 0.4 seconds.
-                if(count > 0.4f && Imediate == false)
+                if(cycleTime > 0.4f && Imediate == false)
                 if (Particles[1].isPlaying == false)
                     Particles[1].Play();
 
@@ -159,16 +159,16 @@ public class GravityPlatform : MonoBehaviour {
             }
 
             //reset as ok
-            if(count > 3.5f)
+            if(cycleTime > 3.5f)
             {
                 done = false;
-                count = 0;
+                cycleTime = 0;
                 active = false;
             }
 
-            // count advances even with Imediate; from 99 it passes 3.5 at once, so that cycle
+            // cycleTime advances even with Imediate; from 99 it passes 3.5 at once, so that cycle
             // resets immediately.
-            count += Time.fixedDeltaTime;
+            cycleTime += Time.fixedDeltaTime;
         }
 	}
 
@@ -191,7 +191,7 @@ public class GravityPlatform : MonoBehaviour {
     {
         if (col.tag == "Player")
         {
-            if (count < 1 && active == false)
+            if (cycleTime < 1 && active == false)
             {
                 active = true;
 
@@ -204,7 +204,7 @@ public class GravityPlatform : MonoBehaviour {
     {
         if (col.gameObject.tag == "Player")
         {
-            if (count < 1 && active == false)
+            if (cycleTime < 1 && active == false)
             {
                 active = true;
 
