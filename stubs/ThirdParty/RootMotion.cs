@@ -1,10 +1,5 @@
-// Stand-in for Final IK / PuppetMaster by RootMotion (third-party animation packages): src only imports the namespaces.
+// Stand-in for Final IK / PuppetMaster by RootMotion (third-party animation packages): src only imports the RootMotion.Dynamics namespace.
 #pragma warning disable
-
-namespace RootMotion
-{
-    internal static class RootMotionHolder { }
-}
 
 namespace RootMotion.Dynamics
 {

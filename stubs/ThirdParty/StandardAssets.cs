@@ -1,11 +1,6 @@
 // Stand-in for Unity Standard Assets (image effects, cinematic effects, utility scripts): empty effect components; only the timed destructor does work.
 #pragma warning disable
 
-namespace UnityStandardAssets
-{
-    internal static class StandardAssetsHolder { }
-}
-
 namespace UnityStandardAssets.ImageEffects
 {
     public class PostEffectsBase : UnityEngine.MonoBehaviour { }

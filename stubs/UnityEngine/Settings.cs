@@ -276,7 +276,3 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { bool down; return keys.TryGetValue(key, out down) && down; }
     }
 }
-
-namespace UnityEngine.Scripting
-{
-}
