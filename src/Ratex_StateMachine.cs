@@ -123,8 +123,8 @@ public class Ratex_StateMachine : MonoBehaviour
 	{
 		this.Health.Armor = 909f;
 		this.Target = this.Player.transform.position;
-		float num = Vector3.Distance(this.Player.transform.position, base.transform.position);
-		if (num < this.MaxDistance && num > this.MinDistance)
+		float distance = Vector3.Distance(this.Player.transform.position, base.transform.position);
+		if (distance < this.MaxDistance && distance > this.MinDistance)
 		{
 			// When random01 is 30, approaching takes 300 steps at 0.1 each, but only 30 steps once
 			// within MinDistance + 1. In the band from MinDistance to MinDistance + 1, both
@@ -133,7 +133,7 @@ public class Ratex_StateMachine : MonoBehaviour
 			this.LookPlayer(17f);
 			this.Physics.AddVelocity(base.transform.forward * this.Physics.MoveAccell);
 		}
-		if (num < this.MinDistance + 1f)
+		if (distance < this.MinDistance + 1f)
 		{
 			this.LookPlayer(this.LookRot00);
 			this.count += 1f;
@@ -191,11 +191,11 @@ public class Ratex_StateMachine : MonoBehaviour
 
 	public void LookPlayer(float speed)
 	{
-		Vector3 vector = this.Target - base.transform.position;
+		Vector3 lookPoint = this.Target - base.transform.position;
 		// The height difference is removed, so only yaw turns toward the target.
-		vector.y = 0f;
-		Quaternion b = Quaternion.LookRotation(vector, base.transform.up);
-		this.Anim.transform.rotation = Quaternion.Lerp(this.Anim.transform.rotation, b, Time.deltaTime * speed);
+		lookPoint.y = 0f;
+		Quaternion lookRotation = Quaternion.LookRotation(lookPoint, base.transform.up);
+		this.Anim.transform.rotation = Quaternion.Lerp(this.Anim.transform.rotation, lookRotation, Time.deltaTime * speed);
 	}
 
 	public void ChangeAction(int action)
@@ -206,8 +206,8 @@ public class Ratex_StateMachine : MonoBehaviour
 		if (action == 0)
 		{
 			// A return to 0 picks strafe or seek with equal odds.
-			int num = UnityEngine.Random.Range(0, 2);
-			if (num == 0)
+			int coinFlip = UnityEngine.Random.Range(0, 2);
+			if (coinFlip == 0)
 			{
 				this.Action = 5;
 			}
@@ -248,8 +248,8 @@ public class Ratex_StateMachine : MonoBehaviour
 
 	private void SetSpeedRelative(float x, float y, float z, Vector3 dir)
 	{
-		Vector3 a = new Vector3(x, y, z);
-		this.Physics.Rigid.velocity = Vector3.Scale(dir, a);
+		Vector3 speed = new Vector3(x, y, z);
+		this.Physics.Rigid.velocity = Vector3.Scale(dir, speed);
 	}
 
 	public void ManageKnockBack(int Knock, Vector3 dir, float ArmourDamage)
