@@ -17,34 +17,34 @@ public class RatexSimpleMachine : MonoBehaviour
 	{
 		if (this.Anim.GetBool("MOVING"))
 		{
-			this.ll = 1f;
+			this.lookSpeed = 1f;
 			if (Vector3.Distance(base.transform.position, PlayerBhysics.GetPlayerTranform().position) > 20f)
 			{
-				// v ramps at 2 per second toward 1 when farther than 20 units and toward 0 when
+				// forwardBlend ramps at 2 per second toward 1 when farther than 20 units and toward 0 when
 				// closer.
-				this.v += Time.deltaTime * 2f;
+				this.forwardBlend += Time.deltaTime * 2f;
 			}
 			else
 			{
-				this.v -= Time.deltaTime * 2f;
-				this.m += Time.deltaTime;
-				if (this.m > 1f)
+				this.forwardBlend -= Time.deltaTime * 2f;
+				this.nextTimer += Time.deltaTime;
+				if (this.nextTimer > 1f)
 				{
 					this.Anim.SetTrigger("Next");
-					this.m = 0f;
+					this.nextTimer = 0f;
 				}
 			}
 		}
 		else
 		{
-			this.m = 0f;
-			this.ll -= Time.deltaTime;
+			this.nextTimer = 0f;
+			this.lookSpeed -= Time.deltaTime;
 		}
 		// Forward is sent before the clamp, so it can be outside 0..1 by one frame's step.
-		this.Anim.SetFloat("Forward", this.v);
-		this.ll = Mathf.Clamp01(this.ll) * 3f;
-		this.v = Mathf.Clamp01(this.v);
-		this.LookPlayer(this.ll);
+		this.Anim.SetFloat("Forward", this.forwardBlend);
+		this.lookSpeed = Mathf.Clamp01(this.lookSpeed) * 3f;
+		this.forwardBlend = Mathf.Clamp01(this.forwardBlend);
+		this.LookPlayer(this.lookSpeed);
 	}
 
 	private void FixedUpdate()
@@ -55,11 +55,11 @@ public class RatexSimpleMachine : MonoBehaviour
 
 	public void LookPlayer(float speed)
 	{
-		Vector3 vector = PlayerBhysics.PlayerTransform.position - base.transform.position;
-		vector.y = 0f;
+		Vector3 lookPoint = PlayerBhysics.PlayerTransform.position - base.transform.position;
+		lookPoint.y = 0f;
 		// The 90° yaw makes the model face the player side-on, relative to its forward axis.
-		Quaternion b = Quaternion.LookRotation(vector, base.transform.up) * Quaternion.Euler(0f, 90f, 0f);
-		this.Anim.transform.rotation = Quaternion.Lerp(this.Anim.transform.rotation, b, Time.deltaTime * speed);
+		Quaternion lookRotation = Quaternion.LookRotation(lookPoint, base.transform.up) * Quaternion.Euler(0f, 90f, 0f);
+		this.Anim.transform.rotation = Quaternion.Lerp(this.Anim.transform.rotation, lookRotation, Time.deltaTime * speed);
 	}
 
 	private void ApplyHit(HitBoxInfo h)
@@ -129,9 +129,9 @@ public class RatexSimpleMachine : MonoBehaviour
 
 	private Quaternion rot;
 
-	private float v;
+	private float forwardBlend;
 
-	private float m;
+	private float nextTimer;
 
-	private float ll = 1f;
+	private float lookSpeed = 1f;
 }
