@@ -91,8 +91,7 @@ public class RatexSimpleMachine : MonoBehaviour
 
 	public void OnTriggerEnter(Collider col)
 	{
-		string tag = col.tag;
-		if (tag == "HitBox")
+		if (col.tag == "HitBox")
 		{
 			if (col.transform.GetComponent<HitBoxInfo>())
 			{

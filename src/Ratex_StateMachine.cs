@@ -329,8 +329,7 @@ public class Ratex_StateMachine : MonoBehaviour
 
 	public void OnTriggerStay(Collider col)
 	{
-		string tag = col.tag;
-		if (tag == "Pit")
+		if (col.tag == "Pit")
 		{
 			// The enemy loses 110000 HP on every step it stays inside a pit.
 			this.Health.HP -= 110000f;
@@ -339,8 +338,7 @@ public class Ratex_StateMachine : MonoBehaviour
 
 	public void OnTriggerEnter(Collider col)
 	{
-		string tag = col.tag;
-		if (tag == "HitBox")
+		if (col.tag == "HitBox")
 		{
 			if (this.OnCollisionCounter == 0f)
 			{
