@@ -41,11 +41,11 @@ public class Romalo : MonoBehaviour
 		}
 		if (this.Sunk)
 		{
-			Vector3 a = this.Player.position - this.GoopGroundSplot.position;
-			a.y = 0f;
+			Vector3 toPlayer = this.Player.position - this.GoopGroundSplot.position;
+			toPlayer.y = 0f;
 			// The whole flat offset to the player is added every frame, without deltaTime. So the
 			// goop almost always moves at GoopMaxSpeed, in world space.
-			this.GoopSpeed += a;
+			this.GoopSpeed += toPlayer;
 			this.GoopSpeed = Vector3.ClampMagnitude(this.GoopSpeed, this.GoopMaxSpeed);
 			this.GoopGroundSplot.Translate(this.GoopSpeed * Time.deltaTime, Space.World);
 			this.SinkCount += Time.deltaTime;
