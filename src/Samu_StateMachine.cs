@@ -95,7 +95,7 @@ public class Samu_StateMachine : MonoBehaviour
 	private void Awake()
 	{
 		Player = PlayerBhysics.GetPlayerTranform();
-		Cam = (Cam = HedgeCamera.GetHedgeCamera());
+		Cam = HedgeCamera.GetHedgeCamera();
 		PlayerPhysics = Player.GetComponent<PlayerBhysics>();
 		Physics = GetComponent<EnemyBhysics>();
 		Health = GetComponent<EnemyHealth>();
@@ -266,11 +266,11 @@ public class Samu_StateMachine : MonoBehaviour
 
 	public void LookPlayer(float speed)
 	{
-		Vector3 vector = Target - base.transform.position;
+		Vector3 lookPoint = Target - base.transform.position;
 		// Flattened so the model only turns about the vertical axis. Only Anim's transform is
 		// rotated.
-		vector.y = 0f;
-		Quaternion lookRotation = Quaternion.LookRotation(vector, base.transform.up);
+		lookPoint.y = 0f;
+		Quaternion lookRotation = Quaternion.LookRotation(lookPoint, base.transform.up);
 		Anim.transform.rotation = Quaternion.Lerp(Anim.transform.rotation, lookRotation, Time.deltaTime * speed);
 	}
 
@@ -326,8 +326,8 @@ public class Samu_StateMachine : MonoBehaviour
 
 	private void SetSpeedRelative(float x, float y, float z, Vector3 dir)
 	{
-		Vector3 vector = new Vector3(x, y, z);
-		Physics.Rigid.velocity = Vector3.Scale(dir, vector);
+		Vector3 speed = new Vector3(x, y, z);
+		Physics.Rigid.velocity = Vector3.Scale(dir, speed);
 	}
 
 	/// <summary>
@@ -428,7 +428,7 @@ public class Samu_StateMachine : MonoBehaviour
 
 	public void OnTriggerEnter(Collider col)
 	{
-		if (!(col.tag == "HitBox") || !(OnCollisionCounter == 0f))
+		if (col.tag != "HitBox" || OnCollisionCounter != 0f)
 		{
 			return;
 		}
