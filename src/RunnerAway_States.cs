@@ -111,11 +111,11 @@ public class RunnerAway_States : MonoBehaviour
         // Extra gravity applied every step on top of the rigidbody's own.
         rigid.AddForce(Vector3.down * 140, ForceMode.Acceleration);
 
-        Quaternion val = Quaternion.LookRotation(dir, Vector3.up);
+        Quaternion lookRotation = Quaternion.LookRotation(dir, Vector3.up);
         Vector3 euler = new Vector3(0, 90, 0);
         // The 90 degree yaw offset makes transform.right point toward the player, which the flee
         // step relies on.
-        transform.rotation = Quaternion.Lerp(transform.rotation, val * Quaternion.Euler(euler), 0.1f);
+        transform.rotation = Quaternion.Lerp(transform.rotation, lookRotation * Quaternion.Euler(euler), 0.1f);
     }
 
     private void Action00_Move()
