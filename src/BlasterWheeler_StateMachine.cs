@@ -181,24 +181,24 @@ public class BlasterWheeler_StateMachine : MonoBehaviour
 		{
 			// Range(0, 9) yields 0 to 8, so attack 01 has weight 3, 02 weight 1, 03 weight 3 and
 			// 04 weight 2.
-			int pf = Random.Range(0, 9);
-			if (pf <= 1)
+			int attackRoll = Random.Range(0, 9);
+			if (attackRoll <= 1)
 				Anim.SetTrigger("DoAttack01");
-			if (pf == 2) 
+			if (attackRoll == 2) 
 				Anim.SetTrigger("DoAttack01");
-			if (pf == 3) 
+			if (attackRoll == 3) 
 				Anim.SetTrigger("DoAttack02");
-			if (pf == 4) 
+			if (attackRoll == 4) 
 				Anim.SetTrigger("DoAttack03");
-			if (pf == 5) 
+			if (attackRoll == 5) 
 				Anim.SetTrigger("DoAttack04");
-			if (pf == 6) 
+			if (attackRoll == 6) 
 				Anim.SetTrigger("DoAttack04");
-			if (pf == 7) 
+			if (attackRoll == 7) 
 				Anim.SetTrigger("DoAttack03");
-			if (pf == 8) 
+			if (attackRoll == 8) 
 				Anim.SetTrigger("DoAttack03");
-			if (pf >= 9) 
+			if (attackRoll >= 9) 
 				Anim.SetTrigger("DoAttack04");
 		}
 
