@@ -34,8 +34,8 @@ public class EnemyHealth : MonoBehaviour {
 	public float MultipleFrequency = .1f;
 	public float RandomExploPos = .4f;
 	public int ListIndex { get; set; } 
-	float m = 10;
-	float mc;
+	float explosionTimer = 10;
+	float explodingTime;
 	public float AddMultiplierOnKill = .25f; 
 	public bool CutsceneOnWin;
 	float WaitCounter;
@@ -180,20 +180,20 @@ public class EnemyHealth : MonoBehaviour {
 							Destroy (gameObject); 
 						} else {
 
-						// mc is only 0 on the first death frame, so hit lag can happen at most
+						// explodingTime is only 0 on the first death frame, so hit lag can happen at most
 						// once. Adding 0.01 keeps it from repeating.
-						if (mc == 0 && CheckDistanceToPlayer (transform.position, ShakeDistanceToPlayerThreshold)) {
+						if (explodingTime == 0 && CheckDistanceToPlayer (transform.position, ShakeDistanceToPlayerThreshold)) {
 							TimeControl.HitLag (.4f);
-							mc = mc + .01f; 
+							explodingTime = explodingTime + .01f; 
 						} 
 
-						m = m + Time.deltaTime; 
-						mc = mc + Time.deltaTime; 
-						// m starts at 10, so the first explosion comes immediately. With a
+						explosionTimer = explosionTimer + Time.deltaTime; 
+						explodingTime = explodingTime + Time.deltaTime; 
+						// explosionTimer starts at 10, so the first explosion comes immediately. With a
 						// frequency of 0.1 and a duration of 0.4, about four or five explosions
 						// follow.
-						if (m > MultipleFrequency) { 
-							m = 0; 
+						if (explosionTimer > MultipleFrequency) { 
+							explosionTimer = 0; 
 							GameObject obj = (GameObject)Instantiate (Explosion, ExplosionPos.position, transform.rotation, transform);
 						
 							if (CheckDistanceToPlayer (transform.position, ShakeDistanceToPlayerThreshold)) {
@@ -209,7 +209,7 @@ public class EnemyHealth : MonoBehaviour {
 						}
 
 
-						if (mc > MultipleExploDuration) {
+						if (explodingTime > MultipleExploDuration) {
 							// This drop ignores IgnoreScore, unlike the single-explosion path.
 							Instantiate (ItenDropBuffsControl.GetDropIten (), transform.position, Quaternion.identity); 
 
