@@ -55,10 +55,10 @@ public class RatexSimpleMachine : MonoBehaviour
 
 	public void LookPlayer(float speed)
 	{
-		Vector3 lookPoint = PlayerBhysics.PlayerTransform.position - base.transform.position;
-		lookPoint.y = 0f;
+		Vector3 lookDirection = PlayerBhysics.PlayerTransform.position - base.transform.position;
+		lookDirection.y = 0f;
 		// The 90° yaw makes the model face the player side-on, relative to its forward axis.
-		Quaternion lookRotation = Quaternion.LookRotation(lookPoint, base.transform.up) * Quaternion.Euler(0f, 90f, 0f);
+		Quaternion lookRotation = Quaternion.LookRotation(lookDirection, base.transform.up) * Quaternion.Euler(0f, 90f, 0f);
 		this.Anim.transform.rotation = Quaternion.Lerp(this.Anim.transform.rotation, lookRotation, Time.deltaTime * speed);
 	}
 

@@ -191,10 +191,10 @@ public class Ratex_StateMachine : MonoBehaviour
 
 	public void LookPlayer(float speed)
 	{
-		Vector3 lookPoint = this.Target - base.transform.position;
+		Vector3 lookDirection = this.Target - base.transform.position;
 		// The height difference is removed, so only yaw turns toward the target.
-		lookPoint.y = 0f;
-		Quaternion lookRotation = Quaternion.LookRotation(lookPoint, base.transform.up);
+		lookDirection.y = 0f;
+		Quaternion lookRotation = Quaternion.LookRotation(lookDirection, base.transform.up);
 		this.Anim.transform.rotation = Quaternion.Lerp(this.Anim.transform.rotation, lookRotation, Time.deltaTime * speed);
 	}
 

@@ -266,11 +266,11 @@ public class Samu_StateMachine : MonoBehaviour
 
 	public void LookPlayer(float speed)
 	{
-		Vector3 lookPoint = Target - base.transform.position;
+		Vector3 lookDirection = Target - base.transform.position;
 		// Flattened so the model only turns about the vertical axis. Only Anim's transform is
 		// rotated.
-		lookPoint.y = 0f;
-		Quaternion lookRotation = Quaternion.LookRotation(lookPoint, base.transform.up);
+		lookDirection.y = 0f;
+		Quaternion lookRotation = Quaternion.LookRotation(lookDirection, base.transform.up);
 		Anim.transform.rotation = Quaternion.Lerp(Anim.transform.rotation, lookRotation, Time.deltaTime * speed);
 	}
 
