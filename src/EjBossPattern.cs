@@ -24,10 +24,10 @@ public class EjBossPattern : MonoBehaviour {
     public bool IsDouble;
     public Transform MiddlePosition;
     public float MoveSpeedMid = 10;
-    float mtmp_C;
+    float midPointMoveTime;
     public float MidPointRandomNessPosition = 5;
     public Vector3 LookOffsetEuler;
-    float l;
+    float shakeTime;
     public int ShakeLayerId = 1;
     public float ShakeOnHit = 0.5f;
 
@@ -41,9 +41,9 @@ public class EjBossPattern : MonoBehaviour {
     public SkinnedMeshRenderer[] BodyParts;
 
     EnemyHealth HP;
-    float hs;
+    float smoothedSide;
 
-    float l_slow;
+    float slowLookTime;
     // Use this for initialization
     void Start () {
         Anim = GetComponent<Animator>();
@@ -73,21 +73,21 @@ public class EjBossPattern : MonoBehaviour {
         }
         if (IsDouble)
         {
-            mtmp_C -= Time.deltaTime;
+            midPointMoveTime -= Time.deltaTime;
             // The shake timer drains three times faster than real time.
-            l -= Time.deltaTime * 3;
-            l_slow -= Time.deltaTime;
-            if (mtmp_C >= 0.01f)
+            shakeTime -= Time.deltaTime * 3;
+            slowLookTime -= Time.deltaTime;
+            if (midPointMoveTime >= 0.01f)
             {
                 MoveToMidPoint();
             }
-            if (l_slow >= 0.01f)
+            if (slowLookTime >= 0.01f)
             {
                 LookPlayer(LookSpeed * 0.03f);
             }
             // Shake layer weight follows the remaining shake time, e.g. ShakeOnHit 0.5 gives
             // weight 0.15 that fades to 0.
-            Anim.SetLayerWeight(ShakeLayerId, Mathf.Clamp01(l*0.3f));
+            Anim.SetLayerWeight(ShakeLayerId, Mathf.Clamp01(shakeTime*0.3f));
 
             if (!IsFlint)
             Anim.speed = AnimatorSpeed;
@@ -119,7 +119,7 @@ public class EjBossPattern : MonoBehaviour {
            // Positive when the player is to the boss's right, negative when to the left, in -1..1.
            float LL = Vector3.Dot(v, transform.right);
 
-        hs = Mathf.Lerp(hs, LL, Time.deltaTime * 1.1f);
+        smoothedSide = Mathf.Lerp(smoothedSide, LL, Time.deltaTime * 1.1f);
 
         Anim.SetFloat("LL", LL);
 
@@ -142,20 +142,20 @@ public class EjBossPattern : MonoBehaviour {
     {
         look = 0;
     }
-    public void LookAtPlayer(float i)
+    public void LookAtPlayer(float seconds)
     {
         // Zero is treated as 1; the value is then doubled, so 1 keeps the boss turning for 2
         // seconds.
-        if (i == 0)
-            i = 1;
-        i *= 2;
-        look = i;
+        if (seconds == 0)
+            seconds = 1;
+        seconds *= 2;
+        look = seconds;
     }
-    public void LookAtPlayerSlow(float i)
+    public void LookAtPlayerSlow(float seconds)
     {
-        if (i == 0)
-            i = 1;
-        l_slow = i;
+        if (seconds == 0)
+            seconds = 1;
+        slowLookTime = seconds;
     }
 
 
@@ -245,12 +245,12 @@ public class EjBossPattern : MonoBehaviour {
         }
     }
 
-    public void MoveToMidPointTrigger(int i)
+    public void MoveToMidPointTrigger(int seconds)
     {
         // Zero is treated as 1 second of movement.
-        if (i == 0)
-            i = 1;
-        mtmp_C = i;
+        if (seconds == 0)
+            seconds = 1;
+        midPointMoveTime = seconds;
 
         rMid = UnityEngine.Random.Range(-MidPointRandomNessPosition, MidPointRandomNessPosition);
     }
@@ -429,7 +429,7 @@ public class EjBossPattern : MonoBehaviour {
             {
                 GetComponent<EnemyHealth>().HP -= AttackEvents.GetDamageToDeal(h.Damage, h.ID);
             }
-            l = ShakeOnHit;
+            shakeTime = ShakeOnHit;
 
             if (IsDouble)
             {
@@ -446,14 +446,14 @@ public class EjBossPattern : MonoBehaviour {
         else if (h.ID == 0)
         {
             GetComponent<EnemyHealth>().HP -= AttackEvents.GetDamageToDeal(h.Damage, h.ID);
-            l = ShakeOnHit;
+            shakeTime = ShakeOnHit;
         }
 
         // Parry-break reactions apply on top of either ID and shake twice as long.
         if (h != null && Anim != null && h.isParryBreak)
         {
             Anim.SetTrigger("Parry");
-            l = ShakeOnHit * 2;
+            shakeTime = ShakeOnHit * 2;
         }
     }
     public void OnTriggerEnter(Collider col)
