@@ -15,7 +15,7 @@ public class FloatBattleBehaviour : MonoBehaviour {
     public int Action;
 
     public int[] ActionList;
-    int Index_a;
+    int actionListIndex;
 
     int count;
     int repelCounter = 0;
@@ -297,12 +297,12 @@ public class FloatBattleBehaviour : MonoBehaviour {
     void NextAction()
     {
         repelCounter = 0;
-        Index_a ++;
+        actionListIndex ++;
         // count -20 gives each routine a 20-step lead-in before its count reaches 0.
         count = -20;
         // Wraps to the start. ActionList must not be empty.
-        if (Index_a >= ActionList.Length)Index_a = 0;
-        Action = ActionList[Index_a];
+        if (actionListIndex >= ActionList.Length)actionListIndex = 0;
+        Action = ActionList[actionListIndex];
     }
 
     void SetAction(int action, bool ResetString)
@@ -311,7 +311,7 @@ public class FloatBattleBehaviour : MonoBehaviour {
         Action = action;
         if(ResetString)
         {
-            Index_a = 0;
+            actionListIndex = 0;
         }
     }
 

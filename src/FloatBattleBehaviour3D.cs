@@ -12,7 +12,7 @@ public class FloatBattleBehaviour3D : MonoBehaviour
 
 	public int Action;
 	public int[] ActionList;
-	int Index_a;
+	int actionListIndex;
 	int count;
 	int repelCounter;
 	public bool is2D;
@@ -284,17 +284,17 @@ public class FloatBattleBehaviour3D : MonoBehaviour
 	void NextAction()
 	{
 		repelCounter = 0;
-		Index_a++;
+		actionListIndex++;
 		// Starting at -20 gives each new action 20 extra ticks before its own timings, e.g. a
 		// trigger at 5 fires 25 ticks after the switch.
 		count = -20;
 		// Wraps to the start of ActionList; an empty list would throw on the index below.
-		if (Index_a >= ActionList.Length)
+		if (actionListIndex >= ActionList.Length)
 		{
-			Index_a = 0;
+			actionListIndex = 0;
 		}
 
-		Action = ActionList[Index_a];
+		Action = ActionList[actionListIndex];
 	}
 
 	void SetAction(int action, bool ResetString)
@@ -303,7 +303,7 @@ public class FloatBattleBehaviour3D : MonoBehaviour
 		Action = action;
 		if (ResetString)
 		{
-			Index_a = 0;
+			actionListIndex = 0;
 		}
 	}
 
