@@ -152,7 +152,7 @@ public class FloatFemPatternNew : MonoBehaviour
         // Indices at or beyond the number of release points are ignored.
         if (i < ReleaseBlastsPostions.Length)
         {
-            GameObject g = Instantiate(FollowBlast, ReleaseBlastsPostions[i].position, ReleaseBlastsPostions[i].rotation, null);
+            Instantiate(FollowBlast, ReleaseBlastsPostions[i].position, ReleaseBlastsPostions[i].rotation, null);
         }
     }
 
@@ -165,7 +165,7 @@ public class FloatFemPatternNew : MonoBehaviour
     public void CreateMagic()
     {
         Vector3 v = new Vector3(PlayerBhysics.GetPlayerTranform().position.x, transform.position.y, PlayerBhysics.GetPlayerTranform().position.z);
-        GameObject g = Instantiate(MagicSpark, v, Quaternion.identity, null);
+        Instantiate(MagicSpark, v, Quaternion.identity, null);
     }
 
     public void FloatManMopeToPlayerFast()
@@ -197,11 +197,11 @@ public class FloatFemPatternNew : MonoBehaviour
 
     public void CreateAcencion()
     {
-        GameObject g = Instantiate(AcendedObject, transform.position, Quaternion.Euler(-90, 0, 0), null);
+        Instantiate(AcendedObject, transform.position, Quaternion.Euler(-90, 0, 0), null);
     }
     public void CreateHyperSlash()
     {
-        GameObject g = Instantiate(HyperSlash, transform.position, transform.rotation, null);
+        Instantiate(HyperSlash, transform.position, transform.rotation, null);
     }
 
     public void ActivateFloatZone()

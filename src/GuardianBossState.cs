@@ -159,7 +159,7 @@ public class GuardianBossState : MonoBehaviour
     {
         Vector3 v = DieExploPosition.position;
         v += new Vector3(Random.Range(-Range, Range), Random.Range(-Range, Range), Random.Range(-Range, Range));
-        GameObject DieExplo = Instantiate(Explosion, v, Quaternion.identity);
+        Instantiate(Explosion, v, Quaternion.identity);
         HedgeCamera.Shakeforce += 0.05f;
     }
 

@@ -466,7 +466,7 @@ public class RynoRemake_States : MonoBehaviour
         Vector3 ExploPos = DieExploPosition.position;
         // Random offset within a cube of half-size Range around the death point.
         ExploPos += new Vector3(Random.Range(-Range, Range), Random.Range(-Range, Range), Random.Range(-Range, Range));
-        GameObject go = Instantiate<GameObject>(Explosion, ExploPos, Quaternion.identity);
+        Instantiate<GameObject>(Explosion, ExploPos, Quaternion.identity);
         HedgeCamera.Shakeforce += 0.05f;
     }
     /// <summary>
