@@ -41,7 +41,7 @@ public class GuardianBossState : MonoBehaviour
     public Animator DoorAnim;
 
     float Dist;
-    float Dot;
+    float lookDir;
     Vector3 look;
 
 	void FixedUpdate () {
@@ -73,9 +73,9 @@ public class GuardianBossState : MonoBehaviour
 
         // Smooths the horizontal look direction. With a factor of 0.05 per step, about 5% of the
         // gap is closed each step.
-        Dot = Mathf.Lerp(Dot,look.x, 0.05f); //LINEAR INTERPOLATION
+        lookDir = Mathf.Lerp(lookDir,look.x, 0.05f); //LINEAR INTERPOLATION
 
-        Anim.SetFloat("LookDir", Dot);
+        Anim.SetFloat("LookDir", lookDir);
 
         if (Dist < AttackDistance)
         {
