@@ -13,7 +13,7 @@ public class ExplosionSequenceFreom : MonoBehaviour {
     public int TimeInterval =  10;
 
     int created = 0;
-    int c = 0;
+    int stepsSinceLast = 0;
 
     public bool UserEulerRotation;
     public Vector3 EulerRotation;
@@ -28,9 +28,9 @@ public class ExplosionSequenceFreom : MonoBehaviour {
 
 	    if(created < pos.Length)
         {
-            c++;
+            stepsSinceLast++;
             // The first explosion also waits TimeInterval steps, not zero.
-            if (c >= TimeInterval)
+            if (stepsSinceLast >= TimeInterval)
             {
                 GameObject o = Instantiate(ExplosionObject, pos[created], Quaternion.identity, null);
 
@@ -39,7 +39,7 @@ public class ExplosionSequenceFreom : MonoBehaviour {
                     o.transform.rotation = Quaternion.Euler(EulerRotation);
                 }
 
-                c = 0;
+                stepsSinceLast = 0;
                 created++;
             }
         }
@@ -61,7 +61,7 @@ public class ExplosionSequenceFreom : MonoBehaviour {
         }
 
         created = 0;
-        c = 0;
+        stepsSinceLast = 0;
 
         enabled = true;
     }
