@@ -6,17 +6,17 @@ using UnityEngine;
 /// </summary>
 public class FloatExploBallControl : MonoBehaviour {
     public Animator Anim;
-    int C;
+    int physicsTicks;
     private void FixedUpdate()
     {
 
-        C++;
+        physicsTicks++;
     }
 
     private void OnCollisionEnter(Collision col)
     {
        
-        if (C>2)
+        if (physicsTicks>2)
         {
             DoThing();
         }
