@@ -35,9 +35,8 @@ public class FloatBattleBehaviour3D : MonoBehaviour
 		// Starting movepos at the current position keeps the Lerp in Update from pulling the boss
 		// anywhere before the first MoveTo.
 		movepos = transform.position;
-		Vector3 v = new Vector3(0, 10, 0);
 		// ShootBlast_02 returns here, 10 units above the spawn point.
-		InitialPostion = transform.position + v;
+		InitialPostion = transform.position + new Vector3(0, 10, 0);
 	}
 
 
