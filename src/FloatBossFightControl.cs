@@ -15,7 +15,7 @@ public class FloatBossFightControl : MonoBehaviour
 
     public Vector2 DistanceMinMax;
 
-    Vector3 p;
+    Vector3 playerPos;
     Vector3 midmid;
     float dist;
 
@@ -44,18 +44,18 @@ public class FloatBossFightControl : MonoBehaviour
     {
         if (is2D == true)
         {
-            p = Player.transform.position;
-            Vector3 p_F = Float2DBoss.transform.position;
+            playerPos = Player.transform.position;
+            Vector3 bossPos = Float2DBoss.transform.position;
 
-            Vector3[] vs = new Vector3[2];
-            vs[0] = p_F;
-            vs[1] = p;
+            Vector3[] positions = new Vector3[2];
+            positions[0] = bossPos;
+            positions[1] = playerPos;
 
             Cam.CustomDistance = true;
 
             // The gap between player and boss sets the camera distance, clamped to DistanceMinMax
             // then smoothed so it does not jump.
-            dist = Vector3.Distance(p, p_F) * DistanceMultiplier;
+            dist = Vector3.Distance(playerPos, bossPos) * DistanceMultiplier;
             dist = Mathf.Clamp(dist, DistanceMinMax.x, DistanceMinMax.y);
 
             distlerped = Mathf.Lerp(distlerped, dist, Time.deltaTime * 5);
@@ -66,7 +66,7 @@ public class FloatBossFightControl : MonoBehaviour
             // distance 20 it is 8 units above the midpoint.
             Vector3 camoffset = new Vector3(-distlerped, 3 + distlerped * 0.25f, 0);
 
-            Cam.transform.position = CenterOfVectors(vs) + camoffset;
+            Cam.transform.position = CenterOfVectors(positions) + camoffset;
 
             Cam.Cam.fieldOfView = 50;
 
