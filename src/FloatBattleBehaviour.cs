@@ -354,13 +354,13 @@ public class FloatBattleBehaviour : MonoBehaviour {
         }
         else
         {
-            Vector3 p = transform.position;
-            Vector3 playerp = PlayerBhysics.PlayerTransform.position;
+            Vector3 bossPos = transform.position;
+            Vector3 playerPos = PlayerBhysics.PlayerTransform.position;
 
             // FacingForward is set only on the z axis. The slash offsets read it.
             if (dir == Direction.z)
             {
-                if (p.z > playerp.z)
+                if (bossPos.z > playerPos.z)
                 {
                     FacingForward = true;
                     Quaternion endRot = Quaternion.LookRotation(Vector3.back, transform.up);
@@ -378,7 +378,7 @@ public class FloatBattleBehaviour : MonoBehaviour {
 
             if (dir == Direction.x)
             {
-                if (p.x > playerp.x)
+                if (bossPos.x > playerPos.x)
                 {
                     Quaternion endRot = Quaternion.LookRotation(-Vector3.right, transform.up);
 
@@ -398,11 +398,11 @@ public class FloatBattleBehaviour : MonoBehaviour {
 
     public void RepelPlayer2D(float speed,bool resetState)
     {
-        Vector3 p = transform.position;
-        Vector3 playerp = PlayerBhysics.PlayerTransform.position;
+        Vector3 bossPos = transform.position;
+        Vector3 playerPos = PlayerBhysics.PlayerTransform.position;
 
         // Always pushes along z, away from the boss, whatever dir is.
-        if (p.z > playerp.z)
+        if (bossPos.z > playerPos.z)
         {
             PlayerBhysics.PlayerTransform.GetComponent<PlayerBhysics>().AddVelocity(Vector3.back * speed);
         }
