@@ -115,9 +115,9 @@ public class EjBossPattern : MonoBehaviour {
         if (AlwaysLookAtPlayer)
             look = 1;
 
-        Vector3 v = (PlayerBhysics.GetPlayerTranform().position - transform.position).normalized;
+        Vector3 toPlayer = (PlayerBhysics.GetPlayerTranform().position - transform.position).normalized;
            // Positive when the player is to the boss's right, negative when to the left, in -1..1.
-           float LL = Vector3.Dot(v, transform.right);
+           float LL = Vector3.Dot(toPlayer, transform.right);
 
         smoothedSide = Mathf.Lerp(smoothedSide, LL, Time.deltaTime * 1.1f);
 
@@ -196,8 +196,8 @@ public class EjBossPattern : MonoBehaviour {
         // DistanceToStop.
         for (int i = 0; i < 4; i++)
         {
-            float s = Vector3.Distance(transform.position, playerpos);
-            if (s > DistanceToStop)
+            float distance = Vector3.Distance(transform.position, playerpos);
+            if (distance > DistanceToStop)
             {
                 transform.position = Vector3.Lerp(transform.position, playerpos, Time.deltaTime *MoveSpeed);
             }
