@@ -143,13 +143,13 @@ public class GuardianBossState : MonoBehaviour
 
             for (int t = 0; t < DieExplo.transform.childCount; t++)
             {
-                Transform f = DieExplo.transform.GetChild(t);
+                Transform child = DieExplo.transform.GetChild(t);
 
-                if (f && f.GetComponent<AudioSource>())
+                if (child && child.GetComponent<AudioSource>())
                 {
                     // Each explosion's sound gets 0.5 split by the count, so total volume stays
                     // near 0.5 however many are spawned.
-                    f.GetComponent<AudioSource>().volume = 0.5f / number;
+                    child.GetComponent<AudioSource>().volume = 0.5f / number;
                 }
             }
         }
