@@ -47,12 +47,12 @@ public class HitFX : MonoBehaviour
                     ApplyHitLag();
                     // If the collider's pivot lies inside it, ClosestPoint returns the pivot
                     // itself.
-                    GameObject c = Instantiate(FX, col.ClosestPoint(col.transform.position), Quaternion.identity);
+                    Instantiate(FX, col.ClosestPoint(col.transform.position), Quaternion.identity);
                 }
                 else
                 {
                     ApplyHitLag();
-                    GameObject c = Instantiate(FX, transform.position, Quaternion.identity);
+                    Instantiate(FX, transform.position, Quaternion.identity);
                     // The kunai's FX spawns at its own position because its parent projectile is
                     // destroyed on the first hit.
                     Destroy(transform.parent.gameObject);
@@ -65,12 +65,12 @@ public class HitFX : MonoBehaviour
                     if(!isParticleTypeKunai)
                     {
                         ApplyHitLag();
-                        GameObject c = Instantiate(FX, col.ClosestPoint(col.transform.position), Quaternion.identity);
+                        Instantiate(FX, col.ClosestPoint(col.transform.position), Quaternion.identity);
                     }
                     else
                     {
                        ApplyHitLag();
-                       GameObject c = Instantiate(FX, transform.position, Quaternion.identity);
+                       Instantiate(FX, transform.position, Quaternion.identity);
                        Destroy(transform.parent.gameObject);
                     }
                     
@@ -124,43 +124,35 @@ public class HitFX : MonoBehaviour
     {
         if (obj.GetComponentInChildren<EnemyHealth>())
         {
-            EnemyHealth health = obj.GetComponentInChildren<EnemyHealth>();
-            return health;
+            return obj.GetComponentInChildren<EnemyHealth>();
         }
         else if (obj.parent.GetComponentInChildren<EnemyHealth>())
         {
-            EnemyHealth health = obj.parent.GetComponentInChildren<EnemyHealth>();
-            return health;
+            return obj.parent.GetComponentInChildren<EnemyHealth>();
         }
         else if (obj.parent.parent.GetComponentInChildren<EnemyHealth>())
         {
-            EnemyHealth health = obj.parent.parent.GetComponentInChildren<EnemyHealth>();
-            return health;
+            return obj.parent.parent.GetComponentInChildren<EnemyHealth>();
         }
         else if (obj.parent.parent.parent.GetComponentInChildren<EnemyHealth>())
         {
-            EnemyHealth health = obj.parent.parent.parent.GetComponentInChildren<EnemyHealth>();
-            return health;
+            return obj.parent.parent.parent.GetComponentInChildren<EnemyHealth>();
         }
         else if (obj.parent.parent.parent.parent.GetComponentInChildren<EnemyHealth>())
         {
-            EnemyHealth health = obj.parent.parent.parent.parent.GetComponentInChildren<EnemyHealth>();
-            return health;
+            return obj.parent.parent.parent.parent.GetComponentInChildren<EnemyHealth>();
         }
         else if (obj.parent.parent.parent.parent.parent.GetComponentInChildren<EnemyHealth>())
         {
-            EnemyHealth health = obj.parent.parent.parent.parent.parent.GetComponentInChildren<EnemyHealth>();
-            return health;
+            return obj.parent.parent.parent.parent.parent.GetComponentInChildren<EnemyHealth>();
         }
         else if (obj.parent.parent.parent.parent.parent.parent.GetComponentInChildren<EnemyHealth>())
         {
-            EnemyHealth health = obj.parent.parent.parent.parent.parent.parent.GetComponentInChildren<EnemyHealth>();
-            return health;
+            return obj.parent.parent.parent.parent.parent.parent.GetComponentInChildren<EnemyHealth>();
         }
         else if (obj.parent.parent.parent.parent.parent.parent.parent.GetComponentInChildren<EnemyHealth>())
         {
-            EnemyHealth health = obj.parent.parent.parent.parent.parent.parent.parent.GetComponentInChildren<EnemyHealth>();
-            return health;
+            return obj.parent.parent.parent.parent.parent.parent.parent.GetComponentInChildren<EnemyHealth>();
         }
         else
         {
@@ -176,8 +168,7 @@ public class HitFX : MonoBehaviour
     {
         if (obj.root.GetComponentInChildren<EnemyHealth>())
         {
-            EnemyHealth health = obj.transform.root.GetComponentInChildren<EnemyHealth>();
-            return health;
+            return obj.transform.root.GetComponentInChildren<EnemyHealth>();
         }
         else
         {
