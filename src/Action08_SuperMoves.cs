@@ -83,7 +83,7 @@ public class Action08_SuperMoves : MonoBehaviour {
 	[Header("Etc Variables")]
 	public int AttackType;
 	public GameObject[] Effects;
-	private GameObject a;
+	private GameObject spawnedEffect;
 	private bool runScript = true;
 	public float[] Thresholds;
 	public Transform LazerPosition_01;
@@ -146,7 +146,7 @@ public class Action08_SuperMoves : MonoBehaviour {
 	{
 		count = 0;
 		AttackType = 0;
-		Destroy(a);
+		Destroy(spawnedEffect);
     }
     private void Update()
     {
@@ -311,8 +311,7 @@ public class Action08_SuperMoves : MonoBehaviour {
 			// so repeated dashes cannot pass that cap.
 			if (Player.rigid.velocity.y > 0)
 			{
-				Vector3 yx = new Vector3(Player.rigid.velocity.x, 0, Player.rigid.velocity.z);
-				Player.rigid.velocity = yx;
+				Player.rigid.velocity = new Vector3(Player.rigid.velocity.x, 0, Player.rigid.velocity.z);
 				Player.AddVelocity(-transform.up * DownDashPower);
 			}
 			else if(Player.rigid.velocity.y > -DownDashMaxPower)
@@ -434,7 +433,7 @@ public class Action08_SuperMoves : MonoBehaviour {
 		if(count == 10)
 		{
 			TimeControl.SlowDown(0.3f,0.1f);
-			a = Instantiate(Effects[1],transform.position,transform.rotation,transform);
+			spawnedEffect = Instantiate(Effects[1],transform.position,transform.rotation,transform);
 		}else if(count > 100)
 		{
 			Actions.ChangeAction(1);
@@ -450,7 +449,7 @@ public class Action08_SuperMoves : MonoBehaviour {
 		if(count == 10)
 		{
 			TimeControl.SlowDown(0.3f,0.1f);
-			var c = Instantiate(Effects[3],LazerPosition_01.position,LazerPosition_01.rotation);
+			Instantiate(Effects[3],LazerPosition_01.position,LazerPosition_01.rotation);
 		}else if(count > 60)
 		{
 			Actions.ChangeAction(1);
@@ -464,7 +463,7 @@ public class Action08_SuperMoves : MonoBehaviour {
 		Actions.Action00.CharacterAnimator.SetInteger("SpecialType",AttackType);
 		if(count == 10)
 		{
-			a = Instantiate(Effects[2],LazerPosition_01.position,LazerPosition_01.rotation,LazerPosition_01);
+			spawnedEffect = Instantiate(Effects[2],LazerPosition_01.position,LazerPosition_01.rotation,LazerPosition_01);
 		}else if(count > 130)
 		{
 			Actions.ChangeAction(1);
@@ -480,15 +479,15 @@ public class Action08_SuperMoves : MonoBehaviour {
 		if(count == 5)
 		{
 			TimeControl.SlowDown(0.3f,0.1f);
-			a = Instantiate(Effects[4],LazerPosition_01.position,LazerPosition_01.rotation);
+			spawnedEffect = Instantiate(Effects[4],LazerPosition_01.position,LazerPosition_01.rotation);
 		}else if (count == 10)
 		{
 			TimeControl.SlowDown(0.3f,0.1f);
-			a = Instantiate(Effects[4],LazerPosition_01.position,LazerPosition_01.rotation);
+			spawnedEffect = Instantiate(Effects[4],LazerPosition_01.position,LazerPosition_01.rotation);
 		}else if (count == 15)
 		{
 			TimeControl.SlowDown(0.3f,0.1f);
-			a = Instantiate(Effects[4],LazerPosition_01.position,LazerPosition_01.rotation);
+			spawnedEffect = Instantiate(Effects[4],LazerPosition_01.position,LazerPosition_01.rotation);
 		}else if(count > 20)
 		{
 			Actions.ChangeAction(1);
@@ -651,7 +650,7 @@ public class Action08_SuperMoves : MonoBehaviour {
 		if(count == 3)
 		{
 			HedgeCamera.Shakeforce = 0.5f;
-			var a = Instantiate(ArmorBlast,Actions.Action00.CharacterAnimator.transform.position,Actions.Action00.CharacterAnimator.transform.rotation);
+			Instantiate(ArmorBlast,Actions.Action00.CharacterAnimator.transform.position,Actions.Action00.CharacterAnimator.transform.rotation);
 		}else if (count > 35)
 		{
 			Actions.ChangeAction(1);
