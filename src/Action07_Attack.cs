@@ -30,7 +30,7 @@ public class Action07_Attack : MonoBehaviour
  public bool[] CharactersThatFace;
  public bool[] StopIfThisCharacter;
 
- int c;
+ int attackStep;
 
  int unstuck;
  bool bufferX, bufferY;
@@ -68,7 +68,7 @@ public class Action07_Attack : MonoBehaviour
   GoToNextAttack = false;
   EarlyMove = false; 
   speedDragLerp = 1;
-  c = 0;
+  attackStep = 0;
   bufferX = false;
   bufferY = false;
   ResetAttackVars();
@@ -109,13 +109,13 @@ public class Action07_Attack : MonoBehaviour
      }
 
       // Only on the first step of each attack is the skin turned to the current velocity.
-      if(c==0)
+      if(attackStep==0)
       if(Player.RawInput.sqrMagnitude > 0.1f)
       {
        ForceSkinDir();
       }
 
-    c++;
+    attackStep++;
       // UseDefaults picks the inspector defaults; the other branch reads the per-attack
       // properties. Every branch sets UseDefaults back to true.
       if(UseDefaults)
@@ -123,13 +123,13 @@ public class Action07_Attack : MonoBehaviour
 
       // Input is buffered only after the buffer start step; the latest light or heavy press
       // replaces the other.
-      if(c > D_BufferStartTimeDefault && Inp.Rewinp.GetButtonDown("AttackLight"))
+      if(attackStep > D_BufferStartTimeDefault && Inp.Rewinp.GetButtonDown("AttackLight"))
        {
         bufferX = true;
         bufferY = false;
        }
        else
-       if(c > D_BufferStartTimeDefault && Inp.Rewinp.GetButtonDown("AttackHeavy"))
+       if(attackStep > D_BufferStartTimeDefault && Inp.Rewinp.GetButtonDown("AttackHeavy"))
        {
         bufferX = false;
         bufferY = true;
@@ -141,9 +141,9 @@ public class Action07_Attack : MonoBehaviour
 
        // With defaults a buffered light press fires Next_Attack after step 25; all combo triggers
        // are cleared first so no stale one fires too.
-       if(c > D_NextAttackTimeDefault && bufferX)
+       if(attackStep > D_NextAttackTimeDefault && bufferX)
        {
-        c=0;
+        attackStep=0;
         bufferX = false;
         bufferY = false;
 
@@ -157,9 +157,9 @@ public class Action07_Attack : MonoBehaviour
        ResetAttackVars();
        }
        else
-       if(c > D_NextAttackTimeDefault && bufferY)
+       if(attackStep > D_NextAttackTimeDefault && bufferY)
        {
-        c=0;
+        attackStep=0;
         bufferX = false;
         bufferY = false;
 
@@ -179,9 +179,9 @@ public class Action07_Attack : MonoBehaviour
 
 
       // With no follow-up by step 60 the combo ends and goes back to regular movement.
-      if(c >= D_EndAttackTimeDefault)
+      if(attackStep >= D_EndAttackTimeDefault)
        {
-       c=0;
+       attackStep=0;
         bufferX = false;
         bufferY = false;
 
@@ -199,13 +199,13 @@ public class Action07_Attack : MonoBehaviour
       else
       {
 
-      if(c > BufferStartTime && Inp.Rewinp.GetButtonDown("AttackLight"))
+      if(attackStep > BufferStartTime && Inp.Rewinp.GetButtonDown("AttackLight"))
        {
         bufferX = true;
         bufferY = false;
        }
        else
-       if(c > BufferStartTime && Inp.Rewinp.GetButtonDown("AttackHeavy"))
+       if(attackStep > BufferStartTime && Inp.Rewinp.GetButtonDown("AttackHeavy"))
        {
         bufferX = false;
         bufferY = true;
@@ -215,9 +215,9 @@ public class Action07_Attack : MonoBehaviour
 
      
 
-       if(c > NextAttackTime && bufferX)
+       if(attackStep > NextAttackTime && bufferX)
        {
-        c=0;
+        attackStep=0;
         bufferX = false;
         bufferY = false;
 
@@ -231,9 +231,9 @@ public class Action07_Attack : MonoBehaviour
        ResetAttackVars();
        }
        else
-       if(c > NextAttackTime && bufferY)
+       if(attackStep > NextAttackTime && bufferY)
        {
-        c=0;
+        attackStep=0;
         bufferX = false;
         bufferY = false;
 
@@ -252,9 +252,9 @@ public class Action07_Attack : MonoBehaviour
 
 
 
-      if(c >= EndAttackTime)
+      if(attackStep >= EndAttackTime)
        {
-       c=0;
+       attackStep=0;
         bufferX = false;
         bufferY = false;
 
@@ -320,15 +320,12 @@ public class Action07_Attack : MonoBehaviour
   // Each call in the same step raises ammount, so later pushes shrink: the second divides by 2,
   // the third by 3.
   ammount++;
-  var sp = 0;
-  
-  var spidis = ammount - sp;
     if(HomingAttackControl.TargetObject)
   {
     Vector3 HomingDir = HomingAttackControl.TargetObject.transform.position - transform.position;
     HomingDir = Vector3.ClampMagnitude(HomingDir, 1.0f);
     HomingDir *= 0.026f;
-    HomingDir /= spidis;
+    HomingDir /= ammount;
     transform.position -= HomingDir;
   }
  }
