@@ -578,7 +578,6 @@ public class AttackEvents : MonoBehaviour {
 				IntegratedHitBox[box].transform.GetChild(a).GetComponent<ParticleSystem>().Play();
 			}
 			if (IntegratedHitBox[box].transform.GetChild(a).GetComponent<AudioSource>()) {
-				AudioSource s = IntegratedHitBox[box].transform.GetChild(a).GetComponent<AudioSource>();
 				IntegratedHitBox[box].transform.GetChild(a).GetComponent<AudioSource>().Play();
 			}
 			if (IntegratedHitBox[box].transform.GetChild(a).GetComponent<IntegradedHitBoxControl>()) {
@@ -598,7 +597,6 @@ public class AttackEvents : MonoBehaviour {
 				box.transform.GetChild(a).GetComponent<ParticleSystem>().Play();
 			}
 			if (box.transform.GetChild(a).GetComponent<AudioSource>()) {
-				AudioSource s = box.transform.GetChild(a).GetComponent<AudioSource>();
 				box.transform.GetChild(a).GetComponent<AudioSource>().Play();
 			}
 			if (box.transform.GetChild(a).GetComponent<IntegradedHitBoxControl>()) {
@@ -622,7 +620,6 @@ public class AttackEvents : MonoBehaviour {
 							box[i].transform.GetChild(a).GetComponent<ParticleSystem>().Stop();
 						}
 						if (box[i].transform.GetChild(a).GetComponent<AudioSource>()) {
-							AudioSource s = box[i].transform.GetChild(a).GetComponent<AudioSource>();
 							box[i].transform.GetChild(a).GetComponent<AudioSource>().Stop();
 						}
 						if (box[i].transform.GetChild(a).GetComponent<IntegradedHitBoxControl>()) {
@@ -739,18 +736,15 @@ public class AttackEvents : MonoBehaviour {
 		LeftFingerShine.LeftFingerColor = FingerColor * Intensity;
 	}
 	//Not Built On Stone Attack Special Moves
-	public void NAS_SetNumberMultiplier(float a) {
+	public void NAS_SetNumberMultiplier(float multiplier) {
 		Attack.UseDefaults = false;
 		// The rounding uses Mathf.RoundToInt, which rounds halves to the even number. A default of
 		// 5 * 0.5 = 2.5 becomes 2, while 10 * 1.5 = 15.
-		float temp01 = Attack.D_BufferStartTimeDefault * a;
-		Attack.BufferStartTime = Mathf.RoundToInt(temp01);
+		Attack.BufferStartTime = Mathf.RoundToInt(Attack.D_BufferStartTimeDefault * multiplier);
 
-		float temp02 = Attack.D_NextAttackTimeDefault * a;
-		Attack.NextAttackTime = Mathf.RoundToInt(temp02);
+		Attack.NextAttackTime = Mathf.RoundToInt(Attack.D_NextAttackTimeDefault * multiplier);
 
-		float temp03 = Attack.D_EndAttackTimeDefault * a;
-		Attack.EndAttackTime = Mathf.RoundToInt(temp03);
+		Attack.EndAttackTime = Mathf.RoundToInt(Attack.D_EndAttackTimeDefault * multiplier);
 	}
 
 	public void NAS_SetNumberAdd(int a) {
