@@ -35,8 +35,8 @@ public class PlayerHealthAndStats : MonoBehaviour
     public float level02 = 75;
     public float EnergyMax = 500;
 
-    static float KET;
-    static float e;
+    static float KeepEnergyTimeGlobal;
+    static float EnergyHoldTimer;
 
     public float DepleteOverTime = 0.01f;
     public float KeepEnergyTime = 1;
@@ -85,7 +85,7 @@ public class PlayerHealthAndStats : MonoBehaviour
         IncreaceOnHitGlobal = IncreaceOnHit;
         Level01 = level01;
         Level02 = level02;
-        KET = KeepEnergyTime;
+        KeepEnergyTimeGlobal = KeepEnergyTime;
 
         // CharacterMultiplier needs an entry for every character index. For example, a multiplier
         // of 1.2 with the default 1.35 gives 1.62.
@@ -119,8 +119,8 @@ public class PlayerHealthAndStats : MonoBehaviour
         OverEnergyImage.color = Cur;
         // Draining waits until the hold time set by AddEnergy runs out, then removes
         // DepleteOverTime per second.
-        e -= Time.deltaTime;
-        if (e < 0)
+        EnergyHoldTimer -= Time.deltaTime;
+        if (EnergyHoldTimer < 0)
         {
             Energy -= DepleteOverTime * Time.deltaTime;
         }
@@ -183,7 +183,7 @@ public class PlayerHealthAndStats : MonoBehaviour
     public static void AddEnergy(float energy)
     {
         GoodGlow = 2;
-        e = KET;
+        EnergyHoldTimer = KeepEnergyTimeGlobal;
         Energy += energy * Dificulty.EnergyGainMultiplier;
         Energy = Mathf.Clamp(Energy, 0, 100);
     }
