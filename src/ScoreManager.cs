@@ -44,7 +44,7 @@ public class ScoreManager : MonoBehaviour {
 	public float TimeToStartDecreactingValue2 = 600;
 	public float ScorePenaltyOverTime2 = 30;
 
-	string s = string.Empty;
+	string penaltyMessage = string.Empty;
 
 	public static float ScoreTimeCount;
 	public static int Bits;
@@ -86,10 +86,10 @@ public class ScoreManager : MonoBehaviour {
 			this.enabled = false;
 
 
-		Vector3 s = MultiplierBar.rectTransform.localScale;
+		Vector3 barScale = MultiplierBar.rectTransform.localScale;
 		// The bar shows only progress toward the next level: Charge 2.7 fills it to 0.7.
-		s.x = Charge % 1;
-		MultiplierBar.rectTransform.localScale = s;
+		barScale.x = Charge % 1;
+		MultiplierBar.rectTransform.localScale = barScale;
 		MultiplierBar.color = ScoreGradient.Evaluate(Charge / MultiplierMax);
 		ScoreText.color = ScoreGradient.Evaluate(Charge / MultiplierMax);
 		ScoreTextDesc.color = ScoreGradient.Evaluate(Charge / MultiplierMax);
@@ -101,19 +101,19 @@ public class ScoreManager : MonoBehaviour {
 		ScoreMultiDetailText.color = ScoreGradient.Evaluate (Charge / MultiplierMax);
 
 		// Shows the text chosen on the previous frame, so it trails the penalty by one frame.
-		PenaltyText.text = this.s;
+		PenaltyText.text = this.penaltyMessage;
 		// The longer limit is tested first so the heavier penalty wins once both are passed.
 		if (StageTimer.StageTime > this.TimeToStartDecreactingValue2) {
-			this.s = "!!!TIME PENALTY!!!";
+			this.penaltyMessage = "!!!TIME PENALTY!!!";
 			if (ScoreManager.CurrentScore > 1)
 				ScoreManager.CurrentScore -= this.ScorePenaltyOverTime2 * Time.deltaTime;
 		}
 		else if (StageTimer.StageTime > this.TimeToStartDecreactingValue) {
-			this.s = "TIME PENALTY!";
+			this.penaltyMessage = "TIME PENALTY!";
 			if (ScoreManager.CurrentScore > 1)
 				ScoreManager.CurrentScore -= this.ScorePenaltyOverTime * Time.deltaTime;
 		} else
-			this.s = string.Empty;
+			this.penaltyMessage = string.Empty;
 
 
 		// The shown number eases toward the real score instead of jumping.
@@ -121,13 +121,13 @@ public class ScoreManager : MonoBehaviour {
 		ScoreText.text = ScoreNumb.ToString("000,000,000");
 
 		if (AddScore) {
-			addedObject = Instantiate (ScoreAddedObject, ScoreAddPos.position, ScoreAddPos.rotation, ScoreAddPos) as GameObject;
+			addedObject = Instantiate (ScoreAddedObject, ScoreAddPos.position, ScoreAddPos.rotation, ScoreAddPos);
 			addedObject.GetComponent<Text>().text = "+ " + ScoreToShow.ToString() + " " + ExtraInfo;
 			addedObject.GetComponent<Text> ().color = GetColor (scorejustgot);
 			// The new notice is already a child, so it moves too and older ones stack above it.
 			for (int i = 0; i < ScoreAddPos.childCount; i++) {
-				RectTransform ca = ScoreAddPos.GetChild (i).GetComponent<RectTransform> ();
-				ca.localPosition += new Vector3 (0, Yoffset, 0);
+				RectTransform notice = ScoreAddPos.GetChild (i).GetComponent<RectTransform> ();
+				notice.localPosition += new Vector3 (0, Yoffset, 0);
 			}
 			AddScore = false;
 			ScoreToShow = 0;
