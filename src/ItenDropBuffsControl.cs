@@ -96,9 +96,9 @@ public class ItenDropBuffsControl : MonoBehaviour
       if (Player && Player.Grounded && Player.Actions.Action == 0 && Player.SpeedMagnitude < Player.SpeedBuffEffectThreshold)
       {
 
-        float velocity = Player.MoveInput.magnitude;
+        float inputAmount = Player.MoveInput.magnitude;
 
-        Vector3 targetVel = Player.rigid.velocity.normalized * velocity;
+        Vector3 targetVel = Player.rigid.velocity.normalized * inputAmount;
 
         Player.AddVelocity(targetVel * SpeedAmmGlobal);
 
@@ -204,7 +204,7 @@ public class ItenDropBuffsControl : MonoBehaviour
 
 
     // Drops are handed out in turn, and the index wraps to 0 after the last.
-    GameObject obj = GlobalDropList[ItenDropIndex];
+    GameObject drop = GlobalDropList[ItenDropIndex];
 
     ItenDropIndex++;
 
@@ -214,7 +214,7 @@ public class ItenDropBuffsControl : MonoBehaviour
     }
 
 
-    return obj;
+    return drop;
   }
 
 
