@@ -359,10 +359,10 @@ public class Action00_Regular : MonoBehaviour
 		// MaxSpeed 100 evaluates at 0.005. The result scales how quickly the skin turns toward
 		// velocity.
 		DummyRot = Mathf.Lerp(DummyRot, DummyRotationLerpingAmm.Evaluate(Player.XZmag / Player.MaxSpeed / Player.MaxSpeed), Time.deltaTime * 5f);
-		float speed = Player.LocalInput.x * Vector3.Dot(Player.MainCamera.forward, CharacterAnimator.transform.forward);
+		float targetTilt = Player.LocalInput.x * Vector3.Dot(Player.MainCamera.forward, CharacterAnimator.transform.forward);
 		if (Actions.Action == 0)
 		{
-			Tilt = Mathf.Lerp(Tilt, speed, Time.deltaTime * TiltSpeed);
+			Tilt = Mathf.Lerp(Tilt, targetTilt, Time.deltaTime * TiltSpeed);
 		}
 		else
 		{
@@ -869,9 +869,9 @@ public class Action00_Regular : MonoBehaviour
 
 	public void BikeAccellControl()
 	{
-		// e is always false, so this body never runs.
-		bool e = false;
-		if (e)
+		// bikeBoostOn is always false, so this body never runs.
+		bool bikeBoostOn = false;
+		if (bikeBoostOn)
 		{
 			if (Bike_BoostAmmount > 0f)
 				Player.TopSpeed = Bike_TopVelocity;
