@@ -81,7 +81,7 @@ public class InteractableObject : MonoBehaviour
       Rigid.AddForce(dir * Force, ForceMode.Impulse);
       Rigid.AddForce(transform.up * UpForce, ForceMode.Impulse);
       // The integer Random.Range excludes its maximum, so the torque is 5 to 499.
-      Rigid.AddTorque(transform.right * (float)Random.Range(5, 500));
+      Rigid.AddTorque(transform.right * Random.Range(5, 500));
 
       gameObject.AddComponent<UnityStandardAssets.Utility.TimedObjectDestructor>();
 
