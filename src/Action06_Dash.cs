@@ -175,8 +175,7 @@ else
   if(Counter < DashDuration*dashDurationMulti)
   {
    // Scaling up before normalising keeps very small directions from collapsing towards zero.
-   var normDir = MoveDir * 100f;
-   MoveDir = Vector3.Normalize(normDir);
+   MoveDir = Vector3.Normalize(MoveDir * 100f);
 
    
    if(Player.RawInput != Vector3.zero)
