@@ -67,12 +67,12 @@ public class EnergyColor : MonoBehaviour {
 		{
             // main is a struct handle. Setting fields on this copy still writes to the particle
             // system.
-            var R = P.main;
+            var main = P.main;
 
 			// Any level other than L00 to L02 leaves the colour as it is.
 			if(PlayerHealthAndStats.Level == AttackLevel.L00)
 			{
-				R.startColor = Level00;
+				main.startColor = Level00;
 
                 if (DamageScript != null)
                 {
@@ -81,7 +81,7 @@ public class EnergyColor : MonoBehaviour {
             }
 			else if(PlayerHealthAndStats.Level == AttackLevel.L01)
 			{
-                R.startColor = Level01;
+                main.startColor = Level01;
 
                 if (DamageScript != null)
                 {
@@ -91,7 +91,7 @@ public class EnergyColor : MonoBehaviour {
             }
 			else if(PlayerHealthAndStats.Level == AttackLevel.L02)
 			{
-                R.startColor = Level02;
+                main.startColor = Level02;
                
                 if (DamageScript != null)
                 {
