@@ -28,14 +28,14 @@ public class Trampoline : MonoBehaviour
 
     void Do()
     {
-        ActionManager A = PlayerRigid.GetComponent<ActionManager>();
+        ActionManager actions = PlayerRigid.GetComponent<ActionManager>();
 
         // Puts the player back in action 0 with double jump available again, so the player can
         // jump after bouncing.
-        A.Action00.CharacterAnimator.SetInteger("Action", 0);
-        A.Action01.DoubleJumpAvailable = true;
-        A.ChangeAction(0);
-        A.Action00.DoubleJumpEnabledAction0 = true;
+        actions.Action00.CharacterAnimator.SetInteger("Action", 0);
+        actions.Action01.DoubleJumpAvailable = true;
+        actions.ChangeAction(0);
+        actions.Action00.DoubleJumpEnabledAction0 = true;
         Anim.SetTrigger("Hit");
         GetComponent<AudioSource>().Play();
         // Horizontal speed is scaled and vertical speed is replaced. For example, (20, -5, 10)
