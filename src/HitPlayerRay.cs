@@ -6,7 +6,7 @@ public class HitPlayerRay : MonoBehaviour
     public float RayMaxDistance = 1000f;
     public GameObject DeathBox;
 
-    RaycastHit r;
+    RaycastHit hit;
     public float ShakeAmmount = 0.1f;
     public float DamagePerFrame = 0.5f;
 
@@ -67,9 +67,9 @@ public class HitPlayerRay : MonoBehaviour
     {
         // Only the first collider above counts, so anything between the beam and the player blocks
         // the damage.
-        if(Physics.Raycast(transform.position,Vector3.up, out r))
+        if(Physics.Raycast(transform.position,Vector3.up, out hit))
         {
-            if(r.collider.tag == "Player")
+            if(hit.collider.tag == "Player")
             {
 
                 if(HitParticle != null)
