@@ -9,18 +9,18 @@ public class PerlinVolumeChange : MonoBehaviour
 {
 	private void Start()
 	{
-		this.s = base.GetComponent<AudioSource>();
+		this.source = base.GetComponent<AudioSource>();
 	}
 
 	private void Update()
 	{
 		// The noise coordinate moves with the running time, and the sampled pitch is clamped to
 		// ClampPitch.
-		float num = Time.time * this.PerlinScale + this.PerlinOffset;
-		this.s.pitch = Mathf.Clamp(Mathf.PerlinNoise(num, 0f), this.ClampPitch.x, this.ClampPitch.y);
+		float noiseX = Time.time * this.PerlinScale + this.PerlinOffset;
+		this.source.pitch = Mathf.Clamp(Mathf.PerlinNoise(noiseX, 0f), this.ClampPitch.x, this.ClampPitch.y);
 	}
 
-	private AudioSource s;
+	private AudioSource source;
 
 	public float PerlinScale = 1f;
 
