@@ -21,9 +21,9 @@ public static class SceneController
         SceneManager.LoadScene(MapScreen);
     }
 
-    public static void LoadStageLoading(string index)
+    public static void LoadStageLoading(string stageName)
     {
-        LevelToLoad = index;
+        LevelToLoad = stageName;
         LoadingScreenControl.StageLoaded = false;
         SceneManager.LoadScene(LoadingScreen);
         SceneManager.LoadSceneAsync(LevelToLoad);
