@@ -311,11 +311,11 @@ public class SaveSlot : MonoBehaviour
         PowerCollectingManager.Power_Left = 0;
         PowerCollectingManager.Power_Right = 0;
 
-        bool[] a = PlayerPrefsX.GetBoolArray("SlotUsed");
+        bool[] slotUsed = PlayerPrefsX.GetBoolArray("SlotUsed");
 
-        a[Index] = false;
+        slotUsed[Index] = false;
 
-        PlayerPrefsX.SetBoolArray("SlotUsed", a);
+        PlayerPrefsX.SetBoolArray("SlotUsed", slotUsed);
 
         // Save is called before Load so the redrawn slot list reflects what is on disk.
         PlayerPrefs.Save();
@@ -494,11 +494,11 @@ public class SaveSlot : MonoBehaviour
 
     void SelectSlot(int index)
     {
-        bool[] a = PlayerPrefsX.GetBoolArray("SlotUsed");
+        bool[] slotUsed = PlayerPrefsX.GetBoolArray("SlotUsed");
 
         // An unused slot is marked used as soon as the difficulty screen opens, before any
         // difficulty is confirmed.
-        if (!a[index])
+        if (!slotUsed[index])
         {
             SlotsObject.SetActive(false);
             DificultySelect.SetActive(true);
@@ -506,9 +506,9 @@ public class SaveSlot : MonoBehaviour
             DificultyText.color = DificultyColor[Dindex];
             DificultyDescr.text = DificultyDescription[Dindex];
 
-            a[index] = true;
+            slotUsed[index] = true;
 
-            PlayerPrefsX.SetBoolArray("SlotUsed", a);
+            PlayerPrefsX.SetBoolArray("SlotUsed", slotUsed);
         }
         else
         {
@@ -568,7 +568,6 @@ public class SaveSlot : MonoBehaviour
         int m = Mathf.FloorToInt(time / 60);
         int s = Mathf.FloorToInt((time) - (m * 60));
         float ms = Mathf.Floor((time * 100) % 100);
-        string res = string.Format("{0:00} : {1:00} : {2:00}", m, s, ms);
-        return res;
+        return string.Format("{0:00} : {1:00} : {2:00}", m, s, ms);
     }
 }
