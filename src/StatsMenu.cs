@@ -64,10 +64,10 @@ public class StatsMenu : MonoBehaviour {
         // fractions, so InitialGameCompletionPercentage belongs on that scale.
         stagecompl = PlayerPrefsX.GetBool("GameBeat" + SaveSlot.Slot) ? InitialGameCompletionPercentage : 0;
 
-        bool[] Temp = PlayerPrefsX.GetBoolArray("ArtUnlocked" + SaveSlot.Slot);
+        bool[] artUnlocked = PlayerPrefsX.GetBoolArray("ArtUnlocked" + SaveSlot.Slot);
         
-        for (int i = 0; i < Temp.Length; i++) {
-            if (Temp[i])
+        for (int i = 0; i < artUnlocked.Length; i++) {
+            if (artUnlocked[i])
                 artUnlockAmm++;
         }
 
@@ -210,10 +210,8 @@ public class StatsMenu : MonoBehaviour {
         // The third field is hundredths of a second: 75.5 gives "01 : 15 : 50".
         int minutes = Mathf.FloorToInt(time / 60);
         int seconds = Mathf.FloorToInt(time - minutes * 60);
-        float milliseconds = Mathf.Floor(time * 100 % 100);
-        string result = string.Format("{0:00} : {1:00} : {2:00}", minutes, seconds, milliseconds);
-
-        return result;
+        float hundredths = Mathf.Floor(time * 100 % 100);
+        return string.Format("{0:00} : {1:00} : {2:00}", minutes, seconds, hundredths);
     }
     
     public static string GetTimeHours(float time) {
@@ -222,9 +220,7 @@ public class StatsMenu : MonoBehaviour {
         int hours = Mathf.FloorToInt(time / 60 / 60);
         int minutes = Mathf.FloorToInt(time / 60) % 60;
         int seconds = Mathf.FloorToInt(time) % 60;
-        string result = string.Format("{0:00h} : {1:00m} : {2:00s}", hours, minutes, seconds);
-
-        return result;
+        return string.Format("{0:00h} : {1:00m} : {2:00s}", hours, minutes, seconds);
     }
 
     /// <summary>
@@ -247,9 +243,9 @@ public class StatsMenu : MonoBehaviour {
 
         // Get art unlock
         int artUnlockAmm = 0;
-        bool[] Temp = PlayerPrefsX.GetBoolArray("ArtUnlocked" + slot);
-        for (int i = 0; i < Temp.Length; i++) {
-            if (Temp[i])
+        bool[] artUnlocked = PlayerPrefsX.GetBoolArray("ArtUnlocked" + slot);
+        for (int i = 0; i < artUnlocked.Length; i++) {
+            if (artUnlocked[i])
                 artUnlockAmm++;
         }
 
