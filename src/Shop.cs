@@ -71,10 +71,10 @@ public class Shop : MonoBehaviour {
         if (!PlayerPrefs.HasKey("ArtUnlocked" + SaveSlot.Slot))
             PlayerPrefsX.SetBoolArray("ArtUnlocked" + SaveSlot.Slot, new bool[256]);
 
-        bool[] Temp = PlayerPrefsX.GetBoolArray("ArtUnlocked" + SaveSlot.Slot);
+        bool[] artUnlocked = PlayerPrefsX.GetBoolArray("ArtUnlocked" + SaveSlot.Slot);
         
-        for (int i = 0; i < Temp.Length; i++) {
-            if (Temp[i])
+        for (int i = 0; i < artUnlocked.Length; i++) {
+            if (artUnlocked[i])
                 artUnlockAmm++;
         }
 
@@ -217,25 +217,25 @@ public class Shop : MonoBehaviour {
             return;
         }
 
-        bool[] Temp = PlayerPrefsX.GetBoolArray("ArtUnlocked" + SaveSlot.Slot);
+        bool[] artUnlocked = PlayerPrefsX.GetBoolArray("ArtUnlocked" + SaveSlot.Slot);
 
-        int ammCheck = 0;
+        int firstLocked = 0;
 
         // The first locked entry is unlocked, so art unlocks in array order.
-        for (int i = 0; i < Temp.Length; i++) {
-            if (!Temp[i]) {
+        for (int i = 0; i < artUnlocked.Length; i++) {
+            if (!artUnlocked[i]) {
                 artUnlockAmm++;
-                ammCheck = i;
+                firstLocked = i;
                 break;
             }
         }
 
-        Temp[ammCheck] = true;
+        artUnlocked[firstLocked] = true;
 
         ArtGot.SetActive(false);
         ArtGot.SetActive(true);
 
-        PlayerPrefsX.SetBoolArray("ArtUnlocked" + SaveSlot.Slot, Temp);
+        PlayerPrefsX.SetBoolArray("ArtUnlocked" + SaveSlot.Slot, artUnlocked);
 
         ArtAmm.text = "" + string.Format("{0:000}", artUnlockAmm) + " / " + 106 + " Unlocked";
 
