@@ -13,8 +13,7 @@ public class SetCountdownShip : MonoBehaviour {
 	}
 
 	public void DoTheThing () {
-		string s = CountDown.T.ToString ();
-		counter.text = s;
+		counter.text = CountDown.T.ToString ();
 		// Rebuild the text mesh now so the new value shows this frame.
 		counter.ForceMeshUpdate ();
 	}
