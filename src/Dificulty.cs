@@ -15,7 +15,7 @@ public class Dificulty : MonoBehaviour
     /// Set by whichever instance ran Start last. GetDificultyScript returns null until some
     /// instance has started.
     /// </summary>
-    static Dificulty d;
+    static Dificulty instance;
     public float Casual_DM = 0.1f;
     public float Casual_AM = 1f;
     public float Casual_ELM = 0.2f;
@@ -49,23 +49,23 @@ public class Dificulty : MonoBehaviour
     public bool debug = true;
     public static Dificulty GetDificultyScript()
     {
-        return d;
+        return instance;
     }
 
     void Start()
     {
-        d = this;
-        int Dificulty = 2;
+        instance = this;
+        int storedLevel = 2;
         // On a slot's first run, store 2 (Normal) so that later reads, including
         // DestroyIfDificulty's threshold check, find a real value.
         if (!PlayerPrefs.HasKey("Dificulty" + SaveSlot.Slot))
         {
             PlayerPrefs.SetInt("Dificulty" + SaveSlot.Slot, 2);
         }
-        Dificulty = PlayerPrefs.GetInt("Dificulty" + SaveSlot.Slot);
+        storedLevel = PlayerPrefs.GetInt("Dificulty" + SaveSlot.Slot);
         // Stored values outside 0–5 match no case. Level then keeps its static value, Normal on
         // first load or whatever an earlier scene set.
-        switch (Dificulty)
+        switch (storedLevel)
         {
             case 0:
                 {
