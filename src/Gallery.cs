@@ -46,16 +46,16 @@ public class Gallery : MonoBehaviour
 		Index = 0;
 		SetArt(Index);
 
-		int unl = 0;
+		int unlockedCount = 0;
 		for (int i = 0; i < unlocked.Length; i++)
 		{
 			if (unlocked[i])
-				unl++;
+				unlockedCount++;
 		}
 
 		// Counts every set flag in the stored array, not only those with a matching child, so the
 		// left number can exceed the right one.
-		UnlockedAmmount.text = string.Empty + string.Format("{0:000}", unl) + " / " + count + " Unlocked";
+		UnlockedAmmount.text = string.Empty + string.Format("{0:000}", unlockedCount) + " / " + count + " Unlocked";
 	}
 
 	// Update is called once per frame
@@ -96,7 +96,7 @@ public class Gallery : MonoBehaviour
 		else if (Rewinp.GetButton("D_up"))
 			yy = 1;
 
-		bool o = false;
+		bool moved = false;
 
 		// Inputed latches after one step and clears only once the stick returns inside the 0.1
 		// deadzone, so holding a direction moves exactly one entry.
@@ -105,7 +105,7 @@ public class Gallery : MonoBehaviour
 			Bip.Play();
 			Inputed = true;
 			Index++;
-			o = true;
+			moved = true;
 		}
 
 		else if (xx < -0.5f && !Inputed)
@@ -113,7 +113,7 @@ public class Gallery : MonoBehaviour
 			Bip.Play();
 			Inputed = true;
 			Index--;
-			o = true;
+			moved = true;
 		}
 
 		if (xx < 0.1f && xx > -0.1f)
@@ -121,7 +121,7 @@ public class Gallery : MonoBehaviour
 			Inputed = false;
 		}
 
-		if (o)
+		if (moved)
 		{
 			// Wraps both ways: stepping right from the last entry goes to 0, stepping left from 0
 			// goes to the last.
