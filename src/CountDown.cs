@@ -51,16 +51,16 @@ public class CountDown : MonoBehaviour
         t += Time.deltaTime * Speed;
         // |sin| pulses between 0 and Intensity. The period is pi/Speed seconds, so Speed 2 gives
         // one pulse about every 1.57 s.
-        float a = Mathf.Abs(Mathf.Sin(t)) * Intensity;
+        float lightIntensity = Mathf.Abs(Mathf.Sin(t)) * Intensity;
 
         for (int i = 0; i < lights.Length; i++)
         {
-            lights[i].intensity = a;
+            lights[i].intensity = lightIntensity;
         }
 
         // The warning sounds when the lights are nearly dark, and only if it isn't already
         // playing.
-        if(a<0.05f && !WarningSound.isPlaying)
+        if(lightIntensity<0.05f && !WarningSound.isPlaying)
         {
             WarningSound.Play();
         }
