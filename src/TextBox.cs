@@ -238,12 +238,12 @@ public class TextBox : MonoBehaviour
                     DestroyPreviousText();
                     destroyChild = false;
                 }
-                int j = 0;
+                int lettersThisStep = 0;
                 if (Pewinp.GetButton("Jump") ||
                     Pewinp.GetButton("AttackLight"))
-                { j = WriteSpeed * 3; }
-                else { j = WriteSpeed; }
-                for (int i = 0; i < j; i++)
+                { lettersThisStep = WriteSpeed * 3; }
+                else { lettersThisStep = WriteSpeed; }
+                for (int i = 0; i < lettersThisStep; i++)
                 {
                     WriteChracter();
                 }
