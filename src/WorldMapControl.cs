@@ -252,16 +252,16 @@ public class WorldMapControl : MonoBehaviour
                 FarkIconAnim.SetTrigger("New");
             }
             PlayerPrefs.SetInt("NewStageUnlocked" + SaveSlot.Slot, 0);
-            bool[] tempbool = PlayerPrefsX.GetBoolArray("StagesUnlocked" + SaveSlot.Slot);
+            bool[] unlocked = PlayerPrefsX.GetBoolArray("StagesUnlocked" + SaveSlot.Slot);
             // The stored array must have at least Points.Length entries.
             for (int i = 0; i < Points.Length; i++)
             {          
 
-                if(tempbool[i])
+                if(unlocked[i])
                 {
                     MaxIndex++;
                 }
-                Points[i].gameObject.SetActive(tempbool[i]);
+                Points[i].gameObject.SetActive(unlocked[i]);
             }
 
             //return to last level played
