@@ -26,9 +26,8 @@ public class SkipAnimation : MonoBehaviour
 
 	public void SkipAhead(float time)
 	{
-		Animator s = this.Anim;
-		AnimatorStateInfo animStateInfo = s.GetCurrentAnimatorStateInfo(0);
-		AnimatorClipInfo[] animClipInfo = s.GetCurrentAnimatorClipInfo(0);
+		AnimatorStateInfo animStateInfo = this.Anim.GetCurrentAnimatorStateInfo(0);
+		AnimatorClipInfo[] animClipInfo = this.Anim.GetCurrentAnimatorClipInfo(0);
 		// Layer 0 must have a clip, or [0] throws. Seconds = length × normalizedTime / speed: 2 s
 		// clip at 0.5, speed 1 gives 1 s. normalizedTime counts loops, so this can exceed length.
 		float currentTime = animClipInfo [0].clip.length * animStateInfo.normalizedTime / this.Anim.speed;
@@ -39,9 +38,8 @@ public class SkipAnimation : MonoBehaviour
 
 	public void SkipAheadCurrent(float time)
 	{
-		Animator s = this.Anim;
-		AnimatorStateInfo animStateInfo = s.GetCurrentAnimatorStateInfo(0);
-		AnimatorClipInfo[] animClipInfo = s.GetCurrentAnimatorClipInfo(0);
+		AnimatorStateInfo animStateInfo = this.Anim.GetCurrentAnimatorStateInfo(0);
+		AnimatorClipInfo[] animClipInfo = this.Anim.GetCurrentAnimatorClipInfo(0);
 		float currentTime = animClipInfo [0].clip.length * animStateInfo.normalizedTime / this.Anim.speed;
 
 		// Same jump, but within whichever state is playing now.
@@ -50,9 +48,8 @@ public class SkipAnimation : MonoBehaviour
 
 	public void SkipAheadCurrentSpeedAlt(float time)
 	{
-		Animator s = this.Anim;
-		AnimatorStateInfo animStateInfo = s.GetCurrentAnimatorStateInfo(0);
-		AnimatorClipInfo[] animClipInfo = s.GetCurrentAnimatorClipInfo(0);
+		AnimatorStateInfo animStateInfo = this.Anim.GetCurrentAnimatorStateInfo(0);
+		AnimatorClipInfo[] animClipInfo = this.Anim.GetCurrentAnimatorClipInfo(0);
 		float currentTime = animClipInfo[0].clip.length * animStateInfo.normalizedTime / this.Anim.speed;
 
 		// Also divides by the state's speed multiplier.
