@@ -275,12 +275,12 @@ public class StageScore : MonoBehaviour
     /// <summary>
     /// Formats seconds as minutes : seconds : hundredths. For example, 75.5 gives "01 : 15 : 50".
     /// </summary>
-    public string GetTime(float a)
+    public string GetTime(float time)
     {
-        int minutes = Mathf.FloorToInt(a / 60F);
-        int seconds = Mathf.FloorToInt(a - minutes * 60);
-        float f_ms = Mathf.Floor((a * 100) % 100);
+        int minutes = Mathf.FloorToInt(time / 60F);
+        int seconds = Mathf.FloorToInt(time - minutes * 60);
+        float hundredths = Mathf.Floor((time * 100) % 100);
 
-        return string.Format("{0:00} : {1:00} : {2:00}", minutes, seconds, f_ms);
+        return string.Format("{0:00} : {1:00} : {2:00}", minutes, seconds, hundredths);
     }
 }
