@@ -332,12 +332,12 @@ public class TextBox : MonoBehaviour
             switch (letterFX)
             {
                 case LetterEffectType.Sin:
-                    LetterEffect letterEffect = MSG.AddComponent<LetterEffect>();
-                    letterEffect.Type = LetterEffectType.Sin;
+                    LetterEffect sinEffect = MSG.AddComponent<LetterEffect>();
+                    sinEffect.Type = LetterEffectType.Sin;
                     break;
                 case LetterEffectType.Shake:
-                    LetterEffect letterEffect1 = MSG.AddComponent<LetterEffect>();
-                    letterEffect1.Type = LetterEffectType.Shake;
+                    LetterEffect shakeEffect = MSG.AddComponent<LetterEffect>();
+                    shakeEffect.Type = LetterEffectType.Shake;
                     break;
                 case LetterEffectType.Cos:
                     break;
