@@ -93,7 +93,7 @@ public class BlasterStateMachine : MonoBehaviour
 
 	public void FireProjectile()
 	{
-		GameObject Proj = Instantiate(Projectile, Muzzle.position, transform.rotation) as GameObject;
+		GameObject Proj = Instantiate(Projectile, Muzzle.position, transform.rotation);
 	}
 
 	public void ChargeSound()

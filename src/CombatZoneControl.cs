@@ -220,9 +220,9 @@ public class CombatZoneControl : MonoBehaviour {
 		for (int i = 0; i < e.Length; i++) 
 		{
 			// Do effect :D
-			GameObject pfx = (GameObject) Instantiate ( SpawnEffect, s[i].position, s[i].rotation);
+			GameObject pfx = Instantiate ( SpawnEffect, s[i].position, s[i].rotation);
 			// Spawn Enemy
-			GameObject g = (GameObject) Instantiate ( e[i], s[i].position, s[i].rotation);
+			GameObject g = Instantiate ( e[i], s[i].position, s[i].rotation);
 			g.transform.rotation = Quaternion.LookRotation (transform.forward, Vector3.up);
 			g.GetComponent<EnemyHealth> ().CombatReference = this;
 			// Enemies in the arena give no score of their own; the clear bonus in End stands in

@@ -36,68 +36,68 @@ public class EnemyAttacks : MonoBehaviour {
 
 	public void CreateWarningFront(int i) {
 		// The warning is parented to Front, so it follows Front while the attack winds up.
-		GameObject obj = (GameObject)Instantiate(Warning, Front.position, Front.rotation, Front.transform); 
+		GameObject obj = Instantiate(Warning, Front.position, Front.rotation, Front.transform); 
 	}
 
 	public void CreateWarningSpecialPos01(int i) {
-		GameObject obj = (GameObject)Instantiate(Warning, SpecialPos.position, SpecialPos.rotation, SpecialPos.transform); 
+		GameObject obj = Instantiate(Warning, SpecialPos.position, SpecialPos.rotation, SpecialPos.transform); 
 	}
 
 	public void CreateAttackAtFront(int i) {
-		GameObject obj = (GameObject)Instantiate(Objects[i], Front.position, Front.rotation, Front.transform); 
+		GameObject obj = Instantiate(Objects[i], Front.position, Front.rotation, Front.transform); 
 	}
 
     public void CreateAttackAtFront00(float angle) {
         // This always spawns Objects[0]. Rotate works in local space, so angle tilts it about
         // Front's own X axis.
-        GameObject obj = (GameObject)Instantiate(Objects[0], Front.position, Front.rotation, Front.transform);
+        GameObject obj = Instantiate(Objects[0], Front.position, Front.rotation, Front.transform);
 		obj.transform.Rotate (angle, 0, 0);
     }
 
         public void CreateAttackAtFrontZ(float angle) {
-        GameObject obj = (GameObject)Instantiate(Objects[0], Front.position, Front.rotation, Front.transform);
+        GameObject obj = Instantiate(Objects[0], Front.position, Front.rotation, Front.transform);
 		obj.transform.Rotate (0,0, angle);
     }
 
         public void CreateAttackAtFrontY(float angle) {
-        GameObject obj = (GameObject)Instantiate(Objects[0], Front.position, Front.rotation, Front.transform);
+        GameObject obj = Instantiate(Objects[0], Front.position, Front.rotation, Front.transform);
         obj.transform.Rotate(0, angle, 0);        
     }
 
     public void CreateAttackAtFrontZ90(float angle) {
-        GameObject obj = (GameObject)Instantiate(Objects[0], Front.position, Front.rotation, Front.transform);
+        GameObject obj = Instantiate(Objects[0], Front.position, Front.rotation, Front.transform);
         obj.transform.Rotate(0, 90, angle);
     }
 
     public void CreateAttackAtHandLeft(int i) {
-		GameObject obj = (GameObject)Instantiate(Objects[i], HandLeft.position, HandLeft.rotation, HandLeft.transform); 
+		GameObject obj = Instantiate(Objects[i], HandLeft.position, HandLeft.rotation, HandLeft.transform); 
 	}
 	
 	public void CreateAttackAtHandRight(int i) {
-		GameObject obj = (GameObject)Instantiate(Objects[i], HandRight.position, HandRight.rotation, HandRight.transform); 
+		GameObject obj = Instantiate(Objects[i], HandRight.position, HandRight.rotation, HandRight.transform); 
 	}
 
 	public void CreateAttackAtHandLeftUnparented(int i) {
 		// With no parent, the attack stays where it spawned instead of following the hand.
-		GameObject obj = (GameObject)Instantiate(Objects[i], HandLeft.position, HandLeft.rotation); 
+		GameObject obj = Instantiate(Objects[i], HandLeft.position, HandLeft.rotation); 
 	}
 
         public void CreateAttackAtPosUnparented(int i) {
-		GameObject obj = (GameObject)Instantiate(Objects[i], transform.position, transform.rotation); 
+		GameObject obj = Instantiate(Objects[i], transform.position, transform.rotation); 
 	}
 
 	public void CreateAttackAtHandRightUnparented(int i) {
-		GameObject obj = (GameObject)Instantiate(Objects[i], HandRight.position, HandRight.rotation); 
+		GameObject obj = Instantiate(Objects[i], HandRight.position, HandRight.rotation); 
 	}
 
 	public void CreateAttackAtPosLeftUnparentedForward(int i) {
 		// Position comes from the hand and rotation from this object, so the attack travels along
 		// this object's facing, not the hand's.
-		GameObject obj = (GameObject)Instantiate(Objects[i], HandLeft.position, transform.rotation); 
+		GameObject obj = Instantiate(Objects[i], HandLeft.position, transform.rotation); 
 	}
 
 	public void CreateAttackAtHandRightUnparentedForward(int i) {
-		GameObject obj = (GameObject)Instantiate(Objects[i], HandRight.position, transform.rotation); 
+		GameObject obj = Instantiate(Objects[i], HandRight.position, transform.rotation); 
 	}
 
 
@@ -105,24 +105,24 @@ public class EnemyAttacks : MonoBehaviour {
 		// The prefab's stored rotation is combined with this object's rotation, in that order, so
 		// its authored tilt survives. Quaternion order matters, so swapping the operands gives a
 		// different result.
-		GameObject obj = (GameObject)Instantiate(Objects[i], transform.position, Objects[i].transform.rotation * transform.rotation); 
+		GameObject obj = Instantiate(Objects[i], transform.position, Objects[i].transform.rotation * transform.rotation); 
 	}
 
 	public void CreateAttackAtSpecialPosParented(int i) {
-		GameObject obj = (GameObject)Instantiate(Objects[i], SpecialPos.position, SpecialPos.rotation, SpecialPos.transform); 
+		GameObject obj = Instantiate(Objects[i], SpecialPos.position, SpecialPos.rotation, SpecialPos.transform); 
 	}
 
         public void CreateAttackAtSpecialPos2Parented(int i) {
-		GameObject obj = (GameObject)Instantiate(Objects[i], SpecialPos2.position, SpecialPos2.rotation, SpecialPos2.transform); 
+		GameObject obj = Instantiate(Objects[i], SpecialPos2.position, SpecialPos2.rotation, SpecialPos2.transform); 
 	}
 
 	public void CreateAttackAtSpecialPos3Parented(int i) {
-    	GameObject obj = (GameObject)Instantiate(Objects[i], SpecialPos3.position, SpecialPos3.rotation, SpecialPos3.transform);
+    	GameObject obj = Instantiate(Objects[i], SpecialPos3.position, SpecialPos3.rotation, SpecialPos3.transform);
 	}
 
 	public void CreateAttackAtSpecialPos3UnParented(int i) {
 		 // Passing a null parent behaves like the unparented overloads.
-		 GameObject obj = (GameObject)Instantiate(Objects[i], SpecialPos3.position, SpecialPos3.rotation, null);
+		 GameObject obj = Instantiate(Objects[i], SpecialPos3.position, SpecialPos3.rotation, null);
 	}
 
 	public void CreateExplosion() {
@@ -133,7 +133,7 @@ public class EnemyAttacks : MonoBehaviour {
 		int expl2 = Mathf.RoundToInt (Random.Range (0, ExplosionSpots.Length));
 		// The scale is applied while the explosion is parented, and unparenting keeps the world
 		// scale. For example, a Front scale of 2 and a roll of 1.5 leave a world scale of 3.
-		GameObject obj = (GameObject)Instantiate(Explosions[expl], Front.position, Front.rotation, Front.transform); 
+		GameObject obj = Instantiate(Explosions[expl], Front.position, Front.rotation, Front.transform); 
 		obj.transform.localScale *= Random.Range (ScaleRandomNess.x, ScaleRandomNess.y); 
 
 		// A null spot entry leaves the explosion at Front.
@@ -150,7 +150,7 @@ public class EnemyAttacks : MonoBehaviour {
 		HedgeCamera.Shakeforce = 1;
 		int expl = Mathf.RoundToInt (Random.Range (0, Explosions.Length));
 		int expl2 = Mathf.RoundToInt (Random.Range (0, ExplosionSpots.Length));
-		GameObject obj = (GameObject)Instantiate(Explosions[expl], Front.position, Front.rotation, Front.transform); 
+		GameObject obj = Instantiate(Explosions[expl], Front.position, Front.rotation, Front.transform); 
 		// The roll is doubled, so a range of (0.8, 1.2) gives 1.6 to 2.4.
 		obj.transform.localScale *= Random.Range (ScaleRandomNess.x, ScaleRandomNess.y) *2; 
 
@@ -167,7 +167,7 @@ public class EnemyAttacks : MonoBehaviour {
 		int expl2 = Mathf.RoundToInt (Random.Range (0, ExplosionSpots.Length));
 		// Here pos only supplies the rotation, because the position is always replaced by a random
 		// spot. This needs a non-null entry at that index.
-		GameObject obj = (GameObject)Instantiate(Explosions[expl], pos.position, pos.rotation); 
+		GameObject obj = Instantiate(Explosions[expl], pos.position, pos.rotation); 
 		obj.transform.localScale *= Random.Range (ScaleRandomNess.x, ScaleRandomNess.y); 
 
 		obj.transform.position = ExplosionSpots[expl2].position; 

@@ -168,7 +168,7 @@ public class EnemyHealth : MonoBehaviour {
 						}
 
 						if (!MultipleExplosions) {
-							GameObject obj = (GameObject)Instantiate (Explosion, transform.position, transform.rotation, transform);
+							GameObject obj = Instantiate (Explosion, transform.position, transform.rotation, transform);
 							HedgeCamera.Shakeforce += .4f; 
 							obj.transform.localScale *= ExplosionScaleOnNonAnim; 
 							// Unparenting lets the explosion outlive the Destroy below.
@@ -194,7 +194,7 @@ public class EnemyHealth : MonoBehaviour {
 						// follow.
 						if (explosionTimer > MultipleFrequency) { 
 							explosionTimer = 0; 
-							GameObject obj = (GameObject)Instantiate (Explosion, ExplosionPos.position, transform.rotation, transform);
+							GameObject obj = Instantiate (Explosion, ExplosionPos.position, transform.rotation, transform);
 						
 							if (CheckDistanceToPlayer (transform.position, ShakeDistanceToPlayerThreshold)) {
 								HedgeCamera.Shakeforce += .4f; 

@@ -31,7 +31,7 @@ public class EnemySpawnerEternal : MonoBehaviour {
 		if (SpawnEffect) {
 			Instantiate (SpawnEffect, transform.position, transform.rotation);
 		}
-		GameObject g = (GameObject) Instantiate (Enemy, transform.position, transform.rotation);
+		GameObject g = Instantiate (Enemy, transform.position, transform.rotation);
 		Spawned = g.GetComponent<EnemyHealth> ();
 		Spawned.SpawnReference = this;
 	}

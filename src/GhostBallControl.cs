@@ -72,7 +72,7 @@ public class GhostBallControl : MonoBehaviour
 		// reaches the player is removed after Duration seconds.
 		if (colcount >= 1) 
 		{
-			GameObject destroy = Instantiate(DestroyParticle, this.transform.position, Quaternion.identity) as GameObject;
+			GameObject destroy = Instantiate(DestroyParticle, this.transform.position, Quaternion.identity);
 			Destroy (this.gameObject);
         }
 

@@ -106,7 +106,7 @@ public class GorilStateMachine : MonoBehaviour
         if (ExploCount >= ExplosionFreq && DeadCount < 120)
         {
             Vector3 Pos = GuardianStateMachine.RandomPositionWithRange(ExplosionPos, ExplosionRange);
-            GameObject Exp = Instantiate(Explosion, Pos, Quaternion.identity) as GameObject;
+            GameObject Exp = Instantiate(Explosion, Pos, Quaternion.identity);
             Exp.transform.localScale *= 10;
             HedgeCamera.Shakeforce = 4.0f;
             ExploCount = 0;
@@ -184,7 +184,7 @@ public class GorilStateMachine : MonoBehaviour
         {
 
             Vector3 Pos = GuardianStateMachine.RandomPositionWithRange(transform, ExplosionRange);
-            GameObject Exp = Instantiate(Explosion, Pos, ExplosionPos.rotation) as GameObject;
+            GameObject Exp = Instantiate(Explosion, Pos, ExplosionPos.rotation);
 
             Exp.transform.localScale *= 10;
             if (Exp.GetComponent<AudioSource>())

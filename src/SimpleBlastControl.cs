@@ -26,7 +26,7 @@ public class SimpleBlastControl : MonoBehaviour {
 				ExplodeObject.SetActive (true);
 				Destroy (this.gameObject);
 			} else {
-				GameObject g = Instantiate (ExplodeObject, this.transform.position, this.transform.rotation) as GameObject;
+				GameObject g = Instantiate (ExplodeObject, this.transform.position, this.transform.rotation);
 				Destroy (this.gameObject);
 			}
 		}

@@ -500,7 +500,7 @@ public class Trilder_StateMachine : MonoBehaviour {
                     GetComponent<FlatColorShine>().Shine(true);
                 }
 
-                GameObject HitP = (GameObject)Instantiate(HitFX, transform.position, transform.rotation, transform.transform);
+                GameObject HitP = Instantiate(HitFX, transform.position, transform.rotation, transform.transform);
                 PlayerHealthAndStats.AddEnergy(PlayerHealthAndStats.EnergyOnHit);
 
 
@@ -524,7 +524,7 @@ public class Trilder_StateMachine : MonoBehaviour {
                     ChangeAction(4);
                 }
 
-                GameObject Fx = (GameObject)Instantiate(ParryFx, ShieldMesh.transform.GetChild(0).position, transform.rotation, transform.transform);
+                GameObject Fx = Instantiate(ParryFx, ShieldMesh.transform.GetChild(0).position, transform.rotation, transform.transform);
 
                 if (h.isParryBreak == true)
                 {
