@@ -139,7 +139,7 @@ public class StatsMenu : MonoBehaviour {
 
         TourTex.text = "TOUR RUNS COMPLETED: " + tourrunsinit + "/" + TourRunsAmm;
         // e.g. 3 of 4 runs gives 0.75.
-        tourruns = (float)tourrunsinit / (float)TourRunsAmm;
+        tourruns = (float)tourrunsinit / TourRunsAmm;
 
         // Get times played in each of the areas.
         TotalTime.text = "TOTAL PLAY TIME: " + GetTimeHours(PlayerPrefs.GetFloat("TotalGameTime"));
@@ -149,7 +149,7 @@ public class StatsMenu : MonoBehaviour {
 
         // Get art unlock
         Art.text = "ARTWORK COLLECTED: " + string.Format("{0:000}", Mathf.Clamp(artUnlockAmm, 0, 106)) + " / " + 106 + " Unlocked";
-        float artcomplete = (float)artUnlockAmm / (float)106;
+        float artcomplete = (float)artUnlockAmm / 106;
 
         // Medals get
         bool[] speedMedG = PlayerPrefsX.GetBoolArray("SpeedGotGold" + SaveSlot.Slot);
