@@ -290,7 +290,7 @@ public class Samu_StateMachine : MonoBehaviour
 		if (AttackIndex < ActionList.Length)
 		{
 			Action = ActionList[AttackIndex];
-			AttackIndex = (AttackIndex + 1);
+			AttackIndex++;
 		}
 		else
 		{
