@@ -83,7 +83,8 @@ public class Ratex_StateMachine : MonoBehaviour
 
 	private void Action_n02_HurtFly()
 	{
-		// The knocked state lasts until the animator's Action integer reads 1, or StateCheck on the get-up state calls ChangeAction(0).
+		// The knocked state lasts until the animator's Action integer reads 1, or StateCheck on the
+		// get-up state calls ChangeAction(0).
 		if (this.Anim.GetInteger("Action") == 1)
 		{
 			this.Anim.SetInteger("Action", 0);

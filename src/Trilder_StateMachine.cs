@@ -182,7 +182,8 @@ public class Trilder_StateMachine : MonoBehaviour {
     //##################################################################################
     void Action_n02_HurtFly()
     {
-        // The hurt-fly state ends when the animator writes Action back to 1, or StateCheck on the get-up state calls ChangeAction(0), not on a timer.
+        // The hurt-fly state ends when the animator writes Action back to 1, or StateCheck on the
+        // get-up state calls ChangeAction(0), not on a timer.
         if (Anim.GetInteger("Action") == 1)
         {
             //Reset animation action
